@@ -20,7 +20,6 @@ using Welririx.Core.Validation;
 using Welririx.Core.Documents;
 using Welririx.Core.Licensing;
 using Welririx.Core.ConfigurationNew;
-using Welririx.DataSet.MapDrawer;
 using Welririx.WorkflowNew;
 using Welririx.CDR;
 using Welririx.UI.Web.Resx;

@@ -15,6 +15,7 @@ using Welririx.Search;
 using Welririx.Search.Service;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Page = Welririx.UI.Web.Controls.Page;
 using Welririx.Core.ConfigurationNew.Derived.GIS;
 using System.Data;
 
@@ -506,7 +507,7 @@ namespace Welririx.GIS
         {
             if (LastSearchTypeContext() == SearchContext.AdvancedSearch)
                 id = id.Replace("QuickSearch", "AdvancedSearch");
-            return base.GetControlValContaining(id);
+            return base.GetControlValueContaining(id);
         }
 
         /// <summary>
@@ -563,6 +564,19 @@ namespace Welririx.GIS
 
             if (LastSearchTypeContext() == SearchContext.AdvancedSearch && unionWhereOperatives != null)
                 GatherMiscSearchCriteria(whereOperatives, unionWhereOperatives);
+        }
+
+        /// <summary>
+        /// When the open-record check box is ticked, keeps only records of the selected type that
+        /// have no closed date.
+        /// </summary>
+        private void GatherOpenRecordSearchOperatives(DBOperativeCollection whereOperatives)
+        {
+            if (GetControlValContaining<bool>("cbQuickSearchOpenRecordCheck"))
+            {
+                string selectedItem = GetSelectedSearchType(false);
+                whereOperatives.Add(new IDOperativeByCommonID(Moniker.GetFamilyName(selectedItem), Moniker.GetCompName(selectedItem) + ".ClosedDate", ComparisonOperator.IsNull, null));
+            }
         }
 
         #endregion

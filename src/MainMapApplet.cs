@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using System.ComponentModel;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -45,6 +44,7 @@ namespace Welririx.GIS
         private const string m_STATE_VALIDLAYERID = "VALIDLAYERSEARCH";
         private const string m_AssetInspectionTypeCodeControl = "acQuickSearchAssetInspectiontypecodeEB";
         private const string _assetControlQuickSearchPrefix = "acQuickSearch";
+        private const string QuickSearchTypeCode = "acQuickSearchtypecodeEB";
         private const string m_GISSearchPrimaryColumn = "GISSEARCHPRIMARYCOLUMN";
         private const string MainMapPageName = "MainMap.aspx";
 
@@ -245,6 +245,18 @@ namespace Welririx.GIS
             result += this.InitView(null, null, results, null);
 
             return result;
+        }
+
+        /// <summary>
+        /// Splits a map id of the form "drawerId:drawerItemId" into its two parts.
+        /// </summary>
+        private void SplitMapID(string p_sMapID, out string p_sMapDrawerID, out string p_sMapDrawerItemID)
+        {
+            string[] l_astrParts = (p_sMapID ?? string.Empty).Split(':');
+            if (l_astrParts.Length != 2)
+                throw new ArgumentException("Map id must be drawerId:drawerItemId: " + p_sMapID);
+            p_sMapDrawerID = l_astrParts[0];
+            p_sMapDrawerItemID = l_astrParts[1];
         }
 
         //Used for DirectMapDrawerCalls

@@ -18,6 +18,7 @@ using Welririx.GIS.OMS;
 using Welririx.Search;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Page = Welririx.UI.Web.Controls.Page;
 using SearchUIService = Welririx.Search.Service.SearchUIService;
 
 namespace Welririx.GIS {

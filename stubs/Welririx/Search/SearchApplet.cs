@@ -1,0 +1,75 @@
+// Stand-in for the Welririx platform: another module's search applets that the map hands its advanced
+// search to (asset and asset inspection lookups). Their views hold bound criteria; the search fills
+// the results grid.
+using System.Linq;
+using Welririx.AssetManagement;
+using Welririx.Core;
+using Welririx.Search.Service;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.Search
+{
+    public class SearchApplet : ContainedVisualApplet
+    {
+        /// <summary>ID of the hidden edit box that holds the client id of the results grid.</summary>
+        public const string EditBoxGridName = "ebResultsGridID";
+
+        protected string GetGridName()
+        {
+            return GetControlValueContaining(EditBoxGridName) as string ?? "gridSearchResults";
+        }
+
+        /// <summary>Searches with the bound criteria and puts the rows into the results grid.</summary>
+        public Result PerformSearch()
+        {
+            SearchResults results = SearchUIService.PerformSearch(new RequestContext
+            {
+                VisualContext = VContext,
+                Provider = CurrentUser.UsersDefaultProvider,
+                SetResultingGridData = true,
+                UseDynamicDistinct = true
+            });
+            return results.GridData == null ? Result.Success : SetControlValue(GetGridName(), results.GridData);
+        }
+    }
+}
+
+namespace Welririx.AssetManagement
+{
+    public class AssetLookupApplet : Welririx.Search.SearchApplet
+    {
+        private const string m_STATE_ASSETTYPE = "ASSETTYPE";
+        protected override string PageUrl { get { return "~/Stubs/AssetLookup.ascx"; } }
+        public string ResultsControlPrefix { get; set; }
+        public string CriteriaControlPrefix { get; set; }
+
+        /// <summary>Offers the asset types as "moniker/type code" in SearchCombo_ddbAssetType.</summary>
+        public Result InitialLoadExternal(bool initial)
+        {
+            var box = FindControl<DropDownBox>("SearchCombo_ddbAssetType");
+            if (box != null && box.Items.Count == 0)
+                foreach (IAssetType t in BaseClassUtil.GetAssetTypes())
+                    box.AddItem(new DropDownItem { Text = t.Description, Value = t.ComponentMoniker + "/" + t.AssetType });
+            return initial ? InitialLoad() : Result.Success;
+        }
+
+        public Result SwapContentForAssetType(string value) { SaveStateValue(m_STATE_ASSETTYPE, value); return Result.Success; }
+        public void SaveStateExternal() { SaveStateSettings(false); }
+
+        /// <summary>Without a chosen asset type, the system (roadway) type is searched.</summary>
+        public Result SetDefaultRoadwayAssetCriteria()
+        {
+            if (GetStateValue(m_STATE_ASSETTYPE) != null) return Result.Success;
+            IAssetType roadway = BaseClassUtil.GetAssetTypes().FirstOrDefault(t => t.IsSystemType());
+            return roadway == null ? Result.Error("No system asset type") : SwapContentForAssetType(roadway.ComponentMoniker + "/" + roadway.AssetType);
+        }
+    }
+
+    public class LookupServiceInspApplet : Welririx.Search.SearchApplet
+    {
+        protected override string PageUrl { get { return "~/Stubs/InspectionLookup.ascx"; } }
+        public Result InitialLoadExternal() { return InitialLoad(); }
+        public Result InitViewExternal(IAssetType type) { SaveStateValue("ASSETTYPE", type.AssetType); return Result.Success; }
+    }
+}

@@ -1,0 +1,142 @@
+// Stand-in for the Welririx platform: the other modules' applets that the map module opens. Each shows
+// what it was given; a lookup also lists the records of its kind from the data file, and OK hands the
+// selection (a GridState) to the opener's close delegate.
+using System;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.Data;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.UI.Web
+{
+    public class StandInApplet : ChildVisualApplet
+    {
+        private const string m_STATE_GIVEN = "GIVEN";
+        private readonly string m_strRecordMoniker;
+
+        public StandInApplet() { }
+        public StandInApplet(string recordMoniker) { m_strRecordMoniker = recordMoniker; }
+
+        protected override string PageUrl { get { return "~/Stubs/StandIn.aspx"; } }
+
+        /// <summary>Shows the arguments and, for a lookup, the records of <paramref name="recordMoniker"/>.</summary>
+        public Result InitView(params object[] args) { return Show(m_strRecordMoniker, args); }
+
+        protected Result Show(string recordMoniker, object[] args)
+        {
+            SaveStateValue(m_STATE_GIVEN, GetType().FullName + "(" + string.Join(", ", (args ?? new object[0]).Select(Describe)) + ")");
+            if (recordMoniker != null && DataProvider.Default.HasRecords(recordMoniker))
+            {
+                var grid = new GridState();
+                grid.AddData(DataProvider.Default.Search(recordMoniker, null, null, null, true));
+                grid.PrimaryColumn = grid.Columns.Select(c => c.ID).FirstOrDefault(c => c.EndsWith("Key")) ?? grid.Columns[0].ID;
+                SetControlValue("gridRecords", grid);
+            }
+            return OpenModalWindow(PageUrl, 600, 400, GetType().Name);
+        }
+
+        private static string Describe(object o)
+        {
+            var list = o as System.Collections.IEnumerable;
+            return o == null ? "null" : o is string || list == null ? o.ToString() : "[" + string.Join(", ", list.Cast<object>().Select(Describe)) + "]";
+        }
+
+        protected override Result InitialLoad()
+        {
+            var label = FindControl<Label>("lblGiven");
+            if (label != null) label.Text = GetStateValue<string>(m_STATE_GIVEN);
+            return base.InitialLoad();
+        }
+
+        public Result OnOK() { return CloseModalView(true, GetControlValue("gridRecords")); }
+        public Result OnCancel() { return CloseModalView(false); }
+    }
+}
+
+namespace Welririx.Core
+{
+    /// <summary>The platform's generic record lookup: arguments are the record moniker and the bind to fill.</summary>
+    public class SystemSearchPopupApplet : Welririx.UI.Web.StandInApplet
+    {
+        public new Result InitView(params object[] args) { return Show(args.Length > 0 ? args[0] as string : null, args); }
+    }
+}
+
+namespace Welririx.Core.Reporting
+{
+    public class AdhocReportingApplet : Welririx.UI.Web.StandInApplet { }
+}
+
+namespace Welririx.MyWelririx
+{
+    public class MyWelririxApplet : Welririx.UI.Web.StandInApplet { }
+}
+
+namespace Welririx.CRM
+{
+    public class InspectionApplet : Welririx.UI.Web.StandInApplet { }
+    public class SRLookupLiteApplet : Welririx.UI.Web.StandInApplet { public SRLookupLiteApplet() : base("Welririx.CRM.ServiceRequest") { } }
+}
+
+namespace Welririx.Property
+{
+    public class PropertySearchPopupApplet : Welririx.UI.Web.StandInApplet { public PropertySearchPopupApplet() : base("Welririx.Property.PropertyInformation") { } }
+}
+
+namespace Welririx.AssetManagement
+{
+    public class BulkUpdateInspectionApplet : Welririx.UI.Web.StandInApplet { }
+    public class InspectionCreateApplet : Welririx.UI.Web.StandInApplet { }
+    public class AssetControl_GenericApplet : Welririx.UI.Web.StandInApplet { public AssetControl_GenericApplet() : base("Welririx.AssetManagement.Asset") { } }
+}
+
+namespace Welririx.CDR
+{
+    public class ApplicationGroupPopupApplet : Welririx.UI.Web.StandInApplet { public ApplicationGroupPopupApplet() : base("Welririx.CDR.ApplicationGroup") { } }
+    public class ParcelSearchPopupApplet : Welririx.UI.Web.StandInApplet { public ParcelSearchPopupApplet() : base("Welririx.Property.Parcel") { } }
+}
+
+namespace Welririx.CDR.CodeEnforcement
+{
+    public class CaseProcessStatePopupApplet : Welririx.UI.Web.StandInApplet { public CaseProcessStatePopupApplet() : base("Welririx.CDR.CodeEnforcement.StatusCode") { } }
+    public class CaseStatusCodeAppPopupApplet : Welririx.UI.Web.StandInApplet { public CaseStatusCodeAppPopupApplet() : base("Welririx.CDR.CodeEnforcement.StatusCode") { } }
+    public class CodeEnforcementPopupApplet : Welririx.UI.Web.StandInApplet { public CodeEnforcementPopupApplet() : base("Welririx.CDR.CodeEnforcement.Case") { } }
+    public class SearchCaseReviewsApplet : Welririx.UI.Web.StandInApplet { public SearchCaseReviewsApplet() : base("Welririx.CDR.CodeEnforcement.Review") { } }
+}
+
+namespace Welririx.CDR.Building
+{
+    public class BldgProcessStatePopupApplet : Welririx.UI.Web.StandInApplet { public BldgProcessStatePopupApplet() : base("Welririx.CDR.Building.StatusCode") { } }
+    public class BldgStatusCodeAppPopupApplet : Welririx.UI.Web.StandInApplet { public BldgStatusCodeAppPopupApplet() : base("Welririx.CDR.Building.StatusCode") { } }
+    public class BldgApplicationsPopupApplet : Welririx.UI.Web.StandInApplet { public BldgApplicationsPopupApplet() : base("Welririx.CDR.Building.BuildingApplication") { } }
+}
+
+namespace Welririx.CDR.Planning
+{
+    public class PlanProcessStatePopupApplet : Welririx.UI.Web.StandInApplet { public PlanProcessStatePopupApplet() : base("Welririx.CDR.Planning.StatusCode") { } }
+    public class PlanStatusCodeAppPopupApplet : Welririx.UI.Web.StandInApplet { public PlanStatusCodeAppPopupApplet() : base("Welririx.CDR.Planning.StatusCode") { } }
+    public class PlanApplicationsPopupApplet : Welririx.UI.Web.StandInApplet { public PlanApplicationsPopupApplet() : base("Welririx.CDR.Planning.PlanningApplication") { } }
+}
+
+namespace Welririx.CDR.Project
+{
+    public class ProjProcessStatePopupApplet : Welririx.UI.Web.StandInApplet { public ProjProcessStatePopupApplet() : base("Welririx.CDR.Project.ProjectStatus") { } }
+    public class ProjStatusCodeAppPopupApplet : Welririx.UI.Web.StandInApplet { public ProjStatusCodeAppPopupApplet() : base("Welririx.CDR.Project.ProjectStatus") { } }
+    public class ProjApplicationsPopupApplet : Welririx.UI.Web.StandInApplet { public ProjApplicationsPopupApplet() : base("Welririx.CDR.Project.ProjectApplication") { } }
+}
+
+namespace Welririx.CDR.Use
+{
+    public class UseProcessStatePopupApplet : Welririx.UI.Web.StandInApplet { public UseProcessStatePopupApplet() : base("Welririx.CDR.Use.StatusCode") { } }
+    public class UseStatusCodeAppPopupApplet : Welririx.UI.Web.StandInApplet { public UseStatusCodeAppPopupApplet() : base("Welririx.CDR.Use.StatusCode") { } }
+    public class UseApplicationsPopupApplet : Welririx.UI.Web.StandInApplet { public UseApplicationsPopupApplet() : base("Welririx.CDR.Use.UseApplication") { } }
+}
+
+namespace Welririx.CDR.BusinessLicense
+{
+    public class LicenseProcessStatePopupApplet : Welririx.UI.Web.StandInApplet { public LicenseProcessStatePopupApplet() : base("Welririx.CDR.BusinessLicense.StatusCode") { } }
+    public class LicenseStatusCodeAppPopupApplet : Welririx.UI.Web.StandInApplet { public LicenseStatusCodeAppPopupApplet() : base("Welririx.CDR.BusinessLicense.StatusCode") { } }
+    public class LicensesPopupApplet : Welririx.UI.Web.StandInApplet { public LicensesPopupApplet() : base("Welririx.CDR.BusinessLicense.LicenseApplication") { } }
+    public class LicenseFilterCodePopupApplet : Welririx.UI.Web.StandInApplet { public LicenseFilterCodePopupApplet() : base("Welririx.CDR.BusinessLicense.LicenseType") { } }
+    public class LicenseEndorsementPopupApplet : Welririx.UI.Web.StandInApplet { public LicenseEndorsementPopupApplet() : base("Welririx.CDR.BusinessLicense.Endorsement") { } }
+}
