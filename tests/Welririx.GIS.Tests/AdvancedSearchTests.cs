@@ -9,7 +9,9 @@ namespace Welririx.GIS.Tests
         [Fact]
         public void AdvancedSearchOfServiceRequestsFillsTheGridWithTheAssignedOnesOnly()
         {
-            var applet = TestHost.Open<MainMapApplet>();
+            WebHost.Run(() =>
+            {
+            var applet = Site.Open<MainMapApplet>();
             applet.ControlValues["searchCriteria_ddbCommonItems"] = "Welririx.CRM.ServiceRequest";
             applet.ControlValues["searchResults_gridSearchResults"] = new GridState();
             applet.ControlValues["searchResults_ddbAssigned"] = "YES";
@@ -19,6 +21,7 @@ namespace Welririx.GIS.Tests
             var grid = (GridState)applet.GetControlValueContaining("gridSearchResults");
             var keys = grid.Rows.Cast<GridState.GridRow>().Select(r => r.Cells[grid.PrimaryColumn].Value.ToString()).ToList();
             Assert.Equal(new[] { "1001", "1003" }, keys);
+            });
         }
     }
 }

@@ -13,9 +13,9 @@ namespace Welririx.UI.Web
     public static class AppletHost
     {
         private const string m_SESSIONKEY = "__WX_APPLETS";
-        private static readonly Dictionary<string, VisualApplet> m_oNoSession = new Dictionary<string, VisualApplet>();
+        private static readonly IDictionary<string, VisualApplet> m_oNoSession = new System.Collections.Concurrent.ConcurrentDictionary<string, VisualApplet>();
 
-        private static Dictionary<string, VisualApplet> Applets
+        private static IDictionary<string, VisualApplet> Applets
         {
             get
             {
