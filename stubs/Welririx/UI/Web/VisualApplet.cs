@@ -174,6 +174,8 @@ namespace Welririx.UI.Web
         public Result SwapView(string destination, string url, out CmdSwapView swap)
         {
             swap = new CmdSwapView(destination, url, GetType().FullName, InstanceId, false) { Page = Page };
+            Control previous = FindControl(destination);
+            if (previous != null) previous.Controls.Clear();
             SwappedViews[destination] = url;
             Result r = AddCommand(swap);
             return r + swap.PreloadChildControls();

@@ -184,8 +184,15 @@ namespace Welririx.UI.Web.Controls
             System.Web.UI.Page page = base.Page ?? (HttpContext.Current == null ? null : HttpContext.Current.Handler as System.Web.UI.Page);
             if (page == null) return Result.Error("No page to load " + Url);
             Content = page.LoadControl(Url);
+            Content.ID = ContentId(Destination, Url);
             Controls.Add(Content);
             return Result.Success;
+        }
+
+        /// <summary>The ID swapped content gets, the same on every request, so its posted names stay the same.</summary>
+        public static string ContentId(string destination, string url)
+        {
+            return destination + "_" + System.IO.Path.GetFileNameWithoutExtension(url);
         }
 
         public Result PreloadChildControlsRecursive() { return PreloadChildControls(); }

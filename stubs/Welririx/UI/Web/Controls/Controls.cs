@@ -147,10 +147,21 @@ namespace Welririx.UI.Web.Controls
     /// <summary>A page of a tab pane; its content is set by code and kept by its path.</summary>
     public class TabPage : WxControl
     {
+        /// <summary>The page's content; a loaded user control is kept and loaded again on later requests.</summary>
         public Control Content
         {
             get { return Controls.Count > 0 ? Controls[0] : null; }
-            set { Controls.Clear(); if (value != null) Controls.Add(value); }
+            set
+            {
+                Controls.Clear();
+                if (value == null) return;
+                value.ID = ID + "_content";
+                Controls.Add(value);
+                var page = HttpContext.Current == null ? null : HttpContext.Current.Handler as Page;
+                var uc = value as UserControl;
+                if (page != null && page.Applet != null && uc != null && uc.AppRelativeVirtualPath != null)
+                    page.Applet.SwappedViews[ID] = uc.AppRelativeVirtualPath;
+            }
         }
     }
 

@@ -81,7 +81,12 @@ namespace Welririx.UI.Web.Controls
             foreach (KeyValuePair<string, string> swap in applet.SwappedViews.ToList())
             {
                 Control dest = ControlFinder.Find(this, swap.Key);
-                if (dest != null) { dest.Controls.Clear(); dest.Controls.Add(LoadControl(swap.Value)); }
+                if (dest == null) continue;
+                Control content = LoadControl(swap.Value);
+                if (dest is TabPage) { ((TabPage)dest).Content = content; continue; }
+                content.ID = CmdSwapView.ContentId(swap.Key, swap.Value);
+                dest.Controls.Clear();
+                dest.Controls.Add(content);
             }
         }
 
@@ -98,6 +103,7 @@ namespace Welririx.UI.Web.Controls
             else
             {
                 ReadPostedValues(Request.Form);
+                Applet.VContext.Data = BuildData();
                 r += Dispatch(Request.Form[HandlerField]);
             }
             if (!r.IsSuccess && r.Severity == ResultSeverity.Error) AddCommand(new CmdShowMessageBox(r.Description, CmdShowMessageBox.MessageBoxType.Error, null));
