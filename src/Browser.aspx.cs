@@ -18,7 +18,7 @@ namespace Welririx.GIS {
         protected Welririx.UI.Web.Controls.NavigationBar NavigationBar1;
         protected Welririx.UI.Web.Controls.Button Button2;
         protected Welririx.UI.Web.Controls.Button Button3;
-        protected Welririx.UI.Web.Controls.Map mapBrowser;
+        protected Welririx.UI.Web.Controls.Map mapMain;
 
         /// <summary>
         /// Left empty, so loading adds nothing beyond the base page.

@@ -37,7 +37,7 @@ namespace Welririx.GIS
 		protected EditBox ebProperty;
 		protected AssetControl assetControl;
 		protected GroupBox gbAppEmp;
-		protected DropDownBox DropDownBox1;
+		protected DropDownBox ddbApplicantType;
 		protected EditBox ebLastName;
 		protected EditBox Editbox1;
 		protected EditBox Editbox2;

@@ -10,6 +10,7 @@
   <div id="myQueries" runat="server"></div>
   <div id="searchCriteria" runat="server"></div>
   <div id="assetControlChangePosition" runat="server"><div id="assetLookup" runat="server"></div></div>
+  <div id="nullAssetAppletOuter" runat="server"></div>
   <wx:Map ID="mapMain" runat="server" />
   <div id="searchResults" runat="server"></div>
 </form>
