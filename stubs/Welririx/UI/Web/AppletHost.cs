@@ -106,6 +106,9 @@ namespace Welririx.UI.Web
     {
         public static IEnumerable<Control> All(Control root)
         {
+            var page = root as Welririx.UI.Web.Controls.Page;
+            if (page != null && page.Commands.Parent == null)
+                foreach (Control c in page.Commands.Items.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)))) yield return c;
             foreach (Control c in root.Controls)
             {
                 yield return c;
@@ -120,7 +123,8 @@ namespace Welririx.UI.Web
 
         public static Control FindContaining(Control root, string part)
         {
-            return All(root).Where(c => c.ID != null && c is IValueControl).FirstOrDefault(c => c.ID == part || SafeClientId(c).Contains(part));
+            var values = All(root).Where(c => c.ID != null && c is IValueControl).ToList();
+            return values.FirstOrDefault(c => c.ID == part) ?? values.FirstOrDefault(c => SafeClientId(c).Contains(part));
         }
 
         private static string SafeClientId(Control c) { try { return c.ClientID; } catch (Exception) { return c.ID; } }

@@ -59,6 +59,8 @@ namespace Welririx.UI.Web
         public List<string> Views { get; } = new List<string>();
         /// <summary>Swapped-in views by destination, re-created on every request.</summary>
         public Dictionary<string, string> SwappedViews { get; } = new Dictionary<string, string>();
+        /// <summary>The binds of the bound controls the last page showed, by client id.</summary>
+        public Dictionary<string, string> RenderedBinds { get; } = new Dictionary<string, string>();
         public PageValidationMode PageValidationMode { get; set; }
         public bool InViewPage { get { return Page != null && Views.Count > 0; } }
         protected VisualDelegateCollection ChildDelegates { get { return m_oChildren; } }
@@ -323,6 +325,7 @@ namespace Welririx.UI.Web
                 applet = AppletHost.Create(context.Moniker.MonikerName, null, string.IsNullOrEmpty(context.InstanceId) ? null : context.InstanceId);
             }
             if (applet != null && context.Page != null) applet.Page = context.Page;
+            if (applet != null && context.ControlValues.Count > 0 && context.ControlValues != applet.ControlValues) applet.VContext = context;
             return applet == null ? Result.Error("No applet " + context.InstanceId) : Result.Success;
         }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Web;
 using System.Web.UI;
 using Welririx.Core;
@@ -14,6 +15,8 @@ namespace Welririx.UI.Web.Controls
         private Control m_oParent;
         public new Control Parent { get { return m_oParent ?? base.Parent; } set { m_oParent = value; } }
         protected static string Enc(string s) { return HttpUtility.HtmlEncode(s ?? ""); }
+        /// <summary>Applies the command to the page's controls before rendering (most commands only render).</summary>
+        public virtual void Apply(Welririx.UI.Web.Controls.Page page) { }
         protected void Write(HtmlTextWriter w, string name, string body)
         {
             w.Write("<div class=\"wx-cmd\" data-cmd=\"" + name + "\">" + body + "</div>\n");
@@ -94,6 +97,11 @@ namespace Welririx.UI.Web.Controls
     {
         public CmdClearDropDownBox(string id) { ControlId = id; }
         public string ControlId { get; private set; }
+        public override void Apply(Welririx.UI.Web.Controls.Page page)
+        {
+            var box = ControlFinder.Find(page, ControlId) as DropDownBox;
+            if (box != null) box.ClearItems();
+        }
         protected override void Render(HtmlTextWriter w) { Write(w, "ClearDropDownBox", Enc(ControlId)); }
     }
 
@@ -103,6 +111,11 @@ namespace Welririx.UI.Web.Controls
         public string ControlId { get; private set; }
         public string Text { get; private set; }
         public string Value { get; private set; }
+        public override void Apply(Welririx.UI.Web.Controls.Page page)
+        {
+            var box = ControlFinder.Find(page, ControlId) as DropDownBox;
+            if (box != null) box.AddItem(new DropDownItem { Text = Text, Value = Value });
+        }
         protected override void Render(HtmlTextWriter w) { Write(w, "AddDropDownSelection", Enc(ControlId) + ": <option value=\"" + Enc(Value) + "\">" + Enc(Text) + "</option>"); }
     }
 
@@ -195,8 +208,15 @@ namespace Welririx.UI.Web.Controls
             return destination + "_" + System.IO.Path.GetFileNameWithoutExtension(url);
         }
 
-        public Result PreloadChildControlsRecursive() { return PreloadChildControls(); }
-        public Result PreloadControlRecursive(Control control) { EnsureChildControls(); return Result.Success; }
+        /// <summary>Loads the control and the views of the applets it contains.</summary>
+        public Result PreloadChildControlsRecursive() { return PreloadChildControls() + PreloadControlRecursive(Content); }
+        public Result PreloadControlRecursive(Control control)
+        {
+            Result r = Result.Success;
+            if (control == null) return r;
+            foreach (UserControlContainer ucc in ControlFinder.All(control).OfType<UserControlContainer>().ToList()) r += ucc.LoadAppletContent();
+            return r;
+        }
 
         protected override void Render(HtmlTextWriter w)
         {

@@ -37,7 +37,13 @@ namespace Welririx.UI.Web.Controls
     public class EditBox : WxControl, IValueControl, ISearchableControl
     {
         public string Bind { get; set; }
-        public object Value { get { return Text; } set { Text = Convert.ToString(value); } }
+        /// <summary>"Integer" makes the value a number (0 when empty); otherwise it is the text.</summary>
+        public string DataType { get; set; }
+        public object Value
+        {
+            get { return DataType == "Integer" ? (object)Converter.CastToInt(Text) : Text; }
+            set { Text = Convert.ToString(value); }
+        }
         public void LoadPosted(NameValueCollection form) { if (form[UniqueID] != null) Text = form[UniqueID]; }
         protected override void Render(HtmlTextWriter w)
         {
@@ -88,6 +94,7 @@ namespace Welririx.UI.Web.Controls
         public string SelectedItem { get { return SelectedValue; } set { SelectedValue = value; } }
         public List<DropDownItem> Items { get { return Controls.OfType<DropDownItem>().Concat(m_oAdded).ToList(); } }
         public void AddItem(DropDownItem item) { m_oAdded.Add(item); }
+        public void ClearItems() { m_oAdded.Clear(); foreach (DropDownItem i in Controls.OfType<DropDownItem>().ToList()) Controls.Remove(i); }
         public object Value { get { return SelectedValue ?? Items.Select(i => i.Value).FirstOrDefault(); } set { SelectedValue = Convert.ToString(value); } }
         public void LoadPosted(NameValueCollection form) { if (form[UniqueID] != null) SelectedValue = form[UniqueID]; }
         protected override void Render(HtmlTextWriter w)
@@ -155,10 +162,10 @@ namespace Welririx.UI.Web.Controls
             {
                 Controls.Clear();
                 if (value == null) return;
-                value.ID = ID + "_content";
+                var uc = value as UserControl;
+                value.ID = ID + "_" + (uc == null || uc.AppRelativeVirtualPath == null ? "content" : System.IO.Path.GetFileNameWithoutExtension(uc.AppRelativeVirtualPath));
                 Controls.Add(value);
                 var page = HttpContext.Current == null ? null : HttpContext.Current.Handler as Page;
-                var uc = value as UserControl;
                 if (page != null && page.Applet != null && uc != null && uc.AppRelativeVirtualPath != null)
                     page.Applet.SwappedViews[ID] = uc.AppRelativeVirtualPath;
             }
@@ -257,7 +264,7 @@ namespace Welririx.UI.Web.Controls
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            if (AppletId == null && !string.IsNullOrEmpty(AppletMoniker)) LoadAppletContent();
+            if (Controls.Count == 0 && !string.IsNullOrEmpty(AppletMoniker)) LoadAppletContent();
         }
 
         /// <summary>Creates (or finds) the applet, calls InitViewEx and loads the applet's view into this container.</summary>
@@ -265,6 +272,8 @@ namespace Welririx.UI.Web.Controls
         {
             var page = Page as Page;
             VisualApplet parent = page == null ? null : page.Applet;
+            string stateKey = "__UCC_" + UniqueID;
+            if (AppletId == null && parent != null) AppletId = parent.GetStateValue<string>(stateKey);
             var applet = AppletHost.Get(AppletId) as ContainedVisualApplet;
             Result r = Result.Success;
             if (applet == null)
@@ -274,6 +283,7 @@ namespace Welririx.UI.Web.Controls
                 applet.Page = page;
                 r += applet.InitViewEx(Key, this);
                 AppletId = applet.InstanceId;
+                if (parent != null) parent.SaveStateValue(stateKey, AppletId);
             }
             applet.Page = page;
             string url = applet.ViewUrl;

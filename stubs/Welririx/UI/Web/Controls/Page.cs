@@ -53,7 +53,7 @@ namespace Welririx.UI.Web.Controls
 
         public Result AddCommand(Command command)
         {
-            if (command != null && !m_oCommands.Items.Contains(command)) m_oCommands.Items.Add(command);
+            if (command != null && !m_oCommands.Items.Contains(command)) { command.Page = this; m_oCommands.Items.Add(command); }
             return Result.Success;
         }
 
@@ -90,9 +90,10 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        protected override void OnLoad(EventArgs e)
+        /// <summary>Runs after every control has loaded, so contained applets' views are there.</summary>
+        protected override void OnLoadComplete(EventArgs e)
         {
-            base.OnLoad(e);
+            base.OnLoadComplete(e);
             if (Applet == null) return;
             Result r = Applet.RunRetrieve();
             if (!IsPostBack && Request.HttpMethod != "POST")
@@ -112,6 +113,13 @@ namespace Welririx.UI.Web.Controls
         /// <summary>Copies the posted fields, then the typed values of the controls on the page.</summary>
         public void ReadPostedValues(System.Collections.Specialized.NameValueCollection form)
         {
+            // Plain values (texts, flags, ranges) are the last form's; kept objects (map and grid
+            // states) stay.
+            foreach (object key in Applet.ControlValues.Keys.Cast<object>().ToList())
+            {
+                object v = Applet.ControlValues[key];
+                if (v == null || v is string || v.GetType().IsValueType || v is Control) Applet.ControlValues.Remove(key);
+            }
             foreach (string key in form.AllKeys.Where(k => k != null && !k.StartsWith("__")))
                 Applet.ControlValues[key.Replace('$', '_')] = form[key];
             foreach (Control c in ControlFinder.All(this).Where(c => c is IValueControl && c.ID != null).ToList())
@@ -162,9 +170,10 @@ namespace Welririx.UI.Web.Controls
         /// <summary>The page data the search reads: each bound control's ID and bind.</summary>
         private string BuildData()
         {
-            return "<DATA>" + string.Concat(ControlFinder.All(this).OfType<ISearchableControl>().Cast<Control>()
-                .Select(c => "<CONTROL ID=\"" + HttpUtility.HtmlAttributeEncode(c.ClientID) + "\" BIND=\""
-                    + HttpUtility.HtmlAttributeEncode(((ISearchableControl)c).Bind) + "\"/>")) + "</DATA>";
+            var binds = new Dictionary<string, string>(Applet == null ? new Dictionary<string, string>() : Applet.RenderedBinds);
+            foreach (Control c in ControlFinder.All(this).Where(c => c is ISearchableControl)) binds[c.ClientID] = ((ISearchableControl)c).Bind;
+            return "<DATA>" + string.Concat(binds.Select(b => "<CONTROL ID=\"" + HttpUtility.HtmlAttributeEncode(b.Key) + "\" BIND=\""
+                + HttpUtility.HtmlAttributeEncode(b.Value) + "\"/>")) + "</DATA>";
         }
 
         private Control Control(string id) { return ControlFinder.Find(this, id); }
@@ -186,9 +195,18 @@ namespace Welririx.UI.Web.Controls
                 if (v != null) ((IValueControl)c).Value = v;
             }
             if (!string.IsNullOrEmpty(HeaderTitle)) Title = HeaderTitle;
+            foreach (Command c in m_oCommands.Items.Cast<Command>().ToList()) c.Apply(this);
             Control host = (Control)Form ?? this;
             host.Controls.Add(new LiteralControl("<input type=\"hidden\" name=\"appletid\" value=\"" + Applet.InstanceId + "\"/>"));
             host.Controls.Add(m_oCommands);
+        }
+
+        protected override void OnPreRenderComplete(EventArgs e)
+        {
+            base.OnPreRenderComplete(e);
+            if (Applet == null) return;
+            Applet.RenderedBinds.Clear();
+            foreach (Control c in ControlFinder.All(this).Where(c => c is ISearchableControl)) Applet.RenderedBinds[c.ClientID] = ((ISearchableControl)c).Bind;
         }
 
         protected override void OnUnload(EventArgs e)
