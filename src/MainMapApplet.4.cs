@@ -646,7 +646,7 @@ namespace Welririx.GIS
 
             var value = (string)GetControlValue(GetDecoratedName("AssetControl1_ddl"));
 
-            var propertyType = "Address.Area.Code";
+            var propertyType = "Address.SubArea.Code";
             var instance = "Welririx.Property.Address";
 
             VContext.Session[SessionPopupSource] = VContext.SourceID;

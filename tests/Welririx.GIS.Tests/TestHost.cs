@@ -8,6 +8,9 @@ using System.Web.Compilation;
 using System.Web.Hosting;
 using Welririx.UI.Web;
 
+// The tests share one application and its records, which some tests change: they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Welririx.GIS.Tests
 {
     /// <summary>
@@ -87,6 +90,18 @@ namespace Welririx.GIS.Tests
                 .Concat(fields.Select(f => HttpUtility.UrlEncode(f.Substring(0, f.IndexOf('='))) + "=" + HttpUtility.UrlEncode(f.Substring(f.IndexOf('=') + 1))))));
         }
 
+        /// <summary>GETs a page by its app-relative path and query string; gives the body and its content type.</summary>
+        public static byte[] GetFile(string path, string query, out string contentType)
+        {
+            var request = new FormRequest(path.Substring(2), query, new StringWriter(), null);
+            var context = new HttpContext(request);
+            HttpContext.Current = context;
+            ((IHttpHandler)BuildManager.CreateInstanceFromVirtualPath(path, typeof(System.Web.UI.Page))).ProcessRequest(context);
+            context.Response.Flush();
+            contentType = context.Response.ContentType;
+            return request.Body.ToArray();
+        }
+
         private static string Request(VisualApplet applet, string body)
         {
             string view = VirtualPathUtility.ToAppRelative(applet.Views[applet.Views.Count - 1]);
@@ -94,6 +109,7 @@ namespace Welririx.GIS.Tests
             var context = new HttpContext(new FormRequest(view.Substring(2), "appletid=" + applet.InstanceId, output, body));
             HttpContext.Current = context;
             var page = (IHttpHandler)BuildManager.CreateInstanceFromVirtualPath(view, typeof(System.Web.UI.Page));
+            context.Handler = page;
             page.ProcessRequest(context);
             context.Response.Flush();
             return Html = output.ToString();
@@ -102,6 +118,8 @@ namespace Welririx.GIS.Tests
         private class FormRequest : SimpleWorkerRequest
         {
             private readonly string m_strBody;
+            public readonly MemoryStream Body = new MemoryStream();
+            public override void SendResponseFromMemory(byte[] data, int length) { Body.Write(data, 0, length); base.SendResponseFromMemory(data, length); }
             public FormRequest(string page, string query, TextWriter output, string body) : base(page, query, output) { m_strBody = body; }
             public override string GetHttpVerbName() { return m_strBody == null ? "GET" : "POST"; }
             public override byte[] GetPreloadedEntityBody() { return m_strBody == null ? null : Encoding.UTF8.GetBytes(m_strBody); }

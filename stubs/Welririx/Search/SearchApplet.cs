@@ -25,6 +25,7 @@ namespace Welririx.Search
         {
             SearchResults results = SearchUIService.PerformSearch(new RequestContext
             {
+                InitialWhereOperatives = GetInitialOperatives(),
                 VisualContext = VContext,
                 Provider = CurrentUser.UsersDefaultProvider,
                 SetResultingGridData = true,
@@ -32,6 +33,9 @@ namespace Welririx.Search
             });
             return results.GridData == null ? Result.Success : SetControlValue(GetGridName(), results.GridData);
         }
+
+        /// <summary>Conditions of the applet's own choices, searched with the bound criteria (none here).</summary>
+        protected virtual Welririx.Core.Data.DBOperativeCollection GetInitialOperatives() { return null; }
     }
 }
 
@@ -55,6 +59,17 @@ namespace Welririx.AssetManagement
         }
 
         public Result SwapContentForAssetType(string value) { SaveStateValue(m_STATE_ASSETTYPE, value); return Result.Success; }
+
+        /// <summary>The asset type chosen ("moniker/type code": posted, else swapped in) limits the search to its assets.</summary>
+        protected override Welririx.Core.Data.DBOperativeCollection GetInitialOperatives()
+        {
+            string type = VContext.ControlValues.Keys.Cast<string>().Where(k => k.EndsWith("SearchCombo_ddbAssetType")).Select(k => VContext.ControlValues[k] as string)
+                .FirstOrDefault(v => !string.IsNullOrEmpty(v)) ?? GetStateValue<string>(m_STATE_ASSETTYPE);
+            var ops = new Welririx.Core.Data.DBOperativeCollection();
+            if (type != null) ops.Add(new IDOperativeByCommonID("AssetManagement", "Asset.AssetType", ComparisonOperator.Equal, Converter.CastToInt(type.Substring(type.LastIndexOf('/') + 1))));
+            return ops;
+        }
+
         public void SaveStateExternal() { SaveStateSettings(false); }
 
         /// <summary>Without a chosen asset type, the system (roadway) type is searched.</summary>

@@ -107,7 +107,8 @@ namespace Welririx.UI.Web
         public static IEnumerable<Control> All(Control root)
         {
             var page = root as Welririx.UI.Web.Controls.Page;
-            if (page != null && page.Commands.Parent == null)
+            // The queued commands hold their content themselves (not as child controls), also once rendered.
+            if (page != null)
                 foreach (Control c in page.Commands.Items.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)))) yield return c;
             foreach (Control c in root.Controls)
             {

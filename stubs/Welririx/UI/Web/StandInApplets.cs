@@ -22,14 +22,25 @@ namespace Welririx.UI.Web
         /// <summary>Shows the arguments and, for a lookup, the records of <paramref name="recordMoniker"/>.</summary>
         public Result InitView(params object[] args) { return Show(m_strRecordMoniker, args); }
 
-        protected Result Show(string recordMoniker, object[] args)
+        /// <summary>True where the opener turns the chosen record's key into its ID itself (parcel, property).</summary>
+        protected virtual bool ReturnsKey { get { return false; } }
+
+        /// <summary>
+        /// Lists the records; the chosen row's value (the selected key) is the column
+        /// <paramref name="column"/> names, else the record's ID (what a criteria field searches),
+        /// or its key where <see cref="ReturnsKey"/>.
+        /// </summary>
+        protected Result Show(string recordMoniker, object[] args, string column = null)
         {
             SaveStateValue(m_STATE_GIVEN, GetType().FullName + "(" + string.Join(", ", (args ?? new object[0]).Select(Describe)) + ")");
             if (recordMoniker != null && DataProvider.Default.HasRecords(recordMoniker))
             {
                 var grid = new GridState();
                 grid.AddData(DataProvider.Default.Search(recordMoniker, null, null, null, true));
-                grid.PrimaryColumn = grid.Columns.Select(c => c.ID).FirstOrDefault(c => c.EndsWith("Key")) ?? grid.Columns[0].ID;
+                var record = Welririx.ServerApplication.NewComponent(recordMoniker, CurrentUser);
+                string key = "." + (ReturnsKey || record.IDColumns.Count == 0 ? record.KeyColumns[0] : record.IDColumns[0]).CommonID;
+                grid.PrimaryColumn = grid.Columns.Select(c => c.ID).FirstOrDefault(c => column != null && c.EndsWith("." + column))
+                    ?? grid.Columns.Select(c => c.ID).First(c => c.EndsWith(key));
                 SetControlValue("gridRecords", grid);
             }
             return OpenModalWindow(PageUrl, 600, 400, GetType().Name);
@@ -38,6 +49,7 @@ namespace Welririx.UI.Web
         private static string Describe(object o)
         {
             var list = o as System.Collections.IEnumerable;
+            if (o is System.Collections.DictionaryEntry) return Describe(((System.Collections.DictionaryEntry)o).Key) + "=" + Describe(((System.Collections.DictionaryEntry)o).Value);
             return o == null ? "null" : o is string || list == null ? o.ToString() : "[" + string.Join(", ", list.Cast<object>().Select(Describe)) + "]";
         }
 
@@ -58,7 +70,18 @@ namespace Welririx.Core
     /// <summary>The platform's generic record lookup: arguments are the record moniker and the bind to fill.</summary>
     public class SystemSearchPopupApplet : Welririx.UI.Web.StandInApplet
     {
-        public new Result InitView(params object[] args) { return Show(args.Length > 0 ? args[0] as string : null, args); }
+        /// <summary>The bind "Comp.Relation….Column" lists the records at the end of the relations and returns the column.</summary>
+        public new Result InitView(params object[] args)
+        {
+            string moniker = args.Length > 0 ? args[0] as string : null;
+            string[] bind = ((args.Length > 1 ? args[1] as string : null) ?? "").Split('.');
+            for (int i = 1; i < bind.Length - 1 && moniker != null && DataProvider.Default.HasRecords(moniker); i++)
+            {
+                var related = Welririx.ServerApplication.NewComponent(moniker, CurrentUser).GetProperty(bind[i]) as Welririx.Core.Business.IComponent;
+                moniker = related == null ? null : related.MonikerName;
+            }
+            return Show(moniker, args, bind.Length > 1 ? bind[bind.Length - 1] : null);
+        }
     }
 }
 
@@ -80,7 +103,11 @@ namespace Welririx.CRM
 
 namespace Welririx.Property
 {
-    public class PropertySearchPopupApplet : Welririx.UI.Web.StandInApplet { public PropertySearchPopupApplet() : base("Welririx.Property.PropertyInformation") { } }
+    public class PropertySearchPopupApplet : Welririx.UI.Web.StandInApplet
+    {
+        public PropertySearchPopupApplet() : base("Welririx.Property.PropertyInformation") { }
+        protected override bool ReturnsKey { get { return true; } }
+    }
 }
 
 namespace Welririx.AssetManagement
@@ -93,7 +120,11 @@ namespace Welririx.AssetManagement
 namespace Welririx.CDR
 {
     public class ApplicationGroupPopupApplet : Welririx.UI.Web.StandInApplet { public ApplicationGroupPopupApplet() : base("Welririx.CDR.ApplicationGroup") { } }
-    public class ParcelSearchPopupApplet : Welririx.UI.Web.StandInApplet { public ParcelSearchPopupApplet() : base("Welririx.Property.Parcel") { } }
+    public class ParcelSearchPopupApplet : Welririx.UI.Web.StandInApplet
+    {
+        public ParcelSearchPopupApplet() : base("Welririx.Property.Parcel") { }
+        protected override bool ReturnsKey { get { return true; } }
+    }
 }
 
 namespace Welririx.CDR.CodeEnforcement

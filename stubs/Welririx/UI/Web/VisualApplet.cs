@@ -35,7 +35,7 @@ namespace Welririx.UI.Web
     public class VisualApplet
     {
         private readonly Dictionary<string, object> m_oState = new Dictionary<string, object>();
-        private readonly Hashtable m_oControlValues = new Hashtable();
+        private Hashtable m_oControlValues = new Hashtable();
         private readonly VisualDelegateCollection m_oChildren = new VisualDelegateCollection();
         private VisualContext m_oContext;
 
@@ -121,6 +121,9 @@ namespace Welririx.UI.Web
             if (c != null) return c.ClientID;
             return m_oControlValues.Keys.Cast<string>().FirstOrDefault(k => k.EndsWith("_" + id)) ?? id;
         }
+
+        /// <summary>Works on the control values of the applet whose page hosts this one.</summary>
+        internal void UseControlValuesOf(VisualApplet host) { m_oControlValues = host.m_oControlValues; }
 
         public object GetControlValue(string id) { return id == null ? null : m_oControlValues[GetDecoratedName(id)]; }
 
@@ -346,6 +349,8 @@ namespace Welririx.UI.Web
     /// <summary>An applet hosted inside a <see cref="UserControlContainer"/> of another view.</summary>
     public class ContainedVisualApplet : VisualApplet
     {
+        /// <summary>None: a contained applet shows a view only where it names one.</summary>
+        protected override string PageUrl { get { return null; } }
         public UserControlContainer Container { get; private set; }
 
         public virtual Result InitViewEx(object key, UserControlContainer ucc)

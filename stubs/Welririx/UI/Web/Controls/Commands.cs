@@ -198,6 +198,8 @@ namespace Welririx.UI.Web.Controls
             if (page == null) return Result.Error("No page to load " + Url);
             Content = page.LoadControl(Url);
             Content.ID = ContentId(Destination, Url);
+            // As on joining the page, the content catches up on the page's life cycle (its controls load) before it is used.
+            if (base.Parent == null && page.Form != null) { page.Form.Controls.Add(Content); page.Form.Controls.Remove(Content); }
             Controls.Add(Content);
             return Result.Success;
         }

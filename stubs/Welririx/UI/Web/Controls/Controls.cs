@@ -228,7 +228,8 @@ namespace Welririx.UI.Web.Controls
                 foreach (GridColumn c in cols)
                 {
                     string name = row.Table.Columns.Contains(c.ID) ? c.ID : c.Bind;
-                    w.Write("<td>" + (name != null && row.Table.Columns.Contains(name) ? Enc(row[name]) : "") + "</td>");
+                    // A cell shows its value as HTML: the module puts links into cells (GIS info).
+                    w.Write("<td>" + (name != null && row.Table.Columns.Contains(name) ? Convert.ToString(row[name]) : "") + "</td>");
                 }
                 w.Write("</tr>");
             }
@@ -275,6 +276,8 @@ namespace Welririx.UI.Web.Controls
             string stateKey = "__UCC_" + UniqueID;
             if (AppletId == null && parent != null) AppletId = parent.GetStateValue<string>(stateKey);
             var applet = AppletHost.Get(AppletId) as ContainedVisualApplet;
+            // A container that names no applet yet (it names it on its load, or code fills it) has nothing to load.
+            if (applet == null && string.IsNullOrEmpty(AppletMoniker)) return Result.Success;
             Result r = Result.Success;
             if (applet == null)
             {

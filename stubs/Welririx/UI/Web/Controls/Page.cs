@@ -147,7 +147,11 @@ namespace Welririx.UI.Web.Controls
                 Applet.ControlValues[kv[0]] = Control(kv[0]) is Tree ? (object)new TreeSelectionState { ActionNodeId = kv[1] } : kv[1];
             }
             parts = parts.Where(x => !x.StartsWith("@")).ToArray();
-            MethodInfo m = Applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+            // A container as the source: the handler is its contained applet's, over the page's values.
+            var container = source > 0 ? Control(handler.Substring(0, source)) as UserControlContainer : null;
+            VisualApplet target = container == null ? Applet : AppletHost.Get(container.AppletId) ?? Applet;
+            target.UseControlValuesOf(Applet);
+            MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
                 .Where(x => x.Name == parts[0])
                 .OrderBy(x => Math.Abs(x.GetParameters().Length - (parts.Length - 1))).FirstOrDefault();
             if (m == null) return Result.Error("No handler " + parts[0]);
@@ -157,9 +161,11 @@ namespace Welririx.UI.Web.Controls
                 if (ps[i].ParameterType == typeof(Welririx.Core.Business.ComponentList)) args[i] = Map.SelectedComponents(Applet, (string)args[i]);
             if (ps.Length == 1 && ps[0].ParameterType == typeof(Welririx.Core.Business.ComponentList) && args.Length == 0)
                 args = new object[] { Map.SelectedComponents(Applet, "mapMain") };
+            if (ps.Length == 1 && ps[0].ParameterType == typeof(Welririx.Core.Business.IComponent) && args.Length == 0)
+                args = new object[] { Map.SelectedComponents(Applet, "mapMain").FirstOrDefault() };
             try
             {
-                return m.Invoke(Applet, AppletHost.FitArguments(m, args)) as Result ?? Result.Success;
+                return m.Invoke(target, AppletHost.FitArguments(m, args)) as Result ?? Result.Success;
             }
             catch (TargetInvocationException ex)
             {
