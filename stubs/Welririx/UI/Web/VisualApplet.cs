@@ -199,8 +199,8 @@ namespace Welririx.UI.Web
             return AddCommand(new CmdOpenWindow(AppletHost.Url(url, InstanceId), true) { Title = title });
         }
 
-        public Result CloseView() { return CloseModalView(true); }
-        public Result CloseModalView() { return CloseModalView(true); }
+        public Result CloseView() { return CloseModalView(false); }
+        public Result CloseModalView() { return CloseModalView(false); }
 
         /// <summary>Closes the latest view; when none is left, the applet is done and its opener's delegate runs with the values.</summary>
         public Result CloseModalView(bool callDelegate, params object[] values)
