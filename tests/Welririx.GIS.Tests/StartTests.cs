@@ -1,3 +1,8 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Web;
+using System.Web.Compilation;
 using Xunit;
 
 namespace Welririx.GIS.Tests
@@ -11,6 +16,21 @@ namespace Welririx.GIS.Tests
             {
                 Site.Open<MainApplet>();
                 Assert.Contains("class=\"wx-nav\"", Site.Html);
+            });
+        }
+
+        [Fact]
+        public void EveryViewCompiles()
+        {
+            WebHost.Run(() =>
+            {
+                Site.Open<MainApplet>();
+                string root = HttpRuntime.AppDomainAppPath;
+                var failed = Directory.GetFiles(root, "*.as?x", SearchOption.AllDirectories)
+                    .Select(f => "~/" + f.Substring(root.Length).TrimStart('/'))
+                    .Select(v => { try { BuildManager.GetCompiledType(v); return null; } catch (Exception ex) { return v + ": " + ex.Message; } })
+                    .Where(e => e != null).ToList();
+                Assert.True(failed.Count == 0, string.Join("\n", failed));
             });
         }
 
