@@ -321,7 +321,7 @@ namespace Welririx.GIS.Tests
             { "CDR.CodeEnforcement.Case ebSerivceRequest>OnServiceRequestPopup 1", "SRLookupLite() => 1002" },
             { "CDR.CodeEnforcement.Case ebCaseStatus>OnApplicationStatusPopup 2 EBCaseType=ZONING", "CaseStatusCodeAppPopup(True, ZONING, True) => CLOSED" },
             { "CDR.CodeEnforcement.Case ebMilestsone>OnMileStonePopup 0 EBCaseType=ZONING", "CaseProcessStatePopup(True, 5) => PENDING" },
-            { "WorkManagement.WorkOrder ebArea>OnPopupAreaSelected 1 AssetControl1\\$ddl=300", "SystemSearchPopup(AssetManagement.Hydrant, Hydrant.Area.Code) => " },
+            { "WorkManagement.WorkOrder ebArea>OnPopupAreaSelected 1 AssetControl1\\$ddl=300", "SystemSearchPopup(AssetManagement.Hydrant, Hydrant.Area.Code) => S" },
             { "WorkManagement.WorkOrder ebSubArea>OnPopupSubAreaSelected 1 AssetControl1\\$ddl=100", "SystemSearchPopup(Property.Address, Address.SubArea.Code) => S" },
             { "Billing.Account ebWaterMeterID>OnClickWaterMeterPopup 1", "AssetControl_Generic(, Water Meter, 1) => RD-002" },
             { "CDR.BusinessLicense.LicenseApplication ebLicenseCategory>OnLicenseCategoryPopup 1 ebApplType=FOOD", "LicenseFilterCodePopup(4, FOOD, ) => RETAIL" },
