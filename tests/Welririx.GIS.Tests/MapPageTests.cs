@@ -327,7 +327,6 @@ namespace Welririx.GIS.Tests
             { "CDR.BusinessLicense.LicenseApplication ebLicenseCategory>OnLicenseCategoryPopup 1 ebApplType=FOOD", "LicenseFilterCodePopup(4, FOOD, ) => RETAIL" },
             { "CDR.BusinessLicense.LicenseApplication ebEndorsementType>OnEndorsementTypePopup 1 ebApplType=FOOD", "LicenseEndorsementPopup(True, FOOD) => 2" },
             { "CDR.BusinessLicense.LicenseApplication ebProcessState>OnMileStonePopup 1 ebApplType=FOOD", "LicenseProcessStatePopup(True, 3) => ISSUED" },
-            { "CDR.CodeEnforcement.Review ebCaseType>ShowReviewCaseTypePopup 0", "SystemSearchPopup(~/Core/MapDrawerApplet/CaseReviewCaseTypePopup.ascx, null) => " },
         };
 
         [Fact]
@@ -347,6 +346,22 @@ namespace Welririx.GIS.Tests
                     return given.Substring(given.LastIndexOf('.', given.IndexOf('(')) + 1) + " => " + applet.GetControlValue(source);
                 });
                 Assert.Equal(Enumerable.Range(0, s_astrPopups.GetLength(0)).Select(i => s_astrPopups[i, 1]), found);
+            });
+        }
+
+        [Fact]
+        public void TheCaseTypeSearchWindowFillsTheReviewsCaseTypeField()
+        {
+            WebHost.Run(() =>
+            {
+                var applet = WithSearchType("CDR.CodeEnforcement.Review");
+                Press(applet, "ADVANCED");
+                Post(applet, "ebCaseType>ShowReviewCaseTypePopup");
+                var window = AppletHost.Get(applet.GetChildDelegates().Last().AppletID);
+                Site.Get(window);
+                Site.Post(window, "PerformSearch", Field("ebCaseType", "NUI%"));
+                Site.Post(window, "OnOK", Select("gridSearchResults", 0));
+                Assert.Equal("NUISANCE", applet.GetControlValueContaining("ebCaseType"));
             });
         }
 

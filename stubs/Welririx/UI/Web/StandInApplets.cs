@@ -85,6 +85,38 @@ namespace Welririx.Core
     }
 }
 
+namespace Welririx.Core
+{
+    /// <summary>The platform's search window around a module's search control: search, choose a row, OK.</summary>
+    public class CustomSearchPopupApplet : Welririx.Search.SearchApplet
+    {
+        private const string m_STATE_CONTROL = "CONTROL";
+        protected override string PageUrl { get { return "~/Stubs/CustomSearch.aspx"; } }
+
+        public Result InitView(string controlUrl)
+        {
+            SaveStateValue(m_STATE_CONTROL, controlUrl);
+            return OpenModalWindow(PageUrl, 600, 400);
+        }
+
+        protected override Result InitialLoad()
+        {
+            Welririx.UI.Web.Controls.CmdSwapView swap;
+            return SwapView("customSearch", GetStateValue<string>(m_STATE_CONTROL), out swap);
+        }
+
+        /// <summary>Hands on the chosen row; its value is the row's first column.</summary>
+        public Result OnOK()
+        {
+            var grid = GetControlValueContaining<GridState>("gridSearchResults");
+            if (grid != null && grid.Columns.Count > 0) grid.PrimaryColumn = grid.Columns[0].ID;
+            return CloseModalView(true, grid);
+        }
+
+        public Result OnCancel() { return CloseModalView(false); }
+    }
+}
+
 namespace Welririx.Core.Reporting
 {
     public class AdhocReportingApplet : Welririx.UI.Web.StandInApplet { }

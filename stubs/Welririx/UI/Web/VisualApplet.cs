@@ -276,7 +276,7 @@ namespace Welririx.UI.Web
 
         public Result OpenCustomSearchWindow(EventDelegate onClose, bool modal, bool single, string controlUrl)
         {
-            return CallChildApplet("Welririx.Core.SystemSearchPopupApplet", onClose, controlUrl, null);
+            return CallChildApplet("Welririx.Core.CustomSearchPopupApplet", onClose, controlUrl);
         }
 
         public VisualDelegate FindChild(string idOrMoniker)
