@@ -19,8 +19,7 @@ namespace Welririx.GIS.Tests
         /// <summary>The map shows the records' markers, all selected (as the user's map selection).</summary>
         public static BrowserApplet Open(string moniker, params object[] keys)
         {
-            var applet = Site.Open<BrowserApplet>(true);
-            Assert.Contains("You are not licensed to use the map.", Site.Html);
+            var applet = Site.OpenBehindLicence<BrowserApplet>(true);
             var app = new MapApplication(applet.CurrentUser);
             Assert.True(app.InitMapState(applet.GetStateValue("MAPDRAWERID") as string, applet.GetStateValue("MAPDRAWERITEMID") as string,
                 keys.Select(k => Record(moniker, k)).ToList(), true).IsSuccess);
@@ -52,7 +51,7 @@ namespace Welririx.GIS.Tests
         {
             WebHost.Run(() =>
             {
-                Site.Open<BrowserApplet>(false);
+                Site.OpenBehindLicence<BrowserApplet>(false);
                 Assert.DoesNotContain("btnMyWelririx", Site.Html);
                 Assert.Contains("id=\"btnClose\"", Site.Html);
                 var applet = Browser.Open("Welririx.CRM.ServiceRequest");
@@ -215,7 +214,7 @@ namespace Welririx.GIS.Tests
         {
             WebHost.Run(() =>
             {
-                var map = Site.Open<MainMapApplet>();
+                var map = Site.OpenBehindLicence<MainMapApplet>();
                 object[] closed = null;
                 EventDelegate onClose = v => { closed = v; return Result.Success; };
                 map.CallChildApplet("Welririx.GIS.BufferApplet", onClose, State(new BufferApplet(), "x=205&y=75"));
@@ -321,7 +320,7 @@ namespace Welririx.GIS.Tests
         {
             WebHost.Run(() =>
             {
-                var applet = Site.Open<MainMapApplet>();
+                var applet = Site.OpenBehindLicence<MainMapApplet>();
                 Site.Post(applet, "OnSelectSearchType", "ddbCommonItems=Welririx.CRM.ServiceRequest");
                 Assert.Contains("$ebQuickSearchStName\"", Site.Html);
                 var address = AppletHost.Get(applet.FindChild("Welririx.GIS.AddressCriteriaApplet").AppletID);

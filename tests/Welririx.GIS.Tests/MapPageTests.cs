@@ -20,8 +20,7 @@ namespace Welririx.GIS.Tests
         /// <summary>Opens the map (the licence refuses it) and sets the map state its load would have set from what InitView saved.</summary>
         public static MainMapApplet Open(params object[] initArgs)
         {
-            var applet = Site.Open<MainMapApplet>(initArgs);
-            Assert.Contains("You are not licensed to use the map.", Site.Html);
+            var applet = Site.OpenBehindLicence<MainMapApplet>(initArgs);
             var app = new MapApplication(applet.CurrentUser);
             Assert.True(app.InitMapState(applet.GetStateValue("MAPDRAWERID") as string, applet.GetStateValue("MAPDRAWERITEMID") as string,
                 applet.GetStateValue("INITCOMPS") as List<IComponent>, true).IsSuccess);

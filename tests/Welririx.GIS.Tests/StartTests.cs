@@ -41,6 +41,8 @@ namespace Welririx.GIS.Tests
             {
                 var applet = Site.Open<MainMapApplet>();
                 Assert.Contains("You are not licensed to use the map.", Site.Html);
+                Site.Post(applet, "OnSearchClick|SIMPLE");
+                Assert.Contains("Close the message first", Site.Html);
                 Site.Post(applet, "OnMessageBoxClosed");
                 Assert.Contains("data-cmd=\"CloseView\"", Site.Html);
                 Assert.Empty(applet.Views);

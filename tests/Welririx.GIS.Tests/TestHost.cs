@@ -81,6 +81,15 @@ namespace Welririx.GIS.Tests
             return applet;
         }
 
+        /// <summary>Opens a map page, which the licence refuses, and begins behind the check: the refusal's message is taken away.</summary>
+        public static T OpenBehindLicence<T>(params object[] initArgs) where T : VisualApplet
+        {
+            var applet = Open<T>(initArgs);
+            Xunit.Assert.Contains("You are not licensed to use the map.", Html);
+            applet.ClearStateValue(Welririx.UI.Web.Controls.CmdShowMessageBox.CloseStateKey);
+            return applet;
+        }
+
         public static string Get(VisualApplet applet) { return Request(applet, null); }
 
         /// <summary>Posts the form: the handler ("Method|arg") and control fields ("name=value").</summary>

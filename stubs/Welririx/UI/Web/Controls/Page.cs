@@ -147,6 +147,9 @@ namespace Welririx.UI.Web.Controls
                 Applet.ControlValues[kv[0]] = Control(kv[0]) is Tree ? (object)new TreeSelectionState { ActionNodeId = kv[1] } : kv[1];
             }
             parts = parts.Where(x => !x.StartsWith("@")).ToArray();
+            // An open message box with a close handler is modal: only its OK goes through.
+            if (Applet.GetStateValue(CmdShowMessageBox.CloseStateKey) != null && parts[0] != CmdShowMessageBox.CloseHandler)
+                return Result.Error("Close the message first");
             // A container as the source: the handler is its contained applet's, over the page's values.
             var container = source > 0 ? Control(handler.Substring(0, source)) as UserControlContainer : null;
             VisualApplet target = container == null ? Applet : AppletHost.Get(container.AppletId) ?? Applet;
