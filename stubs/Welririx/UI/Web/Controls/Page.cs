@@ -76,7 +76,7 @@ namespace Welririx.UI.Web.Controls
         {
             base.OnInit(e);
             VisualApplet applet = AppletHost.Get(Request.QueryString["appletid"]);
-            if (applet == null) return;
+            if (applet == null || applet.Views.Count == 0) return;
             Bind(applet);
             foreach (KeyValuePair<string, string> swap in applet.SwappedViews.ToList())
             {
