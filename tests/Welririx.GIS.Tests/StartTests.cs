@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Compilation;
+using Welririx.UI.Web;
 using Xunit;
 
 namespace Welririx.GIS.Tests
@@ -46,6 +47,13 @@ namespace Welririx.GIS.Tests
                 Site.Post(applet, "OnMessageBoxClosed");
                 Assert.Contains("data-cmd=\"CloseView\"", Site.Html);
                 Assert.Empty(applet.Views);
+
+                // A view's first request is its initial load even when it is posted.
+                var posted = (MainMapApplet)AppletHost.Create(typeof(MainMapApplet).FullName, null);
+                AppletHost.CallInitView(posted, new object[0]);
+                Site.Post(posted, "OnSearchClick|SIMPLE");
+                Assert.Contains("You are not licensed to use the map.", Site.Html);
+                Assert.DoesNotContain("proposeToast", Site.Html);
             });
         }
     }

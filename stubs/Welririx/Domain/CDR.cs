@@ -7,15 +7,6 @@ namespace Welririx.CDR
     /// <summary>Product families; Case, Plan and LandUse are other callers' names for CodeEnforcement, Planning and Use.</summary>
     public enum CDRProductFamily { Unknown, Building, BusinessLicense, CodeEnforcement, Planning, Project, TradeLicense, Use, Case, Plan, LandUse }
 
-    public static class CDRProductFamilies
-    {
-        /// <summary>The family as records name it (ApplicationGroup.Family): "CodeEnforcement" for Case.</summary>
-        public static string RecordFamily(CDRProductFamily f)
-        {
-            return f == CDRProductFamily.Case ? "CodeEnforcement" : f == CDRProductFamily.Plan ? "Planning" : f == CDRProductFamily.LandUse ? "Use" : f.ToString();
-        }
-    }
-
     public interface IApplication { int ApplicationKey { get; set; } }
     public interface IApplicationGroup { int ApplicationGroupKey { get; set; } }
 

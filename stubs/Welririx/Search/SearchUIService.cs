@@ -116,7 +116,7 @@ namespace Welririx.Search.Service
         {
             if (root == null || initialValues == null) return;
             var ops = initialValues.Flatten().OfType<IDOperativeByCommonID>().Where(o => o.Value != null).ToList();
-            foreach (Control c in Descendants(root).Where(c => c is ISearchableControl && c is IValueControl && !(c is SearchRange)))
+            foreach (Control c in ControlFinder.All(root).Where(c => c is ISearchableControl && c is IValueControl && !(c is SearchRange)))
             {
                 IDOperativeByCommonID op = ops.FirstOrDefault(o => string.Equals(o.QualifiedCommonID, ((ISearchableControl)c).Bind, StringComparison.OrdinalIgnoreCase));
                 if (op != null) ((IValueControl)c).Value = op.Value;
@@ -126,12 +126,7 @@ namespace Welririx.Search.Service
         /// <summary>Prepares a results view for a new search: its grids are emptied.</summary>
         public static void FormatControlsForSearching(Control root)
         {
-            if (root != null) foreach (Grid g in Descendants(root).OfType<Grid>()) g.State.ClearData();
-        }
-
-        private static IEnumerable<Control> Descendants(Control root)
-        {
-            return root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+            if (root != null) foreach (Grid g in ControlFinder.All(root).OfType<Grid>()) g.State.ClearData();
         }
 
         private static List<XElement> Bound(XElement data)

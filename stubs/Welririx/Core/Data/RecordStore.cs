@@ -27,7 +27,6 @@ namespace Welririx.Core.Data
     /// <summary>What <c>IComponent.GetTheSchemaTable()</c> returns.</summary>
     public class SchemaTable
     {
-        public string TableName { get; internal set; }
         public SchemaColumnCollection Columns { get; internal set; }
         /// <summary>Physical names of the primary key columns.</summary>
         public List<string> PrimaryKeyColl { get; internal set; }
@@ -71,7 +70,7 @@ namespace Welririx.Core.Data
         {
             var cols = new SchemaColumnCollection();
             cols.AddRange(Columns);
-            return new SchemaTable { TableName = Table, Columns = cols, PrimaryKeyColl = new List<string> { Column(Key).Name } };
+            return new SchemaTable { Columns = cols, PrimaryKeyColl = new List<string> { Column(Key).Name } };
         }
     }
 

@@ -57,6 +57,8 @@ namespace Welririx.UI.Web
         public Welririx.UI.Web.Controls.Page Page { get; set; }
         /// <summary>The page this applet shows (app-relative URL), the latest last.</summary>
         public List<string> Views { get; } = new List<string>();
+        /// <summary>The views (app-relative paths) that have had their initial load.</summary>
+        internal HashSet<string> LoadedViews { get; } = new HashSet<string>();
         /// <summary>Swapped-in views by destination, re-created on every request.</summary>
         public Dictionary<string, string> SwappedViews { get; } = new Dictionary<string, string>();
         /// <summary>The binds of the bound controls the last page showed, by client id.</summary>
@@ -95,10 +97,9 @@ namespace Welririx.UI.Web
         }
 
         internal Result RunSetDefaultValues() { return SetDefaultValues(); }
-        internal Result RunInitialLoad() { return RetrieveStateSettings() + InitialLoad(); }
+        internal Result RunInitialLoad() { return InitialLoad(); }
         internal Result RunRetrieve() { return RetrieveStateSettings(); }
         internal void RunSave(bool final) { SaveStateSettings(final); }
-        internal void RunCleanUp() { CleanUpStateSettings(); }
 
         #endregion
 
@@ -351,11 +352,9 @@ namespace Welririx.UI.Web
     {
         /// <summary>None: a contained applet shows a view only where it names one.</summary>
         protected override string PageUrl { get { return null; } }
-        public UserControlContainer Container { get; private set; }
 
         public virtual Result InitViewEx(object key, UserControlContainer ucc)
         {
-            Container = ucc;
             return Result.Success;
         }
     }

@@ -23,12 +23,12 @@ namespace Welririx.UI.Web.Controls
         public string Bind_AssetTypeCode { get; set; }
         public int AssetTypeValue { get; set; }
         public AssetControlRenderMode DisplayMode { get; set; }
-        public bool ContentLoaded { get; private set; }
 
         /// <summary>The asset types the control offers (all types of the record store).</summary>
         public IEnumerable<IAssetType> GetAssets() { return BaseClassUtil.GetAssetTypes(); }
 
-        public void LoadAssetContent() { ContentLoaded = true; }
+        /// <summary>The control renders its content from its settings, so there is nothing to load ahead.</summary>
+        public void LoadAssetContent() { }
 
         public object Value { get { return AssetTypeValue; } set { AssetTypeValue = Converter.CastToInt(value); } }
 
@@ -48,10 +48,7 @@ namespace Welririx.UI.Web.Controls
     }
 
     /// <summary>Areas of a generated image that link somewhere (none in the stand-in's images).</summary>
-    public class ClientImageMap
-    {
-        public List<string> Areas { get; } = new List<string>();
-    }
+    public class ClientImageMap { }
 
     /// <summary>A page that answers with a generated PNG image.</summary>
     public abstract class ImageGenerator : System.Web.UI.Page

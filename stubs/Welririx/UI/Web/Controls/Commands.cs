@@ -86,10 +86,9 @@ namespace Welririx.UI.Web.Controls
 
     public class CmdSetPageLevelMsg : Command
     {
-        public CmdSetPageLevelMsg(string title, string message, bool isError) { Title = title; Message = message; IsError = isError; }
+        public CmdSetPageLevelMsg(string title, string message, bool isError) { Title = title; Message = message; }
         public string Title { get; private set; }
         public string Message { get; private set; }
-        public bool IsError { get; private set; }
         protected override void Render(HtmlTextWriter w) { Write(w, "PageLevelMsg", Enc(Title + " " + Message)); }
     }
 
@@ -149,12 +148,11 @@ namespace Welririx.UI.Web.Controls
         public CmdAddTreeNode(string treeId, string parentId, TreeNodeWeb node) : this(treeId, parentId, node, true) { }
         public CmdAddTreeNode(string treeId, string parentId, TreeNodeWeb node, bool hasChildren)
         {
-            TreeId = treeId; ParentId = parentId; Node = node; HasChildren = hasChildren;
+            TreeId = treeId; ParentId = parentId; Node = node;
         }
         public string TreeId { get; private set; }
         public string ParentId { get; private set; }
         public TreeNodeWeb Node { get; private set; }
-        public bool HasChildren { get; private set; }
 
         protected override void Render(HtmlTextWriter w)
         {

@@ -221,16 +221,12 @@ namespace Welririx.UI.Web.Controls
             w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$rows\" value=\"" + State.Data.Count + "\"/><table id=\"" + ClientID + "\" class=\"wx-grid\"><tr><th></th>");
             foreach (GridColumn c in cols) w.Write("<th>" + Enc(c.Text ?? c.ID) + "</th>");
             w.Write("</tr>");
-            for (int i = 0; i < State.Data.Table.Rows.Count; i++)
+            GridState.GridRowCollection rows = State.Rows;
+            for (int i = 0; i < rows.Count; i++)
             {
-                DataRow row = State.Data.Table.Rows[i];
                 w.Write("<tr><td><input type=\"checkbox\" name=\"" + UniqueID + "$sel\" value=\"" + i + "\"" + (State.SelectedIndexes.Contains(i) ? " checked=\"checked\"" : "") + "/></td>");
-                foreach (GridColumn c in cols)
-                {
-                    string name = row.Table.Columns.Contains(c.ID) ? c.ID : c.Bind;
-                    // A cell shows its value as HTML: the module puts links into cells (GIS info).
-                    w.Write("<td>" + (name != null && row.Table.Columns.Contains(name) ? Convert.ToString(row[name]) : "") + "</td>");
-                }
+                // A cell shows its value as HTML: the module puts links into cells (GIS info).
+                foreach (GridColumn c in cols) w.Write("<td>" + Convert.ToString(rows[i].Cells[c.ID].Value) + "</td>");
                 w.Write("</tr>");
             }
             w.Write("</table>");

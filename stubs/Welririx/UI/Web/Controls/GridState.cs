@@ -35,7 +35,6 @@ namespace Welririx.UI.Web.Controls
         public List<GridColumn> Columns { get { return m_oColumns; } }
         public DataView Data { get { return m_oTable.DefaultView; } }
         public List<int> SelectedIndexes { get { return m_oSelected; } }
-        public bool NeedsRefresh { get; private set; }
 
         /// <summary>The key (primary column value) of the first selected row, or null.</summary>
         public object SelectedKey
@@ -55,7 +54,7 @@ namespace Welririx.UI.Web.Controls
 
         public void AddColumn(GridColumn column) { m_oColumns.Add(column); }
         public void ClearColumns() { m_oColumns.Clear(); }
-        public void Refresh(bool clearSelection) { NeedsRefresh = true; if (clearSelection) m_oSelected.Clear(); }
+        public void Refresh(bool clearSelection) { if (clearSelection) m_oSelected.Clear(); }
 
         public Result ClearData() { m_oTable = new DataTable(); m_oSelected.Clear(); return Result.Success; }
 

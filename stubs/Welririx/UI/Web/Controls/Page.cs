@@ -96,7 +96,9 @@ namespace Welririx.UI.Web.Controls
             base.OnLoadComplete(e);
             if (Applet == null) return;
             Result r = Applet.RunRetrieve();
-            if (!IsPostBack && Request.HttpMethod != "POST")
+            // A view's first request is its initial load, even when it is posted: no handler runs
+            // before the applet has loaded the view.
+            if ((!IsPostBack && Request.HttpMethod != "POST") | Applet.LoadedViews.Add(AppRelativeVirtualPath))
             {
                 r += Applet.RunSetDefaultValues();
                 r += Applet.RunInitialLoad();
