@@ -66,8 +66,8 @@ namespace Welririx.GIS
 
         private static List<int> Keys(string p_strList)
         {
-            int l_iKey;
-            return p_strList.Split(',').Where(s => int.TryParse(s.Trim(), out l_iKey)).Select(s => int.Parse(s.Trim())).ToList();
+            return p_strList.Split(',').Select(s => { int l_iKey; return int.TryParse(s.Trim(), out l_iKey) ? (int?)l_iKey : null; })
+                .Where(k => k.HasValue).Select(k => k.Value).ToList();
         }
     }
 }

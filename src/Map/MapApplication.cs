@@ -58,6 +58,8 @@ namespace Welririx.GIS
                 : Settings.Datasets.Select(ToDataset).Where(d => d.Moniker == p_strMoniker).ToList();
         }
 
+        internal bool HasDataset(string p_strMoniker) { return DatasetsFor(p_strMoniker).Count > 0; }
+
         /// <summary>Configuration elements at a path, e.g. "DRAWERS/DRAWER".</summary>
         internal List<XmlElement> Elements(string p_strPath)
         {
@@ -117,7 +119,7 @@ namespace Welririx.GIS
         /// <summary>True for an asset record whose moniker a dataset holds.</summary>
         public static bool IsConfiguredAsset(IComponent p_oComp)
         {
-            return p_oComp != null && p_oComp.MonikerName.StartsWith("Welririx.AssetManagement.") && new MapService().DatasetsFor(p_oComp.MonikerName).Count > 0;
+            return p_oComp != null && p_oComp.MonikerName.StartsWith("Welririx.AssetManagement.") && new MapService().HasDataset(p_oComp.MonikerName);
         }
 
         #endregion
@@ -168,7 +170,7 @@ namespace Welririx.GIS
             IEnumerable<string> l_lstNames = l_oItem != null ? MapXml.Names(l_oItem.GetAttribute("layers")) : MapService.Settings.Datasets.Select(d => d.Name);
             foreach (MapDataset l_oDataset in l_lstNames.Select(MapService.GetDataset).Where(d => d != null))
             {
-                State.Layers.Add(new MapLayer { Name = l_oDataset.Name, Dataset = l_oDataset.Alias, IsFeature = l_oDataset.IsFeature, IsOverlay = !l_oDataset.IsFeature, Visible = true });
+                State.Layers.Add(new MapLayer { Name = l_oDataset.Name, Dataset = l_oDataset.Alias, IsFeature = l_oDataset.IsFeature, Visible = true });
                 l_oFull.IncludePoints(l_oDataset.Features.SelectMany(f => f.Points).ToList(), 0, 0);
             }
             double[] l_adExtent = MapXml.Names(MapXml.Attr(l_oItem, "extent").Replace(' ', ',')).Select(MapXml.Num).ToArray();
@@ -269,7 +271,7 @@ namespace Welririx.GIS
             switch (State.Event.Type)
             {
                 case MapEventType.Identify:
-                    State.Event.Response.ObjValue = l_lstLayers.Select(l => Hits(l, l_oRequest.Point)).FirstOrDefault(h => h.Count > 0) ?? new List<MapFeature>();
+                    State.Event.Response.ObjValue = TopHits(l_lstLayers, l_oRequest.Point) ?? new List<MapFeature>();
                     return Result.Success;
                 case MapEventType.IdentifyAll:
                     State.Event.Response.ObjValue = l_lstLayers.ToDictionary(l => l.Name, l => (IList<MapFeature>)Hits(l, l_oRequest.Point));
@@ -282,6 +284,12 @@ namespace Welririx.GIS
         }
 
         /// <summary>Features of the layer within the pick tolerance of the point, nearest first.</summary>
+        /// <summary>The hits of the first of the layers that has any; null if none has.</summary>
+        private List<MapFeature> TopHits(List<MapLayer> p_lstLayers, MapPoint p_oPoint)
+        {
+            return p_lstLayers.Select(l => Hits(l, p_oPoint)).FirstOrDefault(h => h.Count > 0);
+        }
+
         private List<MapFeature> Hits(MapLayer p_oLayer, MapPoint p_oPoint)
         {
             MapDataset l_oDataset = MapService.GetDataset(p_oLayer.Name);
@@ -299,7 +307,7 @@ namespace Welririx.GIS
 
             List<MapFeature> l_lstSelection = !string.IsNullOrEmpty(p_oRequest.FeatureID) && !string.IsNullOrWhiteSpace(p_oRequest.Layer)
                 ? MapService.GetDataset(p_lstLayers[0].Name).Features.Where(f => f.ID == p_oRequest.FeatureID).ToList()
-                : p_oRequest.Point == null ? new List<MapFeature>() : p_lstLayers.Select(l => Hits(l, p_oRequest.Point)).FirstOrDefault(h => h.Count > 0)
+                : p_oRequest.Point == null ? new List<MapFeature>() : TopHits(p_lstLayers, p_oRequest.Point)
                 ?? new List<MapFeature> { new MapFeature("", "", MapFeatureType.Point, new List<MapField> { new MapField("SHAPE", MapFieldType.Geometry, new List<MapPoint> { p_oRequest.Point }) }) };
             if (l_lstSelection.Count == 0) return Result.Error("Nothing is selected to buffer");
 
@@ -384,7 +392,7 @@ namespace Welririx.GIS
         /// <summary>True when a dataset holds features of records of the moniker.</summary>
         public bool HasDataset(string p_strMoniker)
         {
-            return MapService.DatasetsFor(p_strMoniker).Count > 0;
+            return MapService.HasDataset(p_strMoniker);
         }
 
         /// <summary>The record property path behind a locating property.</summary>

@@ -203,7 +203,7 @@ namespace Welririx.GIS
         public string Name { get; set; }
         public string Dataset { get; set; }
         public bool IsFeature { get; set; }
-        public bool IsOverlay { get; set; }
+        public bool IsOverlay { get { return !IsFeature; } }
         public bool Visible { get; set; }
         public MapObjectState State { get; set; }
     }

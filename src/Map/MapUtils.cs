@@ -36,7 +36,7 @@ namespace Welririx.GIS
             MapService l_oService = new MapService();
             List<string> l_lstProperties = new List<string>();
             if (p_oComp == null) return l_lstProperties.ToArray();
-            if (l_oService.DatasetsFor(p_oComp.MonikerName).Count > 0) l_lstProperties.Add("__this__");
+            if (l_oService.HasDataset(p_oComp.MonikerName)) l_lstProperties.Add("__this__");
             l_lstProperties.AddRange(l_oService.LocatorsFor(p_oComp.MonikerName).Select(l => l.GetAttribute("property")));
             return l_lstProperties.ToArray();
         }
