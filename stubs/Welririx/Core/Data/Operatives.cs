@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Welririx.Core.Extensions;
 using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 
@@ -74,8 +75,7 @@ namespace Welririx.Core.Data
         /// <summary>The operatives with those of nested groups, depth first.</summary>
         internal IEnumerable<IDOperative> Flatten()
         {
-            return m_oItems.SelectMany(op => new[] { op }.Concat(op is IDOpNestCollection ? ((IDOpNestCollection)op).Collection.Flatten()
-                : op is DBOperativeCollection ? ((DBOperativeCollection)op).Flatten() : Enumerable.Empty<IDOperative>()));
+            return m_oItems.Descendants(op => op is IDOpNestCollection ? ((IDOpNestCollection)op).Collection : op as DBOperativeCollection);
         }
 
         public IEnumerator<IDOperative> GetEnumerator() { return m_oItems.GetEnumerator(); }
