@@ -433,6 +433,19 @@ namespace Welririx.GIS.Tests
         }
 
         [Fact]
+        public void AnAssetTypeFindsTheApplicationsLinkedToSuchAssetsAndThoseAtTheirAddresses()
+        {
+            WebHost.Run(() =>
+            {
+                // Licence 201 has hydrant HY-010 as a linked location; 203 is at the address of a hydrant.
+                var applet = WithSearchType("CDR.BusinessLicense.LicenseApplication");
+                Press(applet, "ADVANCED");
+                Press(applet, "AdvancedSearch", Field("ddbLocationType", "Y"), Field("assetControl\\$ddl", "300"));
+                Assert.Equal(new[] { "201", "203" }, Keys(applet).OrderBy(k => k));
+            });
+        }
+
+        [Fact]
         public void TheQuickAndAdvancedAssetInspectionSearchesNeedATypeCodeAboveOne()
         {
             WebHost.Run(() =>

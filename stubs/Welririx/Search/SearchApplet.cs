@@ -81,6 +81,31 @@ namespace Welririx.AssetManagement
         }
     }
 
+    /// <summary>The applet of an asset control with a chosen asset type: the search conditions of those assets.</summary>
+    public class AssetControl_AssetApplet : ContainedVisualApplet
+    {
+        public int AssetType { get; set; }
+
+        /// <summary>
+        /// Under an associated-properties path: their asset is of the type; under a record's own
+        /// path: its address is one of the addresses of assets of the type.
+        /// </summary>
+        public override Result GetSearchParams(System.Collections.IDictionaryEnumerator values, string family, string path, object selects, Welririx.Core.Data.DBOperativeCollection operatives, object unions, bool required = false)
+        {
+            if (path.EndsWith(".AssociatedProperties"))
+            {
+                operatives.Add(new IDOperativeByCommonID(family, path + ".Asset.AssetType", ComparisonOperator.Equal, AssetType));
+                return Result.Success;
+            }
+            var where = new Welririx.Core.Data.DBOperativeCollection();
+            where.Add(new IDOperativeByCommonID("AssetManagement", "Asset.AssetType", ComparisonOperator.Equal, AssetType));
+            var addresses = Welririx.Core.Data.DataProvider.Default.Search("Welririx.AssetManagement.Asset", where, null, null, false)
+                .Rows.Cast<System.Data.DataRow>().Select(r => r["AddressKey"]).Where(k => !(k is System.DBNull)).Cast<object>().ToList();
+            operatives.Add(new IDOperativeByCommonID(family, path + ".Address.AddressKey", ComparisonOperator.OneOf, addresses));
+            return Result.Success;
+        }
+    }
+
     public class LookupServiceInspApplet : Welririx.Search.SearchApplet
     {
         protected override string PageUrl { get { return "~/Stubs/InspectionLookup.ascx"; } }

@@ -37,6 +37,26 @@ namespace Welririx.UI.Web.Controls
             if (form[UniqueID + "$ddl"] != null) AssetTypeValue = Converter.CastToInt(form[UniqueID + "$ddl"]);
         }
 
+        /// <summary>
+        /// A chosen asset type starts the control's applet, a child of the page's applet, that
+        /// gives the search conditions of the chosen assets; no choice ends it.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            var page = Page as Page;
+            if (page == null || page.Applet == null || Page.Request.HttpMethod != "POST") return;
+            LoadPosted(Page.Request.Form);
+            string key = "__ASSETCONTROL_" + UniqueID;
+            page.Applet.RemoveChild(page.Applet.GetStateValue<string>(key));
+            page.Applet.ClearStateValue(key);
+            if (AssetTypeValue <= 1) return;
+            var child = (AssetControl_AssetApplet)AppletHost.Create(typeof(AssetControl_AssetApplet).FullName, page.Applet);
+            child.AssetType = AssetTypeValue;
+            page.Applet.AddChild(child);
+            page.Applet.SaveStateValue(key, child.InstanceId);
+        }
+
         protected override void Render(HtmlTextWriter w)
         {
             string prefix = NamingContainer is System.Web.UI.Page ? "" : NamingContainer.UniqueID + "$";
