@@ -464,6 +464,27 @@ namespace Welririx.GIS.Tests
         }
 
         [Fact]
+        public void TheZoomOfAnEmptyAdvancedSearchMarksEveryRowOfEverySearchType()
+        {
+            WebHost.Run(() =>
+            {
+                string view = System.IO.File.ReadAllText(System.Web.HttpRuntime.AppDomainAppPath + "Core/MapDrawerApplet/Search/SearchTypes.ascx");
+                var types = Regex.Matches(view, "Value=\"Welririx\\.([\\w.]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+                Assert.Equal(27, types.Count);
+                var unmarked = types.Select(type =>
+                {
+                    var applet = WithSearchType(type);
+                    Press(applet, "ADVANCED", type == "AssetManagement.AssetInspection" ? new[] { Field("SearchEdit_acQuickSearchAssetInspectiontypecodeEB", "200") } : new string[0]);
+                    Press(applet, "AdvancedSearch");
+                    string[] keys = Keys(applet);
+                    Post(applet, "OnZoomClick", Select("gridSearchResults", Enumerable.Range(0, keys.Length).ToArray()));
+                    return type + ": " + (keys.Length == 0 ? "no rows" : string.Join(",", keys.Except(Markers(applet).Select(m => m.Split(' ')[1]))));
+                }).ToList();
+                Assert.Equal(types.Select(t => t + ": "), unmarked);
+            });
+        }
+
+        [Fact]
         public void QuickSearchMarksAtMostMaxQueryCountRecords()
         {
             WebHost.Run(() =>

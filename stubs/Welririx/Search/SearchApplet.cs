@@ -109,7 +109,23 @@ namespace Welririx.AssetManagement
     public class LookupServiceInspApplet : Welririx.Search.SearchApplet
     {
         protected override string PageUrl { get { return "~/Stubs/InspectionLookup.ascx"; } }
-        public Result InitialLoadExternal() { return InitialLoad(); }
+
+        /// <summary>
+        /// Loads the view where the host moved its criteria (the group box's children) and grid.
+        /// The host's page moves them there again on later requests.
+        /// </summary>
+        public Result InitialLoadExternal()
+        {
+            System.Web.UI.Control grid = FindControl("gridSearchResults"), criteria = FindControl("ebAssetID");
+            if (grid != null && criteria != null && Page.Applet != this)
+            {
+                Page.Applet.MovedControls.RemoveAll(m => m.Item1 == PageUrl);
+                Page.Applet.MovedControls.Add(System.Tuple.Create(PageUrl, "gbInspectionCriteria", criteria.Parent.ID, true, System.Web.UI.ClientIDMode.Inherit));
+                Page.Applet.MovedControls.Add(System.Tuple.Create(PageUrl, grid.ID, grid.Parent.ID, false, grid.ClientID == grid.ID ? System.Web.UI.ClientIDMode.Static : System.Web.UI.ClientIDMode.Inherit));
+            }
+            return InitialLoad();
+        }
+
         public Result InitViewExternal(IAssetType type) { SaveStateValue("ASSETTYPE", type.AssetType); return Result.Success; }
     }
 }

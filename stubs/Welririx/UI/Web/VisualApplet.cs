@@ -61,6 +61,11 @@ namespace Welririx.UI.Web
         internal HashSet<string> LoadedViews { get; } = new HashSet<string>();
         /// <summary>Swapped-in views by destination, re-created on every request.</summary>
         public Dictionary<string, string> SwappedViews { get; } = new Dictionary<string, string>();
+        /// <summary>
+        /// Controls moved from another view into this applet's views, moved there again on every request:
+        /// (view URL, control ID there, destination ID, true to move its children, its client ID mode).
+        /// </summary>
+        public List<Tuple<string, string, string, bool, ClientIDMode>> MovedControls { get; } = new List<Tuple<string, string, string, bool, ClientIDMode>>();
         /// <summary>The binds of the bound controls the last page showed, by client id.</summary>
         public Dictionary<string, string> RenderedBinds { get; } = new Dictionary<string, string>();
         public PageValidationMode PageValidationMode { get; set; }

@@ -88,6 +88,16 @@ namespace Welririx.UI.Web.Controls
                 dest.Controls.Clear();
                 dest.Controls.Add(content);
             }
+            foreach (Tuple<string, string, string, bool, ClientIDMode> move in applet.MovedControls)
+            {
+                Control dest = ControlFinder.Find(this, move.Item3), source = dest == null ? null : ControlFinder.Find(LoadControl(move.Item1), move.Item2);
+                if (source == null) continue;
+                foreach (Control c in move.Item4 ? source.Controls.Cast<Control>().ToList() : new List<Control> { source })
+                {
+                    c.ClientIDMode = move.Item5;
+                    dest.Controls.Add(c);
+                }
+            }
         }
 
         /// <summary>Runs after every control has loaded, so contained applets' views are there.</summary>
