@@ -94,6 +94,38 @@ namespace Welririx.GIS.Tests
         }
 
         [Fact]
+        public void TheServiceRequestPopupsRefuseAnEmptyFieldOrAnIllFormedDateAndStayOpen()
+        {
+            WebHost.Run(() =>
+            {
+                try
+                {
+                    var applet = Browser.Open("Welririx.CRM.ServiceRequest", 1003, 1004);
+                    foreach (string[] a in new[]
+                    {
+                        new[] { "OpenAssignToWindow", "AssignToPopup", "OnAssignTo", "ebAssignTo=&ebScheduleOn=", "Enter whom to assign." },
+                        new[] { "OpenAssignToWindow", "AssignToPopup", "OnAssignTo", "ebAssignTo=Cara Lee&ebScheduleOn=next tuesday", "Enter a date." },
+                        new[] { "OpenChangePriWindow", "ChangePriorityPopup", "OnChangePri", "ebNewPriority=", "Enter the new priority." },
+                        new[] { "OpenChangeRespWindow", "ChangeRespPopup", "OnChangeResp", "ebNewResp=", "Enter the new responsibility." },
+                        new[] { "OpenSchdInspWindow", "SchedulePopup", "OnSchedule", "ebScheduleOn=next tuesday", "Enter a date." },
+                        new[] { "OpenLinkWindow", "LinkSRPopup", "OnLinkSR", "ebLinkTo=", "Enter a request number." },
+                    })
+                    {
+                        Site.Post(applet, a[0]);
+                        Site.Get(applet);
+                        Site.Post(applet, a[2], a[3].Split('&'));
+                        Assert.Contains(a[4], Site.Html);
+                        Assert.EndsWith("/" + a[1] + ".aspx", applet.Views.Last());
+                        Site.Post(applet, "ClosePopupNoAction");
+                    }
+                    var request = Browser.Record("Welririx.CRM.ServiceRequest", 1004);
+                    Assert.Equal("|Low|Police||1002|", string.Join("|", new[] { "Inspector", "Priority", "Responsibility", "ScheduledStartDateTime", "LinkedTo" }.Select(p => Converter.CastToString(request.GetProperty(p)))) + "|");
+                }
+                finally { DataProvider.Reload(); }
+            });
+        }
+
+        [Fact]
         public void ALinkNeedsAnExistingRequestTheLookupFillsItAndUnlinkClearsTheLinks()
         {
             WebHost.Run(() =>

@@ -4,7 +4,7 @@
 <head runat="server"><title>Schedule Inspection</title></head>
 <body>
 <form id="form1" runat="server">
-  <div>Schedule on <wx:EditBox ID="ebScheduleOn" runat="server" /></div>
+  <div>Schedule on <wx:EditBox ID="ebScheduleOn" runat="server" /> <asp:CompareValidator ID="cvScheduleOn" runat="server" ControlToValidate="ebScheduleOn" Operator="DataTypeCheck" Type="Date" ErrorMessage="Enter a date." EnableClientScript="false" Display="Dynamic" /></div>
   <wx:Button ID="btnOK" runat="server" Text="OK" Handler="OnSchedule" />
   <wx:Button ID="btnCancel" runat="server" Text="Cancel" Handler="ClosePopupNoAction" />
 </form>

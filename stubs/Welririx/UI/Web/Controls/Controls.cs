@@ -34,6 +34,7 @@ namespace Welririx.UI.Web.Controls
         protected static string Attr(object s) { return HttpUtility.HtmlAttributeEncode(Convert.ToString(s)); }
     }
 
+    [ValidationProperty("Text")]
     public class EditBox : WxControl, IValueControl, ISearchableControl
     {
         public string Bind { get; set; }
