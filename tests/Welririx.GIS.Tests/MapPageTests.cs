@@ -240,6 +240,11 @@ namespace Welririx.GIS.Tests
                 Assert.Equal(new[] { "ServiceRequest 1001", "ServiceRequest 1003" }, Markers(applet));
                 Press(applet, "EXTENT", Field("ebQuickSearchPriority", "Low"));
                 Assert.Equal(new[] { "ServiceRequest 1003" }, Markers(applet));
+                // Properties are located through their address links (a one-to-many path).
+                applet = WithSearchType("Property.PropertyInformation");
+                State(applet).CurrentExtent = new MapExtent(0, 0, 500, 500);
+                Press(applet, "EXTENT");
+                Assert.Equal(new[] { "PropertyInformation 1" }, Markers(applet));
             });
         }
 

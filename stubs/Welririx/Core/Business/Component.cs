@@ -158,8 +158,9 @@ namespace Welririx.Core.Business
             LoadOnce();
             object o = Related(r, true);
             if (last) return o;
+            var list = o as IEnumerable<IComponent> ?? new[] { (IComponent)o };
             // Through a one-to-many relation with none linked, the path goes on from an empty component.
-            var list = (o as IEnumerable<IComponent> ?? new[] { (IComponent)o }).DefaultIfEmpty(Wrap(RecordStore.Get(r.To), null));
+            if (!list.Any()) list = new[] { Wrap(RecordStore.Get(r.To), null) };
             return list.OfType<Component>().Select(x => x.Get(p, i + 1, preferRelation)).FirstOrDefault(x => x != null);
         }
 
