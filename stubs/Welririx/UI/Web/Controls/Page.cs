@@ -88,9 +88,12 @@ namespace Welririx.UI.Web.Controls
                 dest.Controls.Clear();
                 dest.Controls.Add(content);
             }
+            var views = new Dictionary<string, Control>();
             foreach (Tuple<string, string, string, bool, ClientIDMode> move in applet.MovedControls)
             {
-                Control dest = ControlFinder.Find(this, move.Item3), source = dest == null ? null : ControlFinder.Find(LoadControl(move.Item1), move.Item2);
+                Control dest = ControlFinder.Find(this, move.Item3), view = null;
+                if (dest != null && !views.TryGetValue(move.Item1, out view)) views[move.Item1] = view = LoadControl(move.Item1);
+                Control source = view == null ? null : ControlFinder.Find(view, move.Item2);
                 if (source == null) continue;
                 foreach (Control c in move.Item4 ? source.Controls.Cast<Control>().ToList() : new List<Control> { source })
                 {
