@@ -55,8 +55,7 @@ namespace Welririx.GIS
 
                 string PageName = string.Empty;
 
-                // Any culture not listed here throws, even when only the expanded search is
-                // wanted.
+                // Any culture not listed here throws when the quick search is wanted.
                 switch (Welririx.Core.ServerApplication.SysConfig.Culture.Name)
                 {
                     case "en-US":
@@ -79,9 +78,11 @@ namespace Welririx.GIS
                         PageName = "AddressCriteriaQuickJP.ascx";
                         break;
                     default:
-                        throw new NotSupportedException(
-                            "Current locale not supported"
-                        );
+                        if (_SearchType == "Quick")
+                            throw new NotSupportedException(
+                                "Current locale not supported"
+                            );
+                        break;
                     }
 
                 string SearchTypeString = _SearchType;
@@ -92,9 +93,9 @@ namespace Welririx.GIS
                     return l_strParentPath + PageName;                    
                     
                     default:
-                    // Any type other than "Quick" returns the US expanded control with no folder
-                    // and no locale choice.
-                    return "AddressCriteriaExpandedUS.ascx";
+                    // Any type other than "Quick" returns the US expanded control, with no locale
+                    // choice.
+                    return l_strParentPath + "AddressCriteriaExpandedUS.ascx";
                     }
  
 

@@ -170,6 +170,12 @@ namespace Welririx.GIS
             {
                //#95891 - Before we assume that this address seach has valid search criteria, record how many operatives we have in the where clause
                origAddrWhereCount = opCollAddressWhere.Count;
+               result = applet.GetAppletInstance(out appAddressCtrl, child_ctrl1.AppletID, child_ctrl1.Moniker);
+               if ((appAddressCtrl != null) && result.IsSuccess)
+               {
+                   result = appAddressCtrl.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(),
+                       "CDR.Project", "ProjectApplication.AssociatedProperties.Address", null, opCollAddressWhere, null);
+               }
 
                //#94888 - We know that if we're doing linked locations and the client has specified address criteria...
                if (opCollAddressWhere.Count > origAddrWhereCount && _strValue.CompareTo("Y") == 0)

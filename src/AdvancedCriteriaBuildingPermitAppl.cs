@@ -186,6 +186,12 @@ namespace Welririx.GIS
                 if (addressSearchApplet != null)
                 {
                     int groupCount = addressUnion.Count;
+                    result = applet.GetAppletInstance(out tempAddressApplet, addressSearchApplet.AppletID, addressSearchApplet.Moniker);
+                    if ((tempAddressApplet != null) && result.IsSuccess)
+                    {
+                        result = tempAddressApplet.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(),
+                            "CDR.Building", "BuildingApplication.AssociatedProperties.Address", null, addressUnion, null, false);
+                    }
                     if (addressUnion.Count > groupCount && val.CompareTo("Y") == 0)
                     {
                         isSearchAnApp = true;

@@ -149,6 +149,11 @@ namespace Welririx.GIS
                 {
                     //grab the old where count
                     iWhereCountAddr = whereAddrOps.Count;
+                    result = applet.GetAppletInstance(out addressSearchApplet, searchAppletDel.AppletID, searchAppletDel.Moniker);
+                    if ((addressSearchApplet != null) && result.IsSuccess)
+                    {
+                        result = addressSearchApplet.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(), "CDR.CodeEnforcement", "Case.AssociatedProperties.Address", null, whereAddrOps, null, false);
+                    }
                     if (whereAddrOps.Count > iWhereCountAddr)
                     {
                         if (strVal.CompareTo("Y") == 0)

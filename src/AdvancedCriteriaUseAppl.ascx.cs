@@ -171,6 +171,11 @@ namespace Welririx.GIS
 				{
 					//find the count before adding address search params
 					alOpSize = Op3.Count;
+					result = applet.GetAppletInstance(out addrApplet, addrSearchHeader.AppletID, addrSearchHeader.Moniker);
+					if ((addrApplet != null) && result.IsSuccess)
+					{
+						result = addrApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.Use", "UseApplication.AssociatedProperties.Address", null, Op3, null, false);
+					}
 					if (Op3.Count > alOpSize)
 					{
 						//something was added

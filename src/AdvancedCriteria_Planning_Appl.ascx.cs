@@ -157,6 +157,18 @@ namespace Welririx.GIS
                 if (vdChild != null)
                 {
                     nCurSize = otherPartsOrOperatives.Count;
+                    r = applet.GetAppletInstance(out childApplet, vdChild.AppletID, vdChild.Moniker);
+                    if ((childApplet != null) && (r.IsSuccess))
+                    {
+                        r = childApplet.GetSearchParams(
+                            applet.VContext.ControlValues.GetEnumerator(),
+                            "CDR.Planning",
+                            "PlanningApplication.AssociatedProperties.Address",
+                            null,
+                            otherPartsOrOperatives,
+                            null,
+                            false);
+                    }
 
                     if (otherPartsOrOperatives.Count > nCurSize)		// The case of the result returned from the child applet
                     {

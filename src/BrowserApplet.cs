@@ -215,7 +215,7 @@ namespace Welririx.GIS
         {
             string srResx = string.Empty;
             Strings.LoadLocalString(ref srResx, this, "ChangeServiceRequestPriority");
-            return OpenActionWindow(compList, "ChangePriorityPopup.aspx", "Change Service Request Priority");
+            return OpenActionWindow(compList, "ChangePriorityPopup.aspx", srResx);
         }
         /// <summary>
         /// Change Responsibility button in the Context menu for the GIS editor applet for service requests
@@ -226,7 +226,7 @@ namespace Welririx.GIS
         {
             string srResx = string.Empty;
             Strings.LoadLocalString(ref srResx, this, "ChangeServiceRequestResponsibility");
-            return OpenActionWindow(compList, "ChangeRespPopup.aspx", "Change Service Request Responsibility");
+            return OpenActionWindow(compList, "ChangeRespPopup.aspx", srResx);
         }
         /// <summary>
         /// Schedule Inspection button in the Context menu for the GIS editor applet for service requests
@@ -237,7 +237,7 @@ namespace Welririx.GIS
         {
             string srResx = string.Empty;
             Strings.LoadLocalString(ref srResx, this, "ScheduleInspection");
-            return OpenActionWindow(compList, "SchedulePopup.aspx", "Schedule Inspection");
+            return OpenActionWindow(compList, "SchedulePopup.aspx", srResx);
         }
 
         /// <summary>
@@ -249,21 +249,21 @@ namespace Welririx.GIS
         {
             string srResx = string.Empty;
             Strings.LoadLocalString(ref srResx, this, "LinkServiceRequests");
-            return OpenActionWindow(compList, "LinkSRPopup.aspx", "Link Service Requests");
+            return OpenActionWindow(compList, "LinkSRPopup.aspx", srResx);
         }
 
         /// <summary>
         /// Called by pressing unlink
-        /// Set the child to a different number to indicate unlink
+        /// Set the child to 0 to indicate unlink
         /// </summary>
         /// <param name="compList"></param>
         /// <returns></returns>
         public Result UnlinkServiceRequest(ComponentList compList)
         {
             SaveStateValue(ComponentListState, compList);
-            // Runs the Link action with 1 straight away, without a popup, on the selection just
+            // Runs the Link action with 0 straight away, without a popup, on the selection just
             // saved in state.
-            return this.UpdateServiceRequest("Link", 1);
+            return this.UpdateServiceRequest("Link", 0);
         }
 
         /// <summary>

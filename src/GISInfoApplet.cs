@@ -129,8 +129,8 @@ namespace Welririx.GIS
             if (Uri.TryCreate(fieldValue, UriKind.Absolute, out uriResult))
             {
                 // AbsoluteUri is the parsed, escaped form, so the text shown can differ from the
-                // stored value.
-                return string.Format("<a href='{0}' target='_blank'>{0}</a>", uriResult.AbsoluteUri);
+                // stored value. It is HTML-encoded, since a quote in it would end the attribute.
+                return string.Format("<a href='{0}' target='_blank'>{0}</a>", System.Web.HttpUtility.HtmlEncode(uriResult.AbsoluteUri));
             }
 
             return fieldValue;

@@ -96,8 +96,6 @@ namespace Welririx.GIS
 
             if (result.IsSuccess && KeyListsAreSame(SelectedKeyList, m_PreviousMappedList) == false)
             {
-                m_PreviousMappedList = SelectedKeyList;
-
                 MapApplication ma = new MapApplication(base.CurrentUser);
                 if (lstComp != null)
                 {
@@ -106,6 +104,7 @@ namespace Welririx.GIS
                     {
                         ma.State.ClearClientMarkers();
                         result += base.SetControlValue(m_MapID, ma.State);
+                        m_PreviousMappedList = SelectedKeyList;
                     }
                 }
             }

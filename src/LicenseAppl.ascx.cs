@@ -115,9 +115,8 @@ namespace Welririx.GIS
 			}
 		
 			int key = 0;
-			// The unboxing cast throws if the control returns null or anything other than a boxed
-			// int. Only a key above zero adds a filter.
-			key = (int)applet.GetControlValContaining("ebEndorsement");
+			// An empty or non-numeric entry gives 0. Only a key above zero adds a filter.
+			key = Converter.CastToInt(applet.GetControlValContaining("ebEndorsement"));
 			if(key > 0)
 			{
 				IEndorsement endorsement = (IEndorsement)ServerApplication.NewComponent("Welririx.CDR.BusinessLicense.Endorsement",null, applet.CurrentUser);
@@ -161,11 +160,17 @@ namespace Welririx.GIS
 				tokenCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.isLinkedLocation",ComparisonOperator.Equal, strVal)) ;
 
 				int checkBeforeCount;
-				if( applet.FindChild("Welririx.Property.AddressSearchApplet") != null )
+				VisualDelegate addressDelegate = applet.FindChild("Welririx.Property.AddressSearchApplet");
+				if( addressDelegate != null )
 				{
-					// checkBeforeCount is read from whrCol just before the comparison, and nothing
-					// is added in between, so this branch never runs.
+					// Only a rise in the count shows that the address search added conditions.
 					checkBeforeCount = whrCol.Count ;
+					result = applet.GetAppletInstance(out visaddressApplet, addressDelegate.AppletID, addressDelegate.Moniker);
+					if(null != visaddressApplet && result.IsSuccess)
+					{
+						result = visaddressApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
+							"CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.Address", null, whrCol, null, false);
+					}
 					if (whrCol.Count > checkBeforeCount && strVal.CompareTo("Y")==0)
 					{
 						bFoundLink = true;

@@ -656,6 +656,10 @@ namespace Welririx.GIS
                     result += ProcessMyQueryItems(showOnLoadQueryIds.ToList(), NullDefault.DateTimeDefault, NullDefault.DateTimeDefault, requests);
                 }
             }
+            else
+            {
+                this.Page.Controls.Remove(cmdMyQueries);
+            }
             return result;
         }
 

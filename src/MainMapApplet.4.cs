@@ -277,7 +277,7 @@ namespace Welririx.GIS
                     startDateCriteria = DateTime.Parse(controlValue);
                 }
                 controlValue = dateRange.Items[1].Text;
-                if (!string.IsNullOrEmpty(controlValue))
+                if (!string.IsNullOrEmpty(controlValue.Trim()))
                 {
                     endDateCriteria = DateTime.Parse(dateRange.Items[1].Text);
                 }

@@ -42,10 +42,8 @@ namespace Welririx.GIS
             switch (appButton)
             {
                 case "Welririx.CDR.CodeEnforcement.Case":
-                    // This calls ToString on the control value before any null check. So the
-                    // caseType null test below only guards an empty string, unlike applType above,
-                    // which is checked for null first.
-                    string caseType = this.GetControlValueContaining("EBCaseType").ToString();
+                    // A missing case type field gives an empty string, as applType does above.
+                    string caseType = Convert.ToString(this.GetControlValueContaining("EBCaseType"));
                     if ((caseType != null) && caseType.Length > 0)
                     {
                         functionResult = CallChildApplet(
@@ -308,9 +306,8 @@ namespace Welririx.GIS
             {
                 applAndEdType[0] = true;
                 this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-                // This throws if the ebApplType control value is null, because ToString is called
-                // on it directly.
-                applAndEdType[1] = this.GetControlValueContaining("ebApplType").ToString();
+                // A missing application type is passed as an empty string.
+                applAndEdType[1] = Convert.ToString(this.GetControlValueContaining("ebApplType"));
             }
             // The += combines the popup call's Result with the initial Success value.
             functionResult += this.CallChildApplet(

@@ -507,7 +507,7 @@ namespace Welririx.GIS
             foreach (string locatingProperty in locatingProperies)
             {
                 List<MapFeature> features;
-                retVal = app.GetNearbyFeaturesForLocatingProperty(state.Event.Request.Extent, comp, locatingProperty, out features);
+                retVal += app.GetNearbyFeaturesForLocatingProperty(state.Event.Request.Extent, comp, locatingProperty, out features);
 
                 // On failure the loop stops and the retVal check further down skips drawing any
                 // markers already gathered.
@@ -568,8 +568,8 @@ namespace Welririx.GIS
                     }
                     catch (Exception exp)
                     {
-                        // A failed query is added to the result but does not end the loop; the
-                        // error still stops markers from being drawn.
+                        // A failed query is added to the result; the loop ends at the next
+                        // locating property, and the error stops markers from being drawn.
                         retVal += new Result(0, ResultSeverity.Error, exp);
                     }
                 }
@@ -715,7 +715,7 @@ namespace Welririx.GIS
                         // Only layers whose dataset lists attribute fields are offered, because
                         // the attribute filter needs them. The item value is the full dataset
                         // name, which OnSelectLayerType matches against.
-                        if (xmlDataset != null && !string.IsNullOrWhiteSpace(xmlDataset.Attributes["allfields"].Value))
+                        if (xmlDataset != null && !string.IsNullOrWhiteSpace(xmlDataset.Attributes["allfields"]?.Value))
                         {
                             DropDownItem item = new DropDownItem() { Text = mL.Dataset, Value = xmlDataset.Attributes["name"].Value };
                             ddb.AddItem(item);

@@ -56,7 +56,7 @@ namespace Welririx.GIS {
                 {
                     IMapQuery query = ServerApplication.NewComponent<IMapQuery>();
                     query.MapQueryKey = mapQueryKey;
-                    results += query.LoadByKey();
+                    results = query.LoadByKey();
                     if (results.IsSuccess)
                     {
                         // An access id of 1 lets every user see the query, with no HasAccess
@@ -73,7 +73,7 @@ namespace Welririx.GIS {
                 {
                     IMapQuery query = ServerApplication.NewComponent<IMapQuery>();
                     query.MapQueryKey = mapQueryKey;
-                    results += query.LoadByKey();
+                    results = query.LoadByKey();
                     if (results.IsSuccess)
                     {
                         if (query.AccessItem.AccessId == 1 || currentUser.HasAccess(query.AccessItem.AccessId))

@@ -21,6 +21,9 @@ namespace MapDrawer
     /// </summary>
     public class LinearViewerImage : ImageGenerator
     {
+        /// <summary>The longest side, in pixels, that an image request may ask for.</summary>
+        private const float m_MAXIMAGESIZE = 4096;
+
         protected override void Generate(out ClientImageMap map, out System.Drawing.Image im)
         {            
             int width = 0;
@@ -41,6 +44,9 @@ namespace MapDrawer
                 float l_fImageWidth = float.Parse(base.Request.QueryString["width"]);
                 float l_fImageHeight = float.Parse(base.Request.QueryString["height"]);
                 bool l_bThumb = bool.Parse(base.Request.QueryString["thumb"]);
+                // A larger size is bad input too, so no bitmap of that size is allocated.
+                if (l_fImageWidth > m_MAXIMAGESIZE || l_fImageHeight > m_MAXIMAGESIZE)
+                    throw new ArgumentOutOfRangeException("width, height", "An image side may be at most " + m_MAXIMAGESIZE + " pixels.");
 
                 // Fractions are dropped, so a width of 300.9 gives 300 pixels.
                 width = (int)l_fImageWidth;
@@ -58,7 +64,8 @@ namespace MapDrawer
 				end lineage: {2}
 				thumbnail: {3}", l_strAssetKey, l_dBeginMeasure, l_dEndMeasure, l_bThumb);
 
-            g.DrawString(x, new Font("Arial",12), Brushes.Black, 0,0);
+            using (Font l_oFont = new Font("Arial", 12)) g.DrawString(x, l_oFont, Brushes.Black, 0, 0);
+            g.Dispose();
 
             
             }
@@ -114,6 +121,7 @@ namespace MapDrawer
                 g.DrawString(strTemp, f2, b3, new RectangleF(l, v, size.Width, size.Height));
                 v = v + size.Height + 0;
             }
+            b.Dispose(); b2.Dispose(); b3.Dispose(); f.Dispose(); f2.Dispose();
         }
 
         /// <summary>

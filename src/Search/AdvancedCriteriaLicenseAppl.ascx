@@ -51,6 +51,6 @@
   <div>To grace exp date <wx:EditBox ID="_ctl0_srToGraceExpDate" runat="server" /></div>
 </wx:GroupBox>
 <wx:GroupBox ID="gbRelatedRecords" runat="server" Text="Related records">
-  <div>Endorsement <wx:EditBox ID="ebEndorsement" runat="server" DataType="Integer" /></div>
+  <div>Endorsement <wx:EditBox ID="ebEndorsement" runat="server" /></div>
   <div>Endorsement type <wx:EditBox ID="ebEndorsementType" runat="server" /> <wx:Button ID="btnEndorsementTypePopup" runat="server" Text="..." Handler="OnEndorsementTypePopup" Source="ebEndorsementType" /></div>
 </wx:GroupBox>

@@ -287,6 +287,8 @@ namespace Welririx.GIS.Tests
         {
             Assert.Equal("<a href='https://example.org/a%20b' target='_blank'>https://example.org/a%20b</a>",
                 GISInfoApplet.GetFieldValue(new MapField("INFO", MapFieldType.String, "https://example.org/a b")));
+            Assert.Equal("<a href='https://example.org/o&#39;brien' target='_blank'>https://example.org/o&#39;brien</a>",
+                GISInfoApplet.GetFieldValue(new MapField("INFO", MapFieldType.String, "https://example.org/o'brien")));
             Assert.Equal("ftp://example.org", GISInfoApplet.GetFieldValue(new MapField("INFO", MapFieldType.String, "ftp://example.org")));
             Assert.Equal("http://", GISInfoApplet.GetFieldValue(new MapField("INFO", MapFieldType.String, "http://")));
             Assert.Equal("http://x.org", GISInfoApplet.GetFieldValue(new MapField("ID", MapFieldType.MapFeatureID, "http://x.org")));
@@ -381,6 +383,8 @@ namespace Welririx.GIS.Tests
                 Assert.Equal(new Size(320, 80), image.Size);
                 Assert.Equal(Color.Pink.ToArgb(), image.GetPixel(319, 79).ToArgb());
                 image = Image("assetid=1&begin=zero&end=120.5&width=320&height=80&thumb=true");
+                Assert.Equal(Color.FromArgb(200, 200, 200).ToArgb(), image.GetPixel(image.Width - 1, image.Height - 1).ToArgb());
+                image = Image("assetid=1&begin=0&end=120.5&width=5000&height=80&thumb=true");
                 Assert.Equal(Color.FromArgb(200, 200, 200).ToArgb(), image.GetPixel(image.Width - 1, image.Height - 1).ToArgb());
             });
         }

@@ -18,7 +18,7 @@ namespace Welririx.CRM
         Result ChangeResponsibility(ArrayList serviceRequestNumbers, string responsibility);
         Result ChangePriority(ArrayList serviceRequestNumbers, string priority);
         Result ChangeScheduleStartDateTime(ArrayList serviceRequestNumbers, DateTime start);
-        /// <summary>Links the requests to <paramref name="target"/>; the null key (1 or less) unlinks them.</summary>
+        /// <summary>Links the requests to <paramref name="target"/>; 0 unlinks them.</summary>
         Result LinkServiceRequest(ArrayList serviceRequestNumbers, int target, out string error);
     }
 
@@ -42,14 +42,14 @@ namespace Welririx.CRM
         public Result LinkServiceRequest(ArrayList numbers, int target, out string error)
         {
             error = "";
-            if (target > 1)
+            if (target != 0)
             {
                 var t = new ServiceRequestComponent(MonikerName) { ServiceRequestNumber = target };
                 if (!t.LoadByKey().IsSuccess || !t.IsLoaded) error = "Service request " + target + " does not exist";
                 else if (numbers.Cast<object>().Any(n => Converter.CastToInt(n) == target)) error = "A service request cannot be linked to itself";
                 if (error.Length > 0) return Result.Error(error);
             }
-            return Update(numbers, new Dictionary<string, object> { { "LinkedTo", target > 1 ? (object)target : null } });
+            return Update(numbers, new Dictionary<string, object> { { "LinkedTo", target != 0 ? (object)target : null } });
         }
 
         private Result Update(ArrayList numbers, IDictionary<string, object> values)

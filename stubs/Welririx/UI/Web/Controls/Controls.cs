@@ -38,11 +38,9 @@ namespace Welririx.UI.Web.Controls
     public class EditBox : WxControl, IValueControl, ISearchableControl
     {
         public string Bind { get; set; }
-        /// <summary>"Integer" makes the value a number (0 when empty); otherwise it is the text.</summary>
-        public string DataType { get; set; }
         public object Value
         {
-            get { return DataType == "Integer" ? (object)Converter.CastToInt(Text) : Text; }
+            get { return Text; }
             set { Text = Convert.ToString(value); }
         }
         public void LoadPosted(NameValueCollection form) { if (form[UniqueID] != null) Text = form[UniqueID]; }
