@@ -10,13 +10,13 @@ namespace Welririx.GIS
 {
 
 	/// <summary>
-	///		Summary description for LicenseAppl.
+	///		Summary description for AdvancedCriteriaLicenseAppl.
 	/// </summary>
 	public class AdvancedCriteriaLicenseAppl : System.Web.UI.UserControl
 	{
 		#region Controls
 		/// <summary>
-		/// Object declarations for controls contained in LicenseAppl.ascx.
+		/// Object declarations for controls contained in AdvancedCriteriaLicenseAppl.ascx.
 		/// Changes to the declaration and/or access modifiers of these objects 
 		/// should be mirrored in the code-behind class to reflect these changes.
 		/// </summary>
