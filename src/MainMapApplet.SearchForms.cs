@@ -9,7 +9,6 @@ using System.Text;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Xml.Serialization;
-using Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;

@@ -1,5 +1,4 @@
 // Stand-in for the Welririx platform: namespaces that the GIS module imports and that hold nothing it uses.
-namespace Generic { internal static class NamespaceMarker { } }
 namespace MapObjects { internal static class NamespaceMarker { } }
 namespace Welririx.AssetManagement.Application { internal static class NamespaceMarker { } }
 namespace Welririx.AssetManagement.Utility { internal static class NamespaceMarker { } }
