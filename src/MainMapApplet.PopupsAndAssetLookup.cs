@@ -34,12 +34,12 @@ namespace Welririx.GIS
 
             object applType = this.GetControlValueContaining("ebApplType");
             string applicationType = applType != null ? applType.ToString() : "";
-            string appButton = this.GetSelectedSearchType(false);
+            string searchType = this.GetSelectedSearchType(false);
             // The source control ID is stored in session so the close handler knows which form
             // field to fill. Every popup in this region must set it before opening, or the close
             // handler does nothing.
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-            switch (appButton)
+            switch (searchType)
             {
                 case "Welririx.CDR.CodeEnforcement.Case":
                     // A missing case type field gives an empty string, as applType does above.
@@ -58,7 +58,7 @@ namespace Welririx.GIS
                         functionResult = this.SystemPopupSearch(
                             "Welririx.CDR.CodeEnforcement.StatusCode",
                             "StatusCode.Code",
-                            new EventDelegate(this.OnPopupRuleClosed));
+                            new  EventDelegate(this.OnPopupRuleClosed));
                     }
                     break;
                 case "Welririx.CDR.Building.BuildingApplication":
@@ -76,7 +76,7 @@ namespace Welririx.GIS
                         functionResult = this.SystemPopupSearch(
                             "Welririx.CDR.Building.StatusCode",
                             "StatusCode.Code",
-                            new EventDelegate(this.OnPopupRuleClosed));
+                            new  EventDelegate(this.OnPopupRuleClosed));
                     }
                     break;
                 case "Welririx.CDR.Planning.PlanningApplication":
@@ -94,7 +94,7 @@ namespace Welririx.GIS
                         functionResult = this.SystemPopupSearch(
                             "Welririx.CDR.Planning.StatusCode",
                             "StatusCode.Code",
-                            new EventDelegate(this.OnPopupRuleClosed));
+                            new  EventDelegate(this.OnPopupRuleClosed));
                     }
                     break;
                 case "Welririx.CDR.Project.ProjectApplication":
@@ -114,7 +114,7 @@ namespace Welririx.GIS
                         functionResult = this.SystemPopupSearch(
                             "Welririx.CDR.Project.ProjectStatus",
                             "ProjectStatusCode.Code",
-                            new EventDelegate(this.OnPopupRuleClosed));
+                            new  EventDelegate(this.OnPopupRuleClosed));
                     }
                     break;
                 case "Welririx.CDR.Use.UseApplication":
@@ -132,7 +132,7 @@ namespace Welririx.GIS
                         functionResult = this.SystemPopupSearch(
                             "Welririx.CDR.Use.StatusCode",
                             "StatusCode.Code",
-                            new EventDelegate(this.OnPopupRuleClosed));
+                            new  EventDelegate(this.OnPopupRuleClosed));
                     }
                     break;
                 case "Welririx.CDR.BusinessLicense.LicenseApplication":
@@ -150,7 +150,7 @@ namespace Welririx.GIS
                         functionResult = this.SystemPopupSearch(
                             "Welririx.CDR.BusinessLicense.StatusCode",
                             "StatusCode.Code",
-                            new EventDelegate(this.OnPopupRuleClosed));
+                            new  EventDelegate(this.OnPopupRuleClosed));
                     }
                     break;
             }
@@ -159,74 +159,56 @@ namespace Welririx.GIS
 
         public Result ProjectApplicationsPopup()
         {
-            Result functionResult = Result.Success;
             // The single true argument is passed through to the child popup applet, as in the
             // other application popups.
             object[] callParams = new object[1];
-            {
-                callParams[0] = true;
-            }
+            callParams[0] = true;
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-            functionResult = CallChildApplet(
+            return CallChildApplet(
                 "Welririx.CDR.Project.ProjApplicationsPopupApplet",
                 new EventDelegate(this.OnPopupRuleClosed),
                 callParams);
-            return functionResult;
         }
 
         public Result PlanApplicationsPopup()
         {
-            Result functionResult = Result.Success;
             object[] callParams = new object[1];
-            {
-                callParams[0] = true;
-            }
+            callParams[0] = true;
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-            functionResult = CallChildApplet(
+            return CallChildApplet(
                 "Welririx.CDR.Planning.PlanApplicationsPopupApplet",
                 new EventDelegate(this.OnPopupRuleClosed),
                 callParams);
-            return functionResult;
         }
 
-        public Welririx.Core.Result OnServiceRequestPopup()
+        public Result OnServiceRequestPopup()
         {
-            Welririx.Core.Result functionResult = Welririx.Core.Result.Success;
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-            functionResult = CallChildApplet(
+            return CallChildApplet(
                 "Welririx.CRM.SRLookupLiteApplet",
                 new  EventDelegate(this.OnPopupRuleClosed));
-            return functionResult;
         }
 
         public Result CodeEnforcementPopup()
         {
-            Result functionResult = Result.Success;
             object[] callParams = new object[1];
-            {
-                callParams[0] = true;
-            }
+            callParams[0] = true;
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-            functionResult = CallChildApplet(
+            return CallChildApplet(
                 "Welririx.CDR.CodeEnforcement.CodeEnforcementPopupApplet",
                 new EventDelegate(this.OnPopupRuleClosed),
                 callParams);
-            return functionResult;
         }
 
         public Result CodeEnforcementReviewPopup()
         {
-            Result functionResult = Result.Success;
             object[] callParams = new object[1];
-            {
-                callParams[0] = true;
-            }
+            callParams[0] = true;
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-            functionResult = CallChildApplet(
+            return CallChildApplet(
                 "Welririx.CDR.CodeEnforcement.SearchCaseReviewsApplet",
                 new EventDelegate(this.OnPopupRuleClosed),
                 callParams);
-            return functionResult;
         }
 
         public Result ShowReviewCaseTypePopup()
@@ -241,95 +223,75 @@ namespace Welririx.GIS
 
         public Result BldgApplicationsPopup()
         {
-            Result functionResult = Result.Success;
             object[] callParams = new object[1];
-            {
-                callParams[0] = true;
-            }
+            callParams[0] = true;
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-            functionResult = CallChildApplet(
+            return CallChildApplet(
                 "Welririx.CDR.Building.BldgApplicationsPopupApplet",
                 new EventDelegate(this.OnPopupRuleClosed),
                 callParams);
-            return functionResult;
         }
 
         public Result LicenseApplicationsPopup()
         {
-            Result functionResult = Result.Success;
             object[] callParams = new object[1];
-            {
-                callParams[0] = true;
-            }
+            callParams[0] = true;
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-            functionResult = CallChildApplet(
+            return CallChildApplet(
                 "Welririx.CDR.BusinessLicense.LicensesPopupApplet",
                 new EventDelegate(this.OnPopupRuleClosed),
                 callParams);
-            return functionResult;
         }
 
         public Result UseApplicationsPopup()
         {
-            Result functionResult = Result.Success;
             object[] callParams = new object[1];
-            {
-                callParams[0] = true;
-            }
+            callParams[0] = true;
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-            functionResult = CallChildApplet(
+            return CallChildApplet(
                 "Welririx.CDR.Use.UseApplicationsPopupApplet",
                 new EventDelegate(this.OnPopupRuleClosed),
                 callParams);
-            return functionResult;
         }
 
         public Result OnLicenseCategoryPopup()
         {
-            Result functionResult = Result.Success;
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
             // The LicenseFilterCodePopupApplet receives 4 plus the current application type and
             // licence category values.
-            functionResult = this.CallChildApplet(
+            return this.CallChildApplet(
                 "Welririx.CDR.BusinessLicense.LicenseFilterCodePopupApplet",
                 new EventDelegate(this.OnPopupRuleClosed),
                 4,
                 this.GetControlValue(this.GetDecoratedName("ebApplType")),
                 this.GetControlValue(this.GetDecoratedName("ebLicenseCategory")));
-            return functionResult;
         }
 
         public Result OnEndorsementTypePopup()
         {
             Result functionResult = Result.Success;
-            object[] applAndEdType = new object[2];
-            {
-                applAndEdType[0] = true;
-                this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-                // A missing application type is passed as an empty string.
-                applAndEdType[1] = Convert.ToString(this.GetControlValueContaining("ebApplType"));
-            }
+            object[] callParams = new object[2];
+            callParams[0] = true;
+            this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
+            // A missing application type is passed as an empty string.
+            callParams[1] = Convert.ToString(this.GetControlValueContaining("ebApplType"));
             // The += combines the popup call's Result with the initial Success value.
             functionResult += this.CallChildApplet(
                 "Welririx.CDR.BusinessLicense.LicenseEndorsementPopupApplet",
                 new EventDelegate(this.OnPopupRuleClosed),
-                applAndEdType);
+                callParams);
             return functionResult;
         }
 
         public Result LicensesPopup()
         {
-            Result functionResult = Result.Success;
             object[] callParams = new object[1];
-            {
-                callParams[0] = true;
-            }
+            callParams[0] = true;
             this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
-            functionResult = CallChildApplet(
+            return CallChildApplet(
                 "Welririx.CDR.BusinessLicense.LicensesPopupApplet",
                 new EventDelegate(this.OnPopupRuleClosed),
                 callParams);
-            return functionResult;
         }
 
         /// <summary>
@@ -346,7 +308,7 @@ namespace Welririx.GIS
                 (info[0] is GridState) &&
                 this.VContext.Session[this.SessionPopupSource] != null)
             {
-                string property = this.VContext.Session[this.SessionPopupSource].ToString();
+                string sourceControlId = this.VContext.Session[this.SessionPopupSource].ToString();
                 this.VContext.Session.Remove(this.SessionPopupSource);
                 GridState popupResults = info[0] as GridState;
                 if (popupResults.SelectedRows.Count > 0)
@@ -358,7 +320,7 @@ namespace Welririx.GIS
                         {
                             if ((cell.Column.Bind.CompareTo("StatusCode.Code") == 0) || (cell.Column.Bind.CompareTo("StatusCodeLink.StatusCode.Code") == 0))
                             {
-                                functionResult = this.SetControlValue(property, cell.Value.ToString());
+                                functionResult = this.SetControlValue(sourceControlId, cell.Value.ToString());
                                 break;
                             }
                         }
@@ -383,7 +345,7 @@ namespace Welririx.GIS
             {
                 // A direct cast is used here, so the session value must be a string. The status
                 // close handler uses ToString instead.
-                string property = (string)this.VContext.Session[this.SessionPopupSource];
+                string sourceControlId = (string)this.VContext.Session[this.SessionPopupSource];
                 string popupMoniker = (string)this.VContext.Session[this.SessionPopupMoniker];
 
                 //Dispose of these references since they are no longer necessary after the popup is closed.
@@ -412,7 +374,7 @@ namespace Welririx.GIS
                                 // lookup leaves the old value in place and returns the load
                                 // failure.
                                 functionResult += SetControlValue(
-                                    property,
+                                    sourceControlId,
                                     Converter.CastToString(component.GetDataValue(component.IDColumns[0].Column)));
                             }
                         }
@@ -421,7 +383,7 @@ namespace Welririx.GIS
                     {
                         // Without a moniker, the matching control is set by name containment
                         // rather than the exact ID, to the key's string form.
-                        functionResult += this.SetControlValueContaining(property, popupResults.SelectedKey.ToString());
+                        functionResult += this.SetControlValueContaining(sourceControlId, popupResults.SelectedKey.ToString());
                     }
                 }
             }
@@ -436,8 +398,6 @@ namespace Welririx.GIS
         /// </summary>
         private void CreateAssetLookupApplet(string appletHandler, AdvancedSearchForm searchForm, DBOperativeCollection initialOperatives)
         {
-            System.Web.UI.Page page = (System.Web.UI.Page)this.Page;
-
             CmdSwapView cmdAssetLookupSwap = new CmdSwapView("assetLookup", this.PagePath + @"/Search/AdvancedCriteriaAsset.ascx", this.VContext.Moniker.MonikerName, VContext.InstanceId, false);
             CmdSwapView cmdAssetLookupResultsSwap = new CmdSwapView("assetLookup", this.PagePath + @"/Search/ResultsGridAsset.ascx", this.VContext.Moniker.MonikerName, VContext.InstanceId, false);
 
@@ -454,9 +414,9 @@ namespace Welririx.GIS
         {
             var searchHeader = FindControlChild(cmdAssetLookupSwap.Content, "uccAdvancedAssetLookup") as Welririx.UI.Web.Controls.UserControlContainer;
 
-            VisualApplet result;
+            VisualApplet lookupApplet;
             VisualApplet.GetAppletInstance(
-                                  out result,
+                                  out lookupApplet,
                                   new Welririx.UI.Web.VisualContext(
                                   this.VContext.SourceID,
                                   this.Page,
@@ -464,11 +424,11 @@ namespace Welririx.GIS
                                   searchHeader.AppletId,
                                   appletHandler,
                                   this.VContext.Data)).Assert("Unable to get the asset lookup applet for searching");
-            searchForm.FormHandler = result;
+            searchForm.FormHandler = lookupApplet;
 
             SearchUIService.InitializeControlsForSearching(cmdAssetLookupSwap.Content);
             // This cast throws if appletHandler does not resolve to an AssetLookupApplet.
-            AssetLookupApplet assetLookupApplet = (Welririx.AssetManagement.AssetLookupApplet)result;
+            AssetLookupApplet assetLookupApplet = (Welririx.AssetManagement.AssetLookupApplet)lookupApplet;
 
             AssetLookupInitAndSwapAssetType(assetLookupApplet, searchHeader);
 
@@ -481,18 +441,18 @@ namespace Welririx.GIS
 
         private void AssetLookupInitAndSwapAssetType(AssetLookupApplet assetLookupApplet, UserControlContainer searchHeader)
         {
-            string searchType = "SearchEdit_acQuickSearchtypecodeEB";
+            string typeCodeControlId = "SearchEdit_acQuickSearchtypecodeEB";
             int type = 0;
             // Only type codes above 1 preselect an asset type. Values 0 and 1, and anything that
             // does not parse as an int, fall through to the default initial load. For example, a
             // type code of "7" selects the dropdown item whose value ends with "/7".
-            if (int.TryParse(this.GetControlValueContaining(searchType) as string, out type) && type > 1)
+            if (int.TryParse(this.GetControlValueContaining(typeCodeControlId) as string, out type) && type > 1)
             {
                 assetLookupApplet.InitialLoadExternal(false);
-                var assetForm = this.FindControl<DropDownBox>("SearchCombo_ddbAssetType");
+                var assetTypeDropDown = this.FindControl<DropDownBox>("SearchCombo_ddbAssetType");
                 // First throws if no asset-type item ends with "/" plus the type code.
-                var assetTypeItem = assetForm.Items.Cast<DropDownItem>().First(i => ((DropDownItem)i).Value.ToLower().EndsWith("/" + type));
-                assetForm.SelectedValue = assetTypeItem.Value;
+                var assetTypeItem = assetTypeDropDown.Items.Cast<DropDownItem>().First(i => i.Value.ToLower().EndsWith("/" + type));
+                assetTypeDropDown.SelectedValue = assetTypeItem.Value;
                 assetLookupApplet.SwapContentForAssetType(assetTypeItem.Value).Assert("Unable to swap initial asset type");
                 // State is saved after the swap so the preselected asset type is kept.
                 assetLookupApplet.SaveStateExternal();
@@ -638,10 +598,10 @@ namespace Welririx.GIS
                             // reduce to ".roadid", so they match.
                             if (acOp.QualifiedCommonID.Contains(".") && box.Bind.Contains("."))
                             {
-                                string searchBoxColumn = acOp.QualifiedCommonID.Remove(0, acOp.QualifiedCommonID.IndexOf("."));
-                                string searchParamsColumn = box.Bind.Remove(0, box.Bind.IndexOf("."));
+                                string operativeColumn = acOp.QualifiedCommonID.Remove(0, acOp.QualifiedCommonID.IndexOf("."));
+                                string boxColumn = box.Bind.Remove(0, box.Bind.IndexOf("."));
 
-                                if (searchParamsColumn.ToLower() == searchBoxColumn.ToLower())
+                                if (boxColumn.ToLower() == operativeColumn.ToLower())
                                 {
                                     // When several operatives match, the last one wins. A null
                                     // Value would throw here.

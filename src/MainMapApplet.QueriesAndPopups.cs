@@ -135,17 +135,17 @@ namespace Welririx.GIS
                     }
                 }
                 // Convert key arrays into object[] of object[] values
-                object[] t = new object[parms.Keys.Count];
+                object[] paramNames = new object[parms.Keys.Count];
                 // The keys are copied to an array first because the loop below replaces the
                 // dictionary's values. Writing to a dictionary while enumerating its Keys
                 // collection would throw.
-                parms.Keys.CopyTo(t, 0);
-                for (int i = 0; i < t.Length; i++)
+                parms.Keys.CopyTo(paramNames, 0);
+                for (int i = 0; i < paramNames.Length; i++)
                 {
-                    var value = t[i];
-                    var keys = parms[value] as List<object>;
+                    var paramName = paramNames[i];
+                    var keys = parms[paramName] as List<object>;
                     // Each parameter value ends up as object[] rather than List<object>.
-                    parms[value] = keys.ToArray();
+                    parms[paramName] = keys.ToArray();
                 }
             }
 
@@ -157,13 +157,13 @@ namespace Welririx.GIS
         /// 'Welririx.Business.Account' becomes 'AccountKeys'. A name with no '.' has LastIndexOf
         /// return -1, so the whole name is used, e.g. 'Account' becomes 'AccountKeys'.
         /// </summary>
-        private string GetReportParamName(string p_sMonier)
+        private string GetReportParamName(string p_sMoniker)
         {
             // Keys are lumped into seperate arrays based on their report param name.
             // This name represents the shart name to place all keys in.
             // For example:  'Welririx.Business.Account' marker types are all placed in an 
             //  array called 'AccountKeys'.
-            return p_sMonier.Substring(p_sMonier.LastIndexOf('.') + 1) + "Keys";
+            return p_sMoniker.Substring(p_sMoniker.LastIndexOf('.') + 1) + "Keys";
         }
 
         #endregion
@@ -174,7 +174,7 @@ namespace Welririx.GIS
         /// </summary>
         private Result InitialLoadMapPage()
         {
-            var results = new List<MarkerRequest>();
+            var requests = new List<MarkerRequest>();
             // Later steps run only if the preference update check succeeds.
             var result = CurrentUser.Preferences.CheckForUpdates();
             if (result.IsSuccess)
@@ -182,11 +182,11 @@ namespace Welririx.GIS
                 // Get Initial Components
                 if (GetStateValue(m_STATE_MAPINITCOMPS) is List<IComponent> comps)
                 {
-                    comps.ForEach(x => results.Add(new MarkerRequest { Component = x }));
+                    comps.ForEach(x => requests.Add(new MarkerRequest { Component = x }));
                 }
 
                 // Add in results from intitial search values
-                result += RenderInitialSearchInformation(results);
+                result += RenderInitialSearchInformation(requests);
             }
 
             if (result.IsSuccess)
@@ -196,7 +196,7 @@ namespace Welririx.GIS
                 var appMap = new MapApplication(CurrentUser) { ParentApplet = parent };
                 // This assignment replaces the accumulated result, so an earlier success result is
                 // not carried past this point.
-                result = InitializeMapControlState(appMap, results);
+                result = InitializeMapControlState(appMap, requests);
                 // The page title is taken from the map state only after the map state has been
                 // initialized.
                 if (result.IsSuccess && SetTitleFromMapConfig)
@@ -324,8 +324,8 @@ namespace Welririx.GIS
         {
             var result = Result.Success;
             var exec = Result.Success;
-            var execFailed = 0;
-            var dateRangeExceeded = false;
+            var employeeSecurityFailures = 0;
+            var maxRowsExceeded = false;
 
             // Process each of the My Query criteria
             List<IComponent> results = new List<IComponent>();
@@ -357,7 +357,7 @@ namespace Welririx.GIS
                     {
                         // Employee security failures are counted and reported together after the
                         // loop instead of failing the result.
-                        execFailed += 1;
+                        employeeSecurityFailures += 1;
                         result += Result.Success;
                     }
                     else if (exec.Code == (long)MessageId.E00020030_MAX_ROWS2DISPLAY ||
@@ -365,7 +365,7 @@ namespace Welririx.GIS
                     {
                         // Row limit codes only set a flag. The message is added once after the
                         // loop.
-                        dateRangeExceeded = true;
+                        maxRowsExceeded = true;
                     }
                     else if (exec.Code == (Int64)MessageId.E2015033338_MAX_EXECUTION_TIME ||
                              exec.Code == (Int64)MessageId.E2015033330_SQLTIMEDOUT)
@@ -399,15 +399,15 @@ namespace Welririx.GIS
                 results.Clear();
             }
 
-            if (execFailed > 0)
+            if (employeeSecurityFailures > 0)
             {
                 // One message is used for a single failed query. A different message carrying the
                 // count is used for several.
-                string msg = execFailed == 1 ? LoadLocalString("SingleQueryFailNoEmp") :
-                    LoadLocalString("MultipleQueriesFailNoEmp", execFailed.ToString());
+                string msg = employeeSecurityFailures == 1 ? LoadLocalString("SingleQueryFailNoEmp") :
+                    LoadLocalString("MultipleQueriesFailNoEmp", employeeSecurityFailures.ToString());
                 result += OpenMessageBox(msg); 
             }
-            if (dateRangeExceeded)
+            if (maxRowsExceeded)
             {
                 // The count shown is one less than MaximumUnPagedLookups. For example, a setting
                 // of 500 shows "499".
@@ -426,7 +426,7 @@ namespace Welririx.GIS
         {
             var result = Result.Success;
             var map = new MapApplication(CurrentUser);
-            result += InitializeMapControlState(map, requests, setExtent); ;
+            result += InitializeMapControlState(map, requests, setExtent);
 
             return result;
         }
@@ -470,8 +470,6 @@ namespace Welririx.GIS
         /// </summary>
         public Result OnParcelPopup()
         {
-            var result = Result.Success;
-
             // The single true parameter is passed straight to the popup applet.
             var parms = new object[1];
             parms[0] = true;
@@ -481,11 +479,9 @@ namespace Welririx.GIS
             VContext.Session[SessionPopupSource] = VContext.SourceID;
             VContext.Session[SessionPopupMoniker] = "Welririx.Property.Parcel";
 
-            result = CallChildApplet("Welririx.CDR.ParcelSearchPopupApplet",
+            return CallChildApplet("Welririx.CDR.ParcelSearchPopupApplet",
                          new EventDelegate(OnPopupRuleClosed),
                          parms);
-
-            return result;
         }
 
         /// <summary>
@@ -493,19 +489,15 @@ namespace Welririx.GIS
         /// </summary>
         public Result OnPropertyPopup()
         {
-            var result = Result.Success;
-
             var parms = new object[1];
             parms[0] = true;
 
             VContext.Session[SessionPopupSource] = VContext.SourceID;
             VContext.Session[SessionPopupMoniker] = "Welririx.Property.PropertyInformation";
 
-            result = CallChildApplet("Welririx.Property.PropertySearchPopupApplet",
+            return CallChildApplet("Welririx.Property.PropertySearchPopupApplet",
                          new EventDelegate(OnPopupRuleClosed),
                          parms);
-
-            return result;
         }
 
 
@@ -514,16 +506,12 @@ namespace Welririx.GIS
         /// </summary>
         public Result EmployeePopup()
         {
-            var result = Result.Success;
-
             VContext.Session[SessionPopupSource] = VContext.SourceID;
             VContext.Session[SessionPopupMoniker] = "Welririx.Resources.Employee";
 
-            result = SystemPopupSearch("Welririx.Resources.Employee",
+            return SystemPopupSearch("Welririx.Resources.Employee",
                          "Employee.EmployeeID",
                          new EventDelegate(OnPopupRuleClosed));
-
-            return result;
         }
         #endregion
 
@@ -534,15 +522,13 @@ namespace Welririx.GIS
         /// </summary>
         public Result OnGroupNamePopup()
         {
-            var result = Result.Success;
-
             // Maps the family of the selected search type to a product family. Families not listed
             // here, and any casing or surrounding spaces, resolve as shown: matching is done on
             // the trimmed, lowercased name, and unknown families become Unknown.
             CDRProductFamily productFamily = CDRProductFamily.Unknown;
 
-            string applicationType = GetSelectedSearchType(false);
-            string familyName = Moniker.GetFamilyName(applicationType);
+            string searchType = GetSelectedSearchType(false);
+            string familyName = Moniker.GetFamilyName(searchType);
 
             switch (familyName.Trim().ToLower())
             {
@@ -574,7 +560,7 @@ namespace Welririx.GIS
 
             object[] parms = new object[1];
             parms[0] = true;
-            var sGrpName = ((System.Object)GetControlValue(GetDecoratedName("ebGroupName"))).ToString();
+            var sGrpName = GetControlValue(GetDecoratedName("ebGroupName")).ToString();
             // A value that is exactly one space is treated as empty, so the popup opens without a
             // name filter.
             if (sGrpName.CompareTo(" ") == 0)
@@ -582,12 +568,10 @@ namespace Welririx.GIS
                 sGrpName = "";
             }
 
-            result = CallChildApplet("Welririx.CDR.ApplicationGroupPopupApplet",
+            return CallChildApplet("Welririx.CDR.ApplicationGroupPopupApplet",
                                      new EventDelegate(OnGroupClosePopup),
                                      true,
                                      productFamily, sGrpName);
-
-            return result;
         }
 
         /// <summary>
@@ -646,8 +630,8 @@ namespace Welririx.GIS
 
             var value = (string)GetControlValue(GetDecoratedName("AssetControl1_ddl"));
 
-            var propertyType = "Address.SubArea.Code";
-            var instance = "Welririx.Property.Address";
+            var bind = "Address.SubArea.Code";
+            var moniker = "Welririx.Property.Address";
 
             VContext.Session[SessionPopupSource] = VContext.SourceID;
 
@@ -665,11 +649,11 @@ namespace Welririx.GIS
                     // 'Welririx.AssetManagement.Pipe' gives 'Pipe.SubArea.Code'.
                     if (asset.AssetType != 100)
                     {
-                        propertyType = asset.ComponentMoniker.Substring(asset.ComponentMoniker.LastIndexOf(".") + 1) + ".SubArea.Code";
-                        instance = asset.ComponentMoniker;
+                        bind = asset.ComponentMoniker.Substring(asset.ComponentMoniker.LastIndexOf(".") + 1) + ".SubArea.Code";
+                        moniker = asset.ComponentMoniker;
                     }
                     // If the asset type fails to load or is not found, no popup is opened.
-                    result += SystemPopupSearch(instance, propertyType, new EventDelegate(OnPopupRuleClosed));
+                    result += SystemPopupSearch(moniker, bind, new EventDelegate(OnPopupRuleClosed));
                 }
             }
             else
@@ -689,8 +673,8 @@ namespace Welririx.GIS
             var result = Result.Success;
             var value = (string)GetControlValue(GetDecoratedName("AssetControl1_ddl"));
 
-            var propertyType = "Address.Area.Code";
-            var instance = "Welririx.Property.Address";
+            var bind = "Address.Area.Code";
+            var moniker = "Welririx.Property.Address";
 
             VContext.Session[SessionPopupSource] = VContext.SourceID;
 
@@ -704,10 +688,10 @@ namespace Welririx.GIS
                 {
                     if (asset.AssetType != 100)
                     {
-                        propertyType = asset.ComponentMoniker.Substring(asset.ComponentMoniker.LastIndexOf(".") + 1) + ".Area.Code";
-                        instance = asset.ComponentMoniker;
+                        bind = asset.ComponentMoniker.Substring(asset.ComponentMoniker.LastIndexOf(".") + 1) + ".Area.Code";
+                        moniker = asset.ComponentMoniker;
                     }
-                    result += SystemPopupSearch(instance, propertyType, new EventDelegate(OnPopupRuleClosed));
+                    result += SystemPopupSearch(moniker, bind, new EventDelegate(OnPopupRuleClosed));
                 }
             }
             else
@@ -815,7 +799,7 @@ namespace Welririx.GIS
 
             var moniker = GetSelectedSearchType(false);
 
-            var control = string.Empty;
+            var typeCode = string.Empty;
 
             VContext.Session[SessionPopupSource] = VContext.SourceID;
 
@@ -824,7 +808,7 @@ namespace Welririx.GIS
                 case "Welririx.CDR.CodeEnforcement.Case":
                     {
                         var type = GetControlValueContaining(GetDecoratedName("EBCaseType"));
-                        control = type != null ? type.ToString() : "";
+                        typeCode = type != null ? type.ToString() : "";
                         var c = NewComponent<ICaseType>();
                         if (c != null)
                         {
@@ -833,7 +817,7 @@ namespace Welririx.GIS
                             // when the field has no value.
                             if (!c.IsLoaded)
                             {
-                                c.CaseType = control;
+                                c.CaseType = typeCode;
                                 c.Load();
                             }
                             parms[1] = c.CaseTypeKey;
@@ -846,13 +830,13 @@ namespace Welririx.GIS
                 case "Welririx.CDR.Building.BuildingApplication":
                     {
                         var type = GetControlValueContaining(GetDecoratedName("ebApplType"));
-                        control = type != null ? type.ToString() : "";
+                        typeCode = type != null ? type.ToString() : "";
                         var b = NewComponent<Welririx.CDR.Building.IApplicationType>();
                         if (b != null)
                         {
                             if (!b.IsLoaded)
                             {
-                                b.ApplicationType = control;
+                                b.ApplicationType = typeCode;
                                 b.Load();
                             }
                             parms[1] = b.ApplicationTypeKey;
@@ -865,13 +849,13 @@ namespace Welririx.GIS
                 case "Welririx.CDR.Planning.PlanningApplication":
                     {
                         var type = GetControlValueContaining(GetDecoratedName("ebApplType"));
-                        control = type != null ? type.ToString() : "";
+                        typeCode = type != null ? type.ToString() : "";
                         var b = NewComponent<Welririx.CDR.Planning.IApplicationType>();
                         if (b != null)
                         {
                             if (!b.IsLoaded)
                             {
-                                b.ApplicationType = control;
+                                b.ApplicationType = typeCode;
                                 b.Load();
                             }
                             parms[1] = b.ApplicationTypeKey;
@@ -885,13 +869,13 @@ namespace Welririx.GIS
                 case "Welririx.CDR.Project.ProjectApplication":
                     {
                         var type = GetControlValueContaining(GetDecoratedName("ebApplType"));
-                        control = type != null ? type.ToString() : "";
+                        typeCode = type != null ? type.ToString() : "";
                         var b = NewComponent<Welririx.CDR.Project.IApplicationType>();
                         if (b != null)
                         {
                             if (!b.IsLoaded)
                             {
-                                b.ApplicationType = control;
+                                b.ApplicationType = typeCode;
                                 b.Load();
                             }
                             parms[1] = b.ApplicationTypeKey;
@@ -904,13 +888,13 @@ namespace Welririx.GIS
                 case "Welririx.CDR.Use.UseApplication":
                     {
                         var type = GetControlValueContaining(GetDecoratedName("ebApplType"));
-                        control = type != null ? type.ToString() : "";
+                        typeCode = type != null ? type.ToString() : "";
                         var b = NewComponent<Welririx.CDR.Use.IApplicationType>();
                         if (b != null)
                         {
                             if (!b.IsLoaded)
                             {
-                                b.ApplicationType = control;
+                                b.ApplicationType = typeCode;
                                 b.Load();
                             }
                             parms[1] = b.ApplicationTypeKey;
@@ -924,13 +908,13 @@ namespace Welririx.GIS
                 case "Welririx.CDR.BusinessLicense.LicenseApplication":
                     {
                         var type = GetControlValueContaining(GetDecoratedName("ebApplType"));
-                        control = type != null ? type.ToString() : "";
+                        typeCode = type != null ? type.ToString() : "";
                         var b = NewComponent<ILicenseType>();
                         if (b != null)
                         {
                             if (!b.IsLoaded)
                             {
-                                b.LicenseType = control;
+                                b.LicenseType = typeCode;
                                 b.Load();
                             }
                             parms[1] = b.LicenseTypeKey;

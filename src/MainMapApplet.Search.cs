@@ -89,10 +89,10 @@ namespace Welririx.GIS
 
             if (addressOpsCount > 0)
             {
-                string tempTemplate = GetSearchTypeFileNameFromMoniker(selectedItem);
-                Control theControlInstance = ((Page)Page).LoadControl(PagePath + "/Search/SearchCriteria" + tempTemplate + ".ascx");
+                string searchTypeFileName = GetSearchTypeFileNameFromMoniker(selectedItem);
+                Control criteriaControl = ((Page)Page).LoadControl(PagePath + "/Search/SearchCriteria" + searchTypeFileName + ".ascx");
 
-                Control addressControl = theControlInstance.Controls.Cast<Control>().Descendants(c => c.Controls.Cast<Control>()).FirstOrDefault(x => x is AddressCriteriaControl);
+                Control addressControl = criteriaControl.Controls.Cast<Control>().Descendants(c => c.Controls.Cast<Control>()).FirstOrDefault(x => x is AddressCriteriaControl);
 
                 if (addressControl is AddressCriteriaControl)
                     selects.Add(new IDOperativeByCommonID(Moniker.GetFamilyName(selectedItem), ((AddressCriteriaControl)addressControl).Bind + ".AddedBy"));
@@ -163,10 +163,10 @@ namespace Welririx.GIS
             foreach (GridState.GridRow row in state.SelectedRows)
             {
                 int index = int.Parse(row.Cells[m_GISSearchPrimaryColumn].Value.ToString());
-                MapFeature newFeature = SpatialResults[index];
-                List<MapPoint> points = (List<MapPoint>) newFeature.GetField((MapFieldType.Geometry)).FieldValue;
+                MapFeature feature = SpatialResults[index];
+                List<MapPoint> points = (List<MapPoint>) feature.GetField((MapFieldType.Geometry)).FieldValue;
                 allPoints.AddRange(points);
-                MapOverlay newOverlay = new MapOverlay(layer.Name+":"+index, newFeature.FeatureType, points);
+                MapOverlay newOverlay = new MapOverlay(layer.Name+":"+index, feature.FeatureType, points);
                 mapApp.State.Overlays.Add(newOverlay);
             }
             MapExtent me = new MapExtent();
@@ -187,7 +187,7 @@ namespace Welririx.GIS
                 selectedFeatures.Add(SpatialResults[index]);
             }
             mapApp.State.Markers.Clear();
-            List < MapMarker > mapMarkers = new List <MapMarker > ();
+            List<MapMarker> mapMarkers;
             res = mapApp.GetMarkersFromFeatures(selectedFeatures, layer, true, true, true, out mapMarkers);
             mapApp.State.AddMarkers(mapMarkers);
             mapApp.State.CurrentExtent = mapApp.GetExtentFromMarkers();
@@ -209,8 +209,7 @@ namespace Welririx.GIS
 
             if (state != null)
             {
-                GridState.GridRowCollection selectedRows = null;
-                selectedRows = state.SelectedRows;
+                GridState.GridRowCollection selectedRows = state.SelectedRows;
 
                 if (selectedRows != null && selectedRows.Count > 0)
                 {
@@ -322,9 +321,9 @@ namespace Welririx.GIS
 
         private SearchApplet GetSearchHandlerApplet()
         {
-            SearchHandlerInfo app = GetStateValue<SearchHandlerInfo>(m_STATE_SEARCHAPPLETHANDLER);
+            SearchHandlerInfo handlerInfo = GetStateValue<SearchHandlerInfo>(m_STATE_SEARCHAPPLETHANDLER);
 
-            VisualContext vc = new VisualContext(VContext.SourceID, Page, VContext.ControlValues, app.Instance, app.Moniker, VContext.Data);
+            VisualContext vc = new VisualContext(VContext.SourceID, Page, VContext.ControlValues, handlerInfo.Instance, handlerInfo.Moniker, VContext.Data);
             VisualApplet va = null;
             VisualApplet.GetAppletInstance(out va, vc).Assert("Unable to retrieve the search applet handler from session");
             return (SearchApplet)va;
@@ -336,9 +335,9 @@ namespace Welririx.GIS
         /// <param name="whereOperatives"></param>
         private void GatherAssetTypeCode(DBOperativeCollection whereOperatives)
         {
-            var tyeCodeControlKeys = VContext.ControlValues.Keys.Cast<string>().Where(c => c.EndsWith("typecodeEB"));
+            var typeCodeControlKeys = VContext.ControlValues.Keys.Cast<string>().Where(c => c.EndsWith("typecodeEB"));
             string dropdownControlKey = VContext.ControlValues.Keys.Cast<string>().Where(c => c.EndsWith("assetControl_ddl")).FirstOrDefault();
-            foreach (string controlKey in tyeCodeControlKeys)
+            foreach (string controlKey in typeCodeControlKeys)
             {
                 string assetTypeCode = VContext.ControlValues[controlKey].ToString();
                 int tryParseResult;
@@ -350,7 +349,7 @@ namespace Welririx.GIS
                                         ? whereOperatives.Descendants(c => c is IDOpNestCollection
                                                                                ? ((IDOpNestCollection) c).Collection
                                                                                : new DBOperativeCollection())
-                                                         .OfType<IDOperativeByCommonID>().Select(op => op)
+                                                         .OfType<IDOperativeByCommonID>()
                                         : null;
                     foreach (var commonOp in commonOps.OfType<IDOperativeByCommonID>().Where(commonOp => commonOp.QualifiedCommonID.ToLower().IndexOf("asset.assettype") != -1))
                     {
@@ -431,8 +430,8 @@ namespace Welririx.GIS
             SpatialResults.Clear();
             DataTable resultTable = new DataTable();
             resultTable.ExtendedProperties[0] = mapState.Layers.Find(x => x.Name == activeLayerName); //store the oldLayer
-            DataColumn index = new DataColumn(m_GISSearchPrimaryColumn, typeof(int));
-            resultTable.Columns.Add(index);
+            DataColumn indexColumn = new DataColumn(m_GISSearchPrimaryColumn, typeof(int));
+            resultTable.Columns.Add(indexColumn);
             state.AddColumn(new GridColumn(m_GISSearchPrimaryColumn, m_GISSearchPrimaryColumn) { HideAlways = true });
             for(int i = 0; i < query.ResultFeatures.Count; i++)
             {
@@ -453,8 +452,8 @@ namespace Welririx.GIS
                 }
 
                 //add the objects ID for reference
-                newRow[index] = i+1;
-                SpatialResults.Add((int)newRow[index], gisResult);
+                newRow[indexColumn] = i+1;
+                SpatialResults.Add((int)newRow[indexColumn], gisResult);
                 resultTable.Rows.Add(newRow);
             }
             
@@ -476,9 +475,9 @@ namespace Welririx.GIS
             if(quickSearchControls != null)
             {
                 var operativeTable = VContext.ControlValues.Clone() as System.Collections.Hashtable;
-                IEnumerable<string> searches = operativeTable.Keys.Cast<string>().Where(key => !quickSearchControls.Contains(key)
+                IEnumerable<string> keysToRemove = operativeTable.Keys.Cast<string>().Where(key => !quickSearchControls.Contains(key)
                                                                                                && !key.Contains(_assetControlQuickSearchPrefix));
-                searches.ToList().ForEach(x => operativeTable.Remove(x));
+                keysToRemove.ToList().ForEach(x => operativeTable.Remove(x));
 
                 var context = new VisualContext(VContext.SourceID, Page, operativeTable, VContext.InstanceId, VContext.Moniker.MonikerName, VContext.Data);
 
@@ -526,7 +525,7 @@ namespace Welririx.GIS
         {
             string selectedItem = GetSelectedSearchType(false);
             string monikerFamily = Moniker.GetFamilyName(selectedItem);
-            string monikerCompo = Moniker.GetCompName(selectedItem);
+            string monikerComp = Moniker.GetCompName(selectedItem);
 
             if (GetControlValContaining("cbQuickSearchExpireCheck") != null)
             {
@@ -534,8 +533,8 @@ namespace Welririx.GIS
                 if (expCheck)
                 {
                     DBOperativeCollection expireSet = new DBOperativeCollection();
-                    expireSet.Add(new IDOperativeByCommonID(monikerFamily, monikerCompo + ".ExpireDate", ComparisonOperator.IsNull, null));
-                    expireSet.Add(new IDOperativeByCommonID(monikerFamily, monikerCompo + ".ExpireDate", ComparisonOperator.GreaterThanEqualTo, DateTime.Now.Date));
+                    expireSet.Add(new IDOperativeByCommonID(monikerFamily, monikerComp + ".ExpireDate", ComparisonOperator.IsNull, null));
+                    expireSet.Add(new IDOperativeByCommonID(monikerFamily, monikerComp + ".ExpireDate", ComparisonOperator.GreaterThanEqualTo, DateTime.Now.Date));
                     whereOperatives.Add(new IDOpNestCollection(expireSet, Concatinator.OrNext, Concatinator.And));
                 }
             }
@@ -546,13 +545,13 @@ namespace Welririx.GIS
                 if (effCheck)
                 {
                     DBOperativeCollection expireSet = new DBOperativeCollection();
-                    expireSet.Add(new IDOperativeByCommonID(monikerFamily, monikerCompo + ".ExpireDate", ComparisonOperator.IsNull, null));
-                    expireSet.Add(new IDOperativeByCommonID(monikerFamily, monikerCompo + ".ExpireDate", ComparisonOperator.GreaterThanEqualTo, DateTime.Now.Date));
+                    expireSet.Add(new IDOperativeByCommonID(monikerFamily, monikerComp + ".ExpireDate", ComparisonOperator.IsNull, null));
+                    expireSet.Add(new IDOperativeByCommonID(monikerFamily, monikerComp + ".ExpireDate", ComparisonOperator.GreaterThanEqualTo, DateTime.Now.Date));
                     whereOperatives.Add(new IDOpNestCollection(expireSet, Concatinator.OrNext, Concatinator.And));
 
                     DBOperativeCollection effectiveSet = new DBOperativeCollection();
-                    effectiveSet.Add(new IDOperativeByCommonID(monikerFamily, monikerCompo + ".EffectiveDate", ComparisonOperator.IsNull, null));
-                    effectiveSet.Add(new IDOperativeByCommonID(monikerFamily, monikerCompo + ".EffectiveDate", ComparisonOperator.LessThanEqualTo, DateTime.Now.Date));
+                    effectiveSet.Add(new IDOperativeByCommonID(monikerFamily, monikerComp + ".EffectiveDate", ComparisonOperator.IsNull, null));
+                    effectiveSet.Add(new IDOperativeByCommonID(monikerFamily, monikerComp + ".EffectiveDate", ComparisonOperator.LessThanEqualTo, DateTime.Now.Date));
                     whereOperatives.Add(new IDOpNestCollection(effectiveSet, Concatinator.OrNext, Concatinator.And));
                 }
             }

@@ -34,17 +34,15 @@ namespace Welririx.GIS
         /// <summary>
         /// Facade to void the overload of GetAppletInstance
         /// </summary>
-        /// <param name="vAI">An initialized VisualApplet object</param>
+        /// <param name="applet">An initialized VisualApplet object</param>
         /// <param name="appletID">The ID of the new applet</param>
         /// <param name="moniker">The applet moniker required for creating an instance</param>
         /// <returns>A success result.  If method fails returns a failed result with an error</returns>
-        public Result GetAppletInstance(out VisualApplet vAI, string appletID, string moniker)
+        public Result GetAppletInstance(out VisualApplet applet, string appletID, string moniker)
         {
-            Result m_Result = Result.Success;
             // Builds a new context from this page and this applet's data, giving only the ID and
             // moniker.
-            m_Result = GetAppletInstance(out vAI, new VisualContext(null, this.Page, null, appletID, moniker, this.VContext.Data));
-            return m_Result;
+            return GetAppletInstance(out applet, new VisualContext(null, this.Page, null, appletID, moniker, this.VContext.Data));
         }
         private void GatherMiscSearchCriteria(DBOperativeCollection whereOperatives, DBOperativeCollection unionOperatives)
         {
@@ -116,7 +114,7 @@ namespace Welririx.GIS
         {
             Result res = Result.Success;
             CmdSwapView swapView;
-            var advancedSearch = new AdvancedSearchForm();
+            AdvancedSearchForm advancedSearch;
             res += this.GetAdvancedSearchForm(initialValues, out advancedSearch);
             
             // A null Criteria means this search type has no advanced form, so nothing is swapped
@@ -154,7 +152,7 @@ namespace Welririx.GIS
 
                 if (res.IsSuccess)
                 {
-                    this.SetGridPreferences(advancedSearch.Results); ;
+                    this.SetGridPreferences(advancedSearch.Results);
                     ShowResultsPanel(searchRequired);
                 }
             }
@@ -216,7 +214,6 @@ namespace Welririx.GIS
         }
         private Result GetAdvancedSearchForm(DBOperativeCollection initialOperatives, out AdvancedSearchForm searchForm)
         {
-            var res = Result.Success;
             searchForm = new AdvancedSearchForm();
             
             string selectedMoniker = GetSelectedSearchType(false);
@@ -259,11 +256,11 @@ namespace Welririx.GIS
         private Result CheckAssetInspectionTypeCode()
         {
             var result = Result.Success;
-            var inspectioTypeCode = 0;
+            var inspectionTypeCode = 0;
             // A value that is missing, not a number, or 1 or less fails. For example "1" and "0"
             // are rejected and "2" passes. The error text comes from the "AssetTypeRequired" local
             // string.
-            if (!int.TryParse(GetControlValueContaining(m_AssetInspectionTypeCodeControl) as string, out inspectioTypeCode) || inspectioTypeCode <= 1)
+            if (!int.TryParse(GetControlValueContaining(m_AssetInspectionTypeCodeControl) as string, out inspectionTypeCode) || inspectionTypeCode <= 1)
             {
                 var errorMessage = LoadLocalString("AssetTypeRequired");
                 result = new Result(0, ResultSeverity.Error, errorMessage);
@@ -314,7 +311,7 @@ namespace Welririx.GIS
         /// <returns>Result of success</returns>
         private Result EnableSearchButtons(bool bState, List<Command> commands)
         {
-            Result m_Result = Result.Success;
+            Result result = Result.Success;
 
             const string mapControl = "mapMain";
             var cmdSetScript = new CmdRenderScript(ControlUtils.GetFindControlScript(mapControl, mapControl));
@@ -327,7 +324,7 @@ namespace Welririx.GIS
             commands.Add(cmdSetScript);
             commands.Add(cmdClassScript);
             
-            return m_Result;
+            return result;
         }
 
         string GetSearchTypeFileNameFromMoniker(string selectedMoniker)
@@ -494,7 +491,7 @@ namespace Welririx.GIS
         /// <returns>Result of success</returns>
         private Result ProcessSelectedSearchType(string selectedMoniker, List<Command> commands)
         {
-            Result m_Result = Result.Success;
+            Result result = Result.Success;
             // Callers that own no command list must use the overload with one argument, which
             // passes a new list.
             if (commands == null)
@@ -507,15 +504,15 @@ namespace Welririx.GIS
             this.ClearStateValue(m_STATE_QUICKSEARCHCONT);
             string searchTypeFileName = GetSearchTypeFileNameFromMoniker(selectedMoniker);
 
-            m_Result += this.SwapView("searchCriteria", PagePath + "/Search/SearchCriteria" + searchTypeFileName + ".ascx", out swapView);
+            result += this.SwapView("searchCriteria", PagePath + "/Search/SearchCriteria" + searchTypeFileName + ".ascx", out swapView);
             commands.Add(swapView);
             // The swap command is added to the list even on failure or "blank". In those cases the
             // search buttons are turned off.
-            if (m_Result.IsSuccess && searchTypeFileName.ToLower() != "blank")
+            if (result.IsSuccess && searchTypeFileName.ToLower() != "blank")
             {
-                m_Result += swapView.PreloadChildControlsRecursive();
+                result += swapView.PreloadChildControlsRecursive();
 
-                if (m_Result.IsSuccess)
+                if (result.IsSuccess)
                 {
                     this.EnableSearchButtons(true, commands);
                     SearchUIService.InitializeControlsForSearching(swapView.Content);
@@ -527,15 +524,15 @@ namespace Welririx.GIS
                     // The query is lazy and is run again by Count and by each ToList. Focus goes
                     // to the first searchable control, and the whole ClientID list is saved for
                     // later searches.
-                    var rangeControl = (from singleControl in swapView.Content.Controls.Cast<Control>().Descendants(c => c.Controls.Cast<Control>())
+                    var searchableControlIds = (from singleControl in swapView.Content.Controls.Cast<Control>().Descendants(c => c.Controls.Cast<Control>())
                                         where singleControl is ISearchableControl && singleControl != null
                                         select singleControl.ClientID);
-                    if (rangeControl.Count() > 0)
+                    if (searchableControlIds.Count() > 0)
                     {
-                        Page.AddCommand(new CmdSetFocus(rangeControl.ToList()[0]));
+                        Page.AddCommand(new CmdSetFocus(searchableControlIds.ToList()[0]));
                     }
                     
-                    this.SaveStateValue(m_STATE_QUICKSEARCHCONT, rangeControl.ToList());
+                    this.SaveStateValue(m_STATE_QUICKSEARCHCONT, searchableControlIds.ToList());
                 }
             }
             else
@@ -543,7 +540,7 @@ namespace Welririx.GIS
                 this.EnableSearchButtons(false, commands);
             }
 
-            return m_Result;
+            return result;
         }
 
         private string Subscribe(string topic, string cb)
@@ -631,7 +628,7 @@ namespace Welririx.GIS
             {
                 Parent = Page.Commands,
                 Page = this.Page,
-            }; ;
+            };
 
             // The swap command is added to the page only for the time it takes to preload,
             // initialize and render it, then removed. Its markup travels in the startup script

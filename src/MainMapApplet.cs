@@ -185,8 +185,6 @@ namespace Welririx.GIS
 
         public Result InitView(string p_sMapDrawerID, string p_sMapDrawerItemID, IList<IComponent> p_oInitComps, VisualApplet p_oParentApplet)
         {
-            Result result = Result.Success;
-
             // These values are stored before the window opens, because the map page reads them
             // from state when it loads.
             this.SaveStateValue(m_STATE_MAPDRAWERID, p_sMapDrawerID);
@@ -194,9 +192,7 @@ namespace Welririx.GIS
             this.SaveStateValue(m_STATE_MAPINITCOMPS, p_oInitComps);
             this.SaveStateValue(m_STATE_MAPPARENTAPPLET, p_oParentApplet);
 
-            result = this.ShowMainMapView();
-
-            return result;
+            return this.ShowMainMapView();
         }
 
         protected virtual Result ShowMainMapView()
@@ -422,8 +418,8 @@ namespace Welririx.GIS
             {
                 case SearchContext.Simple:
                     wheres = GatherQuickSearchOperatives();
-                    string script = "mapMain";
-                    this.Page.AddCommand(new CmdRenderScript(ControlUtils.GetFindControlScript(script, script)));
+                    string mapControl = "mapMain";
+                    this.Page.AddCommand(new CmdRenderScript(ControlUtils.GetFindControlScript(mapControl, mapControl)));
                     // The results panel is hidden because simple-search results are shown only on
                     // the map.
                     this.Page.AddCommand(new CmdRenderScript("cview.document.getElementById('mapMain').obj.hideResultsPanel();"));
@@ -487,12 +483,12 @@ namespace Welririx.GIS
             state.Markers.Clear();
             app.State = state;
 
-            String[] locatingProperies = MapUtils.GetSelfLocatingProperties(comp);
+            String[] locatingProperties = MapUtils.GetSelfLocatingProperties(comp);
 
             // A single null entry makes the loop below run once and search by the component's own
             // keys when it has no self-locating properties.
-            if (locatingProperies.Length == 0)
-                locatingProperies = new string[] { null };
+            if (locatingProperties.Length == 0)
+                locatingProperties = new string[] { null };
 
             object assetTypeCode = this.GetControlValueContaining("SearchEdit_" + QuickSearchTypeCode);
 
@@ -504,7 +500,7 @@ namespace Welririx.GIS
                 comp.SetProperty("AssetType.AssetType", assetTypeCode);
             }
 
-            foreach (string locatingProperty in locatingProperies)
+            foreach (string locatingProperty in locatingProperties)
             {
                 List<MapFeature> features;
                 retVal += app.GetNearbyFeaturesForLocatingProperty(state.Event.Request.Extent, comp, locatingProperty, out features);
@@ -528,26 +524,26 @@ namespace Welririx.GIS
 
                     if (!searchSelfGISCodes)
                     {
-                        string locProStr = app.GetLocatingProperty(locatingProperty);
-                        IComponent locProStrComp = (IComponent)comp.GetProperty(locProStr);
-                        String locatingPropertyMoniker = locProStrComp.MonikerName;
+                        string locatingPropertyPath = app.GetLocatingProperty(locatingProperty);
+                        IComponent locatingComp = (IComponent)comp.GetProperty(locatingPropertyPath);
+                        String locatingPropertyMoniker = locatingComp.MonikerName;
                         // Only the first primary key column's CommonID is matched, so composite
                         // keys are matched on their first column alone.
-                        string locatingPropertyCommonId = locProStrComp.GetTheSchemaTable().Columns.GetByName(locProStrComp.GetTheSchemaTable().PrimaryKeyColl[0]).CommonID;
-                        string assetLocProCompName = "";
+                        string locatingPropertyCommonId = locatingComp.GetTheSchemaTable().Columns.GetByName(locatingComp.GetTheSchemaTable().PrimaryKeyColl[0]).CommonID;
+                        string assetPathPrefix = "";
 
                         // Property components are reached through the asset, so the path becomes
                         // e.g. "<Comp>.Asset.<locProp>.<CommonID>".
                         if (MapApplication.IsConfiguredAsset(comp) && locatingPropertyMoniker.StartsWith("Welririx.Property."))
                         {
-                            assetLocProCompName = "Asset.";
+                            assetPathPrefix = "Asset.";
                         }
 
-                        where.Add(new IDOperativeByCommonID(Moniker.GetFamilyName(comp.MonikerName), Moniker.GetCompName(comp.MonikerName) + "." + assetLocProCompName + locProStr + "." + locatingPropertyCommonId, ComparisonOperator.OneOf, gisCodes));
+                        where.Add(new IDOperativeByCommonID(Moniker.GetFamilyName(comp.MonikerName), Moniker.GetCompName(comp.MonikerName) + "." + assetPathPrefix + locatingPropertyPath + "." + locatingPropertyCommonId, ComparisonOperator.OneOf, gisCodes));
                     }
                     else
                     {
-                        where.Add((IDOperative)new IDOperativeByCommonID(Moniker.GetFamilyName(comp.MonikerName), Moniker.GetCompName(comp.MonikerName) + "." + comp.GetTheSchemaTable().Columns.GetByName(comp.GetTheSchemaTable().PrimaryKeyColl[0]).CommonID, ComparisonOperator.OneOf, gisCodes));
+                        where.Add(new IDOperativeByCommonID(Moniker.GetFamilyName(comp.MonikerName), Moniker.GetCompName(comp.MonikerName) + "." + comp.GetTheSchemaTable().Columns.GetByName(comp.GetTheSchemaTable().PrimaryKeyColl[0]).CommonID, ComparisonOperator.OneOf, gisCodes));
                     }
 
                     try
@@ -807,8 +803,8 @@ namespace Welririx.GIS
 
                 if (markerRequests.Count > 0)
                 {
-                    string script = "mapMain";
-                    this.Page.AddCommand(new CmdRenderScript(ControlUtils.GetFindControlScript(script, script)));
+                    string mapControl = "mapMain";
+                    this.Page.AddCommand(new CmdRenderScript(ControlUtils.GetFindControlScript(mapControl, mapControl)));
                     // The contents tab is brought forward so the plotted results are visible.
                     this.Page.AddCommand(new CmdRenderScript("cview.document.getElementById('mapMain').obj.switchToContentsTab();"));
                     r = this.UpdateMapWithItems(markerRequests, true);

@@ -51,13 +51,13 @@ namespace Welririx.GIS {
             {
                 List<MyWelririxMapQuery> retval = new List<MyWelririxMapQuery>();
 
-                Result results = Result.Success;
+                Result loadResult = Result.Success;
                 foreach (int mapQueryKey in pref.ShowTurnedOn)
                 {
                     IMapQuery query = ServerApplication.NewComponent<IMapQuery>();
                     query.MapQueryKey = mapQueryKey;
-                    results = query.LoadByKey();
-                    if (results.IsSuccess)
+                    loadResult = query.LoadByKey();
+                    if (loadResult.IsSuccess)
                     {
                         // An access id of 1 lets every user see the query, with no HasAccess
                         // check.
@@ -73,8 +73,8 @@ namespace Welririx.GIS {
                 {
                     IMapQuery query = ServerApplication.NewComponent<IMapQuery>();
                     query.MapQueryKey = mapQueryKey;
-                    results = query.LoadByKey();
-                    if (results.IsSuccess)
+                    loadResult = query.LoadByKey();
+                    if (loadResult.IsSuccess)
                     {
                         if (query.AccessItem.AccessId == 1 || currentUser.HasAccess(query.AccessItem.AccessId))
                         {
@@ -156,8 +156,7 @@ namespace Welririx.GIS {
       }
 
         private void AddAutoComplete(System.Web.UI.Control ctrl, List<Command> commands = null) {
-            var autoCompleteReady =
-                new AutoCompleteSetupService(ctrl, moniker =>
+            new AutoCompleteSetupService(ctrl, moniker =>
                                              GetComponentProperty(moniker) as IComponent);
         }
 
@@ -222,20 +221,20 @@ namespace Welririx.GIS {
         private VisualApplet AssetInspectionAppletInit(AdvancedSearchForm searchForm) {
             // int.Parse throws if the control value is not a whole number.
             int assetType = int.Parse(GetControlValueContaining(m_AssetInspectionTypeCodeControl).ToString());
-            IAssetType a = NewComponent<IAssetType>();
-            a.AssetType = assetType;
-            a.Load().Assert("Loading asset type");
-            string applet = a.InspectionLookupAppletMoniker;
+            IAssetType assetTypeComponent = NewComponent<IAssetType>();
+            assetTypeComponent.AssetType = assetType;
+            assetTypeComponent.Load().Assert("Loading asset type");
+            string appletMoniker = assetTypeComponent.InspectionLookupAppletMoniker;
             VisualApplet visualApplet;
-            VisualApplet.GetAppletInstance(out visualApplet, new VisualContext(VContext.SourceID, Page, VContext.ControlValues,"",applet, VContext.Data))
+            VisualApplet.GetAppletInstance(out visualApplet, new VisualContext(VContext.SourceID, Page, VContext.ControlValues,"",appletMoniker, VContext.Data))
                 .Assert("Unable to get the asset inspection lookup applet for searching");
             searchForm.FormHandler = visualApplet;
             // Only types above 1000 get InitViewExternal. It is found by reflection and skipped if
             // the applet has no public method with that name.
-            if (a.AssetType > 1000) {
+            if (assetTypeComponent.AssetType > 1000) {
             var method = visualApplet.GetType().GetMethod("InitViewExternal");
             if (method != null) {
-              method.Invoke(visualApplet, new object[] { a });
+              method.Invoke(visualApplet, new object[] { assetTypeComponent });
             }
           }
             return visualApplet;
@@ -256,11 +255,11 @@ namespace Welririx.GIS {
       System.Web.UI.Control searchParams = searchForm.Criteria.FindControl("inspectionCriteria");
       // If the lookup has a GroupBox, only that box's children become criteria. Otherwise all
       // top-level controls of the lookup are used.
-      System.Web.UI.Control c = lookup.Controls.Cast<System.Web.UI.Control>().Descendants(j => j.Controls.Cast<System.Web.UI.Control>()).FirstOrDefault(x => x is GroupBox);
-      if (c != null) {
+      System.Web.UI.Control groupBox = lookup.Controls.Cast<System.Web.UI.Control>().Descendants(j => j.Controls.Cast<System.Web.UI.Control>()).FirstOrDefault(x => x is GroupBox);
+      if (groupBox != null) {
         // ToList is required because adding a control to searchParams removes it from its old
         // parent, which would change the collection while it is being enumerated.
-        c.Controls.Cast<System.Web.UI.Control>().ToList().ForEach(searchItem => searchParams.Controls.Add(searchItem));
+        groupBox.Controls.Cast<System.Web.UI.Control>().ToList().ForEach(searchItem => searchParams.Controls.Add(searchItem));
       } else {
         lookup.Controls.Cast<System.Web.UI.Control>().ToList().ForEach(searchItem => searchParams.Controls.Add(searchItem));  
       }
