@@ -104,7 +104,7 @@ namespace Welririx.GIS
             string controlVal = (string)applet.GetControlValContaining(controlID);
             if (controlVal != null && controlVal != string.Empty)
             {
-                controlVal = controlVal.ToString().Replace("?", "_");
+                controlVal = controlVal.Replace("?", "_");
                 // The path walks from the address through its property links to the linked
                 // property's field.
                 IDOperativeByCommonID opByID = new IDOperativeByCommonID("Property", "Address.PropertyAddressLinks.PropertyKey." + propertyName,
@@ -129,7 +129,7 @@ namespace Welririx.GIS
             {
                 // "?" becomes "_", the single-character LIKE wildcard. No "%" is added, so without
                 // one the LIKE has to match the whole value.
-                controlVal = controlVal.ToString().Replace("?", "_");
+                controlVal = controlVal.Replace("?", "_");
                 // The path walks from the address through its parcel links to the named parcel
                 // field.
                 IDOperativeByCommonID opByID = new IDOperativeByCommonID("Property", "Address.AddressParcelLinks.Parcel." + propertyName,

@@ -28,20 +28,20 @@ namespace Welririx.GIS
 		/// </summary>
 		public static void GatherMiscSearchCriteria(MainMapApplet applet , ref DBOperativeCollection whereOperatives)
 		{
-			string strQuery;
+			string accountStatus;
 			Object ctrlVal;
 			string strCustomerQuery;
-			DBOperativeCollection dBOpEach;
+			DBOperativeCollection customerWordOperatives;
 			ArrayList arrWords;
 			int i;
 
             if (applet.GetControlValContaining("ddQuickSearchAccountStatus") != null)
             {
-                strQuery = applet.GetControlValContaining<string>("ddQuickSearchAccountStatus");
+                accountStatus = applet.GetControlValContaining<string>("ddQuickSearchAccountStatus");
                 // The status is upper-cased before the comparison, so "all" or "All" also counts
                 // as ALL.
-                strQuery = strQuery.ToUpper();
-                switch (strQuery)
+                accountStatus = accountStatus.ToUpper();
+                switch (accountStatus)
                 {
                     // ALL means no status restriction, so nothing is added.
                     case "ALL":
@@ -49,7 +49,7 @@ namespace Welririx.GIS
                     default:
                         // Any other value is matched exactly against Account.Status in its
                         // upper-cased form.
-                        whereOperatives.Add(new IDOperativeByCommonID(m_PRODUCTFAMILYBilUtil, "Account.Status", ComparisonOperator.Equal, strQuery));
+                        whereOperatives.Add(new IDOperativeByCommonID(m_PRODUCTFAMILYBilling, "Account.Status", ComparisonOperator.Equal, accountStatus));
                         break;
                 }
             }
@@ -105,7 +105,7 @@ namespace Welririx.GIS
                 {
                     if (strCustomerQuery.IndexOf("%") == -1)
                     {
-                        dBOpEach = new DBOperativeCollection();
+                        customerWordOperatives = new DBOperativeCollection();
                         arrWords = new ArrayList();
                         // The return value is ignored. If splitting fails, the words gathered up
                         // to that point are still used.
@@ -116,16 +116,16 @@ namespace Welririx.GIS
                             {
                                 // Example: "smith john" adds BeginsWith "smith" and BeginsWith
                                 // "john" on Account.Customer.
-                                dBOpEach.Add(new IDOperativeByCommonID(m_PRODUCTFAMILYBilUtil, "Account.Customer", ComparisonOperator.BeginsWith, arrWords[i].ToString().Trim()));
+                                customerWordOperatives.Add(new IDOperativeByCommonID(m_PRODUCTFAMILYBilling, "Account.Customer", ComparisonOperator.BeginsWith, arrWords[i].ToString().Trim()));
                             }
                         }
 
                         // The nested group is added even when the word list is empty.
-                        whereOperatives.Add(new IDOpNestCollection(dBOpEach));
+                        whereOperatives.Add(new IDOpNestCollection(customerWordOperatives));
                     }
                     else
                     {
-                        whereOperatives.Add(new IDOperativeByCommonID(m_PRODUCTFAMILYBilUtil, "Account.Customer", ComparisonOperator.Like, strCustomerQuery));
+                        whereOperatives.Add(new IDOperativeByCommonID(m_PRODUCTFAMILYBilling, "Account.Customer", ComparisonOperator.Like, strCustomerQuery));
                     }
                 }
             }
@@ -190,7 +190,7 @@ namespace Welririx.GIS
 		/// <summary>
 		/// Product family name passed with every billing filter built above.
 		/// </summary>
-		private const string m_PRODUCTFAMILYBilUtil = "Billing";
+		private const string m_PRODUCTFAMILYBilling = "Billing";
         private const string m_PRODUCTFAMILYResources = "Resources";
 		protected Welririx.UI.Web.Controls.EditBox ebArea;
 		protected Welririx.UI.Web.Controls.EditBox ebResponsibility;

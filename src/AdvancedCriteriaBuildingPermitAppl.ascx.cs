@@ -128,22 +128,22 @@ namespace Welririx.GIS
                 val = controlVal.ToString();
                 // Enum.Parse throws if the text is neither a member name nor a number of
                 // BuildingApplicantType, so the drop-down values must match the enum.
-                CDR.Building.BuildingApplicantType bType = (CDR.Building.BuildingApplicantType)Enum.Parse(typeof(CDR.Building.BuildingApplicantType), val);
+                CDR.Building.BuildingApplicantType applicantType = (CDR.Building.BuildingApplicantType)Enum.Parse(typeof(CDR.Building.BuildingApplicantType), val);
                 // Only OtherContact, ProjectOwner and Contractor add a condition. Any other parsed
                 // value, such as a "none" choice, leaves the search unfiltered by applicant.
-                if (bType == CDR.Building.BuildingApplicantType.OtherContact)
+                if (applicantType == CDR.Building.BuildingApplicantType.OtherContact)
                 {
                     whereOperatives.Add(new IDOperativeByCommonID("CDR.Building",
                         "BuildingApplication.Applicants.ApplicantType", ComparisonOperator.Equals,
                         CDR.Building.BuildingApplicantType.OtherContact));
                 }
-                else if (bType == CDR.Building.BuildingApplicantType.ProjectOwner)
+                else if (applicantType == CDR.Building.BuildingApplicantType.ProjectOwner)
                 {
                     whereOperatives.Add(new IDOperativeByCommonID("CDR.Building",
                         "BuildingApplication.Applicants.ApplicantType", ComparisonOperator.Equals,
                         CDR.Building.BuildingApplicantType.ProjectOwner));
                 }
-                else if (bType == CDR.Building.BuildingApplicantType.Contractor)
+                else if (applicantType == CDR.Building.BuildingApplicantType.Contractor)
                 {
                     whereOperatives.Add(new IDOperativeByCommonID("CDR.Building",
                         "BuildingApplication.Applicants.ApplicantType", ComparisonOperator.Equals,
@@ -160,19 +160,19 @@ namespace Welririx.GIS
             if (controlVal != null)
             {
                 val = controlVal.ToString();
-                bool isSearchAnApp = false;
+                bool isUnionSearch = false;
                 // gatherSite collects one entry per site criterion given (parcel, property,
                 // asset). Its count decides whether those criteria are ORed together or added
                 // singly.
                 DBOperativeCollection gatherSite = new DBOperativeCollection();
                 DBOperativeCollection smUnion = new DBOperativeCollection();
-                DBOperativeCollection addressUnion = new DBOperativeCollection();
+                DBOperativeCollection addressWhere = new DBOperativeCollection();
                 DBOperativeCollection addressSearchUnion = new DBOperativeCollection();
                 DBOperativeCollection parcelUnion = new DBOperativeCollection();
                 DBOperativeCollection propUnion = new DBOperativeCollection();
-                DBOperativeCollection primaryParcelUnion = new DBOperativeCollection();
-                DBOperativeCollection primaryPropUnion = new DBOperativeCollection();
-                DBOperativeCollection primaryAssetUnion = new DBOperativeCollection();
+                DBOperativeCollection parcelWhere = new DBOperativeCollection();
+                DBOperativeCollection propertyWhere = new DBOperativeCollection();
+                DBOperativeCollection assetWhere = new DBOperativeCollection();
                 DBOperativeCollection assetPropertyUnion = new DBOperativeCollection();
                 DBOperativeCollection linkedLocation = new DBOperativeCollection();
 
@@ -180,22 +180,22 @@ namespace Welririx.GIS
                 linkedLocation.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.AssociatedProperties.isLinkedLocation", ComparisonOperator.Equals, val));
 
                 // Address Search
-                VisualDelegate addressSearchApplet = ((VisualApplet)applet).FindChild("Welririx.Property.AddressSearchApplet");
-                VisualApplet tempAddressApplet = null;
+                VisualDelegate addressSearchDelegate = applet.FindChild("Welririx.Property.AddressSearchApplet");
+                VisualApplet childApplet = null;
 
-                if (addressSearchApplet != null)
+                if (addressSearchDelegate != null)
                 {
-                    int groupCount = addressUnion.Count;
-                    result = applet.GetAppletInstance(out tempAddressApplet, addressSearchApplet.AppletID, addressSearchApplet.Moniker);
-                    if ((tempAddressApplet != null) && result.IsSuccess)
+                    int groupCount = addressWhere.Count;
+                    result = applet.GetAppletInstance(out childApplet, addressSearchDelegate.AppletID, addressSearchDelegate.Moniker);
+                    if ((childApplet != null) && result.IsSuccess)
                     {
-                        result = tempAddressApplet.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(),
-                            "CDR.Building", "BuildingApplication.AssociatedProperties.Address", null, addressUnion, null, false);
+                        result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
+                            "CDR.Building", "BuildingApplication.AssociatedProperties.Address", null, addressWhere, null, false);
                     }
-                    if (addressUnion.Count > groupCount && val.CompareTo("Y") == 0)
+                    if (addressWhere.Count > groupCount && val.CompareTo("Y") == 0)
                     {
-                        isSearchAnApp = true;
-                        result = tempAddressApplet.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(),
+                        isUnionSearch = true;
+                        result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
                             "CDR.Building", "BuildingApplication.Address", null, addressSearchUnion, null, false);
                     }
                 }
@@ -206,14 +206,14 @@ namespace Welririx.GIS
                 // search.
                 if (parcelId != null && parcelId.Length > 0)
                 {
-                    primaryParcelUnion.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.Contains, parcelId));
-                    // A separate instance from the one in primaryParcelUnion, so the two
+                    parcelWhere.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.Contains, parcelId));
+                    // A separate instance from the one in parcelWhere, so the two
                     // collections never hold the same operative object.
-                    IDOperativeByCommonID IDOpnest = new IDOperativeByCommonID("CDR.Building", "BuildingApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.Contains, parcelId);
-                    gatherSite.Add(IDOpnest);
+                    IDOperativeByCommonID siteOperative = new IDOperativeByCommonID("CDR.Building", "BuildingApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.Contains, parcelId);
+                    gatherSite.Add(siteOperative);
                     if (val.CompareTo("Y") == 0)
                     {
-                        isSearchAnApp = true;
+                        isUnionSearch = true;
                         parcelUnion.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.Parcel.ParcelID", ComparisonOperator.Contains, parcelId));
                         // smUnion gets its own copy of each union condition so several criteria
                         // can be ORed as one nested group.
@@ -226,62 +226,62 @@ namespace Welririx.GIS
                 // Same rule as the parcel: null or empty property text is ignored.
                 if (propertyId != null && propertyId.Length > 0)
                 {
-                    primaryPropUnion.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.Contains, propertyId));
-                    IDOperativeByCommonID IDOpnest = new IDOperativeByCommonID("CDR.Building", "BuildingApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.Contains, propertyId);
-                    gatherSite.Add(IDOpnest);
+                    propertyWhere.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.Contains, propertyId));
+                    IDOperativeByCommonID siteOperative = new IDOperativeByCommonID("CDR.Building", "BuildingApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.Contains, propertyId);
+                    gatherSite.Add(siteOperative);
                     if (val.CompareTo("Y") == 0)
                     {
-                        isSearchAnApp = true;
+                        isUnionSearch = true;
                         propUnion.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.Property.PropertyID", ComparisonOperator.Contains, propertyId));
                         smUnion.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.Property.PropertyID", ComparisonOperator.Contains, propertyId));
                     }
                 }
 
                 // Assets
-                string assetLinked = "";
-                VisualDelegateCollection vdc = applet.GetChildDelegates();
+                string assetControlMoniker = "";
+                VisualDelegateCollection childDelegates = applet.GetChildDelegates();
                 // When several asset controls match, the last one in the collection wins. The
                 // NULLApplet moniker is excluded because it does not stand for a real asset.
-                foreach (VisualDelegate vd in vdc)
+                foreach (VisualDelegate childDelegate in childDelegates)
                 {
-                    if (vd.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_") > -1 && vd.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
+                    if (childDelegate.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_") > -1 && childDelegate.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
                     {
-                        assetLinked = vd.Moniker;
+                        assetControlMoniker = childDelegate.Moniker;
                     }
                 }
-                VisualDelegate assetApplet = ((VisualApplet)applet).FindChild(assetLinked);
-                tempAddressApplet = null;
-                if (assetApplet != null)
+                VisualDelegate assetDelegate = applet.FindChild(assetControlMoniker);
+                childApplet = null;
+                if (assetDelegate != null)
                 {
                     // Count is snapshotted so the check after GetSearchParams can tell whether the
                     // asset control contributed any conditions.
-                    int groupCount = primaryAssetUnion.Count;
-                    result = applet.GetAppletInstance(out tempAddressApplet, assetApplet.AppletID, assetApplet.Moniker);
+                    int groupCount = assetWhere.Count;
+                    result = applet.GetAppletInstance(out childApplet, assetDelegate.AppletID, assetDelegate.Moniker);
                     // GetSearchParams is only called on an instance that was obtained
                     // successfully.
-                    if (tempAddressApplet != null && result.IsSuccess)
+                    if (childApplet != null && result.IsSuccess)
                     {
-                        result = tempAddressApplet.GetSearchParams("CDR.Building",
-                            "BuildingApplication.AssociatedProperties", null, primaryAssetUnion, null, false);
+                        result = childApplet.GetSearchParams("CDR.Building",
+                            "BuildingApplication.AssociatedProperties", null, assetWhere, null, false);
                     }
                     // The asset is treated as a site criterion only if it actually produced
                     // conditions.
-                    if (primaryAssetUnion.Count > groupCount)
+                    if (assetWhere.Count > groupCount)
                     {
                         if (val.CompareTo("Y") == 0)
                         {
-                            isSearchAnApp = true;
-                            result = tempAddressApplet.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(),
+                            isUnionSearch = true;
+                            result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
                                 "CDR.Building", "BuildingApplication", null, assetPropertyUnion, null, false);
                             // AssetPropertyUnion is nested as a single entry so that it counts as
                             // one criterion in smUnion.
                             smUnion.Add(new IDOpNestCollection(assetPropertyUnion, Concatinator.AND, Concatinator.OR));
                         }
-                        gatherSite.Add(new IDOpNestCollection(primaryAssetUnion, Concatinator.AND, Concatinator.OR));
+                        gatherSite.Add(new IDOpNestCollection(assetWhere, Concatinator.AND, Concatinator.OR));
                     }
                 }
 
-                if (isSearchAnApp)
+                if (isUnionSearch)
                 {
                     // The union set starts with a copy of whatever whereOperatives holds at this
                     // point, i.e. the applicant condition. The site conditions added below are not
@@ -307,8 +307,8 @@ namespace Welririx.GIS
                     else if (assetPropertyUnion.Count > 0)
                         unionOperatives.Add(assetPropertyUnion);
                 }
-                if (addressUnion.Count > 0)
-                    whereOperatives.Add(addressUnion);
+                if (addressWhere.Count > 0)
+                    whereOperatives.Add(addressWhere);
 
                 // The same rule applies to the primary site: two or more gathered criteria become
                 // one OR group, otherwise the single non-empty collection is added.
@@ -316,12 +316,12 @@ namespace Welririx.GIS
                 {
                     whereOperatives.Add(new IDOpNestCollection(gatherSite, Concatinator.OR, Concatinator.OR));
                 }
-                else if (primaryParcelUnion.Count > 0)
-                    whereOperatives.Add(primaryParcelUnion);
-                else if (primaryPropUnion.Count > 0)
-                    whereOperatives.Add(primaryPropUnion);
-                else if (primaryAssetUnion.Count > 0)
-                    whereOperatives.Add(primaryAssetUnion);
+                else if (parcelWhere.Count > 0)
+                    whereOperatives.Add(parcelWhere);
+                else if (propertyWhere.Count > 0)
+                    whereOperatives.Add(propertyWhere);
+                else if (assetWhere.Count > 0)
+                    whereOperatives.Add(assetWhere);
                 // The linked-location flag goes with the site conditions, so searching with no
                 // site criteria does not filter on it.
                 if (gatherSite.Count > 0)

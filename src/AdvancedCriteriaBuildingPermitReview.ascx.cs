@@ -64,15 +64,13 @@ namespace Welririx.GIS
         /// </summary>
         public static void GatherMiscSearchCriteria(MainMapApplet applet, ref DBOperativeCollection whereOperatives)
         {
-            Result r = Result.Success;
-
 			object oControlValue = applet.GetControlValContaining("cbAdvancedSearchUnassignedOnly");
 			if (oControlValue != null)
 			{
 				// The cast expects the checkbox value to be a boxed bool. Any other type throws
 				// InvalidCastException.
-				bool check = (bool)oControlValue;
-				if (check)
+				bool unassignedOnly = (bool)oControlValue;
+				if (unassignedOnly)
 				{
 					// An unchecked box adds nothing, so both assigned and unassigned building
 					// reviews match.

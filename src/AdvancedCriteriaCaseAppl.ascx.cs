@@ -119,27 +119,27 @@ namespace Welririx.GIS
                     (CaseContactType.None)));
                 }
             }
-            object objWorkTaskType = applet.GetControlValContaining("ddbLocationType");
-            if (objWorkTaskType != null)
+            object objLocationType = applet.GetControlValContaining("ddbLocationType");
+            if (objLocationType != null)
             {
-                strVal = objWorkTaskType.ToString();
+                strVal = objLocationType.ToString();
                 // Becomes true only inside a "Y" branch, so any other location type leaves
                 // unionOperatives untouched.
                 bool bUseUnion = false;
-                DBOperativeCollection wherePropOps = new DBOperativeCollection();
-                DBOperativeCollection unionPropOps = new DBOperativeCollection();
-                DBOperativeCollection unionParcelOps = new DBOperativeCollection();
+                DBOperativeCollection whereLocationOps = new DBOperativeCollection();
+                DBOperativeCollection unionAssetOps = new DBOperativeCollection();
+                DBOperativeCollection unionLocationOps = new DBOperativeCollection();
                 DBOperativeCollection unionAddrOps = new DBOperativeCollection();
-                DBOperativeCollection wherePropPropIdOp = new DBOperativeCollection();
-                DBOperativeCollection whereParcelParcelIdOps = new DBOperativeCollection();
+                DBOperativeCollection wherePropertyIdOps = new DBOperativeCollection();
+                DBOperativeCollection whereParcelIdOps = new DBOperativeCollection();
                 DBOperativeCollection whereAddrOps = new DBOperativeCollection();
                 DBOperativeCollection whereAssetOps = new DBOperativeCollection();
-                DBOperativeCollection unionPropParcelIdOp = new DBOperativeCollection();
-                DBOperativeCollection unionPropPropIdOp = new DBOperativeCollection();
+                DBOperativeCollection unionParcelIdOps = new DBOperativeCollection();
+                DBOperativeCollection unionPropertyIdOps = new DBOperativeCollection();
                 DBOperativeCollection isLinkedLocationOps = new DBOperativeCollection();
 
-                VisualDelegate searchAppletDel = ((VisualApplet)applet).FindChild("Welririx.Property.AddressSearchApplet");
-                VisualApplet addressSearchApplet = null;
+                VisualDelegate searchAppletDel = applet.FindChild("Welririx.Property.AddressSearchApplet");
+                VisualApplet childApplet = null;
 
                 // which address is primary/associated.
                 isLinkedLocationOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.AssociatedProperties.isLinkedLocation", ComparisonOperator.EqualTo, strVal));
@@ -149,17 +149,17 @@ namespace Welririx.GIS
                 {
                     //grab the old where count
                     iWhereCountAddr = whereAddrOps.Count;
-                    result = applet.GetAppletInstance(out addressSearchApplet, searchAppletDel.AppletID, searchAppletDel.Moniker);
-                    if ((addressSearchApplet != null) && result.IsSuccess)
+                    result = applet.GetAppletInstance(out childApplet, searchAppletDel.AppletID, searchAppletDel.Moniker);
+                    if ((childApplet != null) && result.IsSuccess)
                     {
-                        result = addressSearchApplet.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(), "CDR.CodeEnforcement", "Case.AssociatedProperties.Address", null, whereAddrOps, null, false);
+                        result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.CodeEnforcement", "Case.AssociatedProperties.Address", null, whereAddrOps, null, false);
                     }
                     if (whereAddrOps.Count > iWhereCountAddr)
                     {
                         if (strVal.CompareTo("Y") == 0)
                         {
                             bUseUnion = true;
-                            result = addressSearchApplet.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(), "CDR.CodeEnforcement", "Case.Address", null, unionAddrOps, null, false);
+                            result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.CodeEnforcement", "Case.Address", null, unionAddrOps, null, false);
                         }
                     }
                 }
@@ -171,19 +171,19 @@ namespace Welririx.GIS
                 // also finds "A123".
                 if (parcelID != null && parcelID.Length > 0)
                 {
-                    whereParcelParcelIdOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.Contains, parcelID));
-                    // The same parcel condition goes into two lists: whereParcelParcelIdOps is
-                    // used when it is the only location filter, wherePropOps when several are
+                    whereParcelIdOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.Contains, parcelID));
+                    // The same parcel condition goes into two lists: whereParcelIdOps is
+                    // used when it is the only location filter, whereLocationOps when several are
                     // combined.
-                    wherePropOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.Contains, parcelID));
+                    whereLocationOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.Contains, parcelID));
                     // search against the primary always stored in case.property.
                     if (strVal.CompareTo("Y") == 0)
                     {
                         bUseUnion = true;
                         // The union side searches the case's own Parcel, where the primary is
                         // stored, rather than AssociatedProperties.
-                        unionPropParcelIdOp.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.Parcel.ParcelID", ComparisonOperator.Contains, parcelID));
-                        unionParcelOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.Parcel.ParcelID", ComparisonOperator.Contains, parcelID));
+                        unionParcelIdOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.Parcel.ParcelID", ComparisonOperator.Contains, parcelID));
+                        unionLocationOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.Parcel.ParcelID", ComparisonOperator.Contains, parcelID));
                     }
                 }
 
@@ -191,15 +191,15 @@ namespace Welririx.GIS
 
                 if (propertyID != null && propertyID.Length > 0)
                 {
-                    wherePropPropIdOp.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.AssociatedProperties.Property.PropertyID", ComparisonOperator.Contains, propertyID));
-                    wherePropOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.AssociatedProperties.Property.PropertyID", ComparisonOperator.Contains, propertyID));
+                    wherePropertyIdOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.AssociatedProperties.Property.PropertyID", ComparisonOperator.Contains, propertyID));
+                    whereLocationOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.AssociatedProperties.Property.PropertyID", ComparisonOperator.Contains, propertyID));
 
                     // search against the primary always stored in case.property.
                     if (strVal.CompareTo("Y") == 0)
                     {
                         bUseUnion = true;
-                        unionPropPropIdOp.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.Property.PropertyID", ComparisonOperator.Contains, propertyID));
-                        unionParcelOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.Property.PropertyID", ComparisonOperator.Contains, propertyID));
+                        unionPropertyIdOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.Property.PropertyID", ComparisonOperator.Contains, propertyID));
+                        unionLocationOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Case.Property.PropertyID", ComparisonOperator.Contains, propertyID));
                     }
                 }
 
@@ -214,30 +214,30 @@ namespace Welririx.GIS
                         assetDelMoniker = relatedDelegate.Moniker;
                     }
                 }
-                VisualDelegate assetDel = ((VisualApplet)applet).FindChild(assetDelMoniker);
-                addressSearchApplet = null;
+                VisualDelegate assetDel = applet.FindChild(assetDelMoniker);
+                childApplet = null;
                 if (assetDel != null)
                 {
                     // This count is taken before the asset applet adds anything, so a larger count
                     // afterwards shows that asset filters were entered.
                     int whereCountAsset = whereAssetOps.Count;
 
-                    result = applet.GetAppletInstance(out addressSearchApplet, assetDel.AppletID, assetDel.Moniker);
-                    if (addressSearchApplet != null && result.IsSuccess)
+                    result = applet.GetAppletInstance(out childApplet, assetDel.AppletID, assetDel.Moniker);
+                    if (childApplet != null && result.IsSuccess)
                     {
-                        result = addressSearchApplet.GetSearchParams("CDR.CodeEnforcement", "Case.AssociatedProperties", null, whereAssetOps, null, false);
+                        result = childApplet.GetSearchParams("CDR.CodeEnforcement", "Case.AssociatedProperties", null, whereAssetOps, null, false);
                     }
                     if (whereAssetOps.Count > whereCountAsset)
                     {
                         if (strVal.CompareTo("Y") == 0)
                         {
                             bUseUnion = true;
-                            result = addressSearchApplet.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(), "CDR.CodeEnforcement", "Case", null, unionPropOps, null, false);
+                            result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.CodeEnforcement", "Case", null, unionAssetOps, null, false);
                             // The asset union conditions are nested as one group so they join the
                             // parcel/property union conditions as a single item.
-                            unionParcelOps.Add(new IDOpNestCollection(unionPropOps, Concatinator.And, Concatinator.Or));
+                            unionLocationOps.Add(new IDOpNestCollection(unionAssetOps, Concatinator.And, Concatinator.Or));
                         }
-                        wherePropOps.Add(new IDOpNestCollection(whereAssetOps, Concatinator.And, Concatinator.Or));
+                        whereLocationOps.Add(new IDOpNestCollection(whereAssetOps, Concatinator.And, Concatinator.Or));
                     }
                 }
                 if (bUseUnion)
@@ -251,25 +251,25 @@ namespace Welririx.GIS
                         unionOperatives.Add(whereOperative);
                     }
                     //SPR 983:Complex search with 'linked' and non-linked properties returns erroneous results when doing linked only search.
-                    if (unionParcelOps.Count > 1)
+                    if (unionLocationOps.Count > 1)
                     {
-                        unionOperatives.Add(new IDOpNestCollection(unionParcelOps, Concatinator.Or, Concatinator.Or));
+                        unionOperatives.Add(new IDOpNestCollection(unionLocationOps, Concatinator.Or, Concatinator.Or));
                     }
                     else if (unionAddrOps.Count > 0)
                     {
                         unionOperatives.Add(unionAddrOps);
                     }
-                    else if (unionPropParcelIdOp.Count > 0)
+                    else if (unionParcelIdOps.Count > 0)
                     {
-                        unionOperatives.Add(unionPropParcelIdOp);
+                        unionOperatives.Add(unionParcelIdOps);
                     }
-                    else if (unionPropPropIdOp.Count > 0)
+                    else if (unionPropertyIdOps.Count > 0)
                     {
-                        unionOperatives.Add(unionPropPropIdOp);
+                        unionOperatives.Add(unionPropertyIdOps);
                     }
-                    else if (unionPropOps.Count > 0)
+                    else if (unionAssetOps.Count > 0)
                     {
-                        unionOperatives.Add(unionPropOps);
+                        unionOperatives.Add(unionAssetOps);
                     }
                 }
                 if (whereAddrOps.Count > 0)
@@ -277,20 +277,20 @@ namespace Welririx.GIS
                     whereOperatives.Add(whereAddrOps);
                 }
 
-                // The where side follows the same rule. Parcel plus property gives wherePropOps
+                // The where side follows the same rule. Parcel plus property gives whereLocationOps
                 // two items, which are ORed in one nest; a single filter falls through to its own
                 // list.
-                if (wherePropOps.Count > 1)
+                if (whereLocationOps.Count > 1)
                 {
-                    whereOperatives.Add(new IDOpNestCollection(wherePropOps, Concatinator.Or, Concatinator.Or));
+                    whereOperatives.Add(new IDOpNestCollection(whereLocationOps, Concatinator.Or, Concatinator.Or));
                 }
-                else if (whereParcelParcelIdOps.Count > 0)
+                else if (whereParcelIdOps.Count > 0)
                 {
-                    whereOperatives.Add(whereParcelParcelIdOps);
+                    whereOperatives.Add(whereParcelIdOps);
                 }
-                else if (wherePropPropIdOp.Count > 0)
+                else if (wherePropertyIdOps.Count > 0)
                 {
-                    whereOperatives.Add(wherePropPropIdOp);
+                    whereOperatives.Add(wherePropertyIdOps);
                 }
                 else if (whereAssetOps.Count > 0)
                 {
@@ -299,7 +299,7 @@ namespace Welririx.GIS
                 // The linked-location condition is added only when a parcel, property or asset
                 // filter was entered, so a location type with no location filter does not restrict
                 // the results.
-                if (wherePropOps.Count > 0)
+                if (whereLocationOps.Count > 0)
                 {
                     whereOperatives.Add(isLinkedLocationOps);
                 }

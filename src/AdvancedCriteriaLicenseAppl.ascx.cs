@@ -114,9 +114,8 @@ namespace Welririx.GIS
 					whereOperatives.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.LicenseContacts.ContactType", ComparisonOperator.Equal, OtherContactType.Owner)) ;
 			}
 		
-			int key = 0;
 			// An empty or non-numeric entry gives 0. Only a key above zero adds a filter.
-			key = Converter.CastToInt(applet.GetControlValContaining("ebEndorsement"));
+			int key = Converter.CastToInt(applet.GetControlValContaining("ebEndorsement"));
 			if(key > 0)
 			{
 				IEndorsement endorsement = (IEndorsement)ServerApplication.NewComponent("Welririx.CDR.BusinessLicense.Endorsement",null, applet.CurrentUser);
@@ -141,23 +140,23 @@ namespace Welririx.GIS
 			
 				bool bFoundLink=false;
 				DBOperativeCollection psUnionCol = new DBOperativeCollection() ; 
-				DBOperativeCollection addrUnionCol = new DBOperativeCollection() ; 
+				DBOperativeCollection whereLocationCol = new DBOperativeCollection() ; 
 				DBOperativeCollection addieCol = new DBOperativeCollection() ; 
 				DBOperativeCollection prCol = new DBOperativeCollection() ; 
-				DBOperativeCollection parUnionCol = new DBOperativeCollection() ; 
-				DBOperativeCollection propUnionCol = new DBOperativeCollection() ; 
+				DBOperativeCollection whereParcelCol = new DBOperativeCollection() ; 
+				DBOperativeCollection wherePropertyCol = new DBOperativeCollection() ; 
 				DBOperativeCollection lcUnionCol = new DBOperativeCollection() ; 
 				DBOperativeCollection whrCol = new DBOperativeCollection() ; 
-				DBOperativeCollection assetUnionCol = new DBOperativeCollection() ; 
-				DBOperativeCollection tokenCol = new DBOperativeCollection() ; 
-				DBOperativeCollection AddressKeyList=new DBOperativeCollection();  
+				DBOperativeCollection whereAssetCol = new DBOperativeCollection() ; 
+				DBOperativeCollection linkedLocationCol = new DBOperativeCollection() ; 
+				DBOperativeCollection unionAssetCol=new DBOperativeCollection();  
 				
  
-				VisualApplet visaddressApplet = null;
-				// tokenCol holds the linked-location flag exactly as it was chosen. It is added to
+				VisualApplet childApplet = null;
+				// linkedLocationCol holds the linked-location flag exactly as it was chosen. It is added to
 				// the where conditions only when a parcel, property or asset condition exists, so
 				// the flag has no effect on its own.
-				tokenCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.isLinkedLocation",ComparisonOperator.Equal, strVal)) ;
+				linkedLocationCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.isLinkedLocation",ComparisonOperator.Equal, strVal)) ;
 
 				int checkBeforeCount;
 				VisualDelegate addressDelegate = applet.FindChild("Welririx.Property.AddressSearchApplet");
@@ -165,69 +164,69 @@ namespace Welririx.GIS
 				{
 					// Only a rise in the count shows that the address search added conditions.
 					checkBeforeCount = whrCol.Count ;
-					result = applet.GetAppletInstance(out visaddressApplet, addressDelegate.AppletID, addressDelegate.Moniker);
-					if(null != visaddressApplet && result.IsSuccess)
+					result = applet.GetAppletInstance(out childApplet, addressDelegate.AppletID, addressDelegate.Moniker);
+					if(null != childApplet && result.IsSuccess)
 					{
-						result = visaddressApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
+						result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
 							"CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.Address", null, whrCol, null, false);
 					}
 					if (whrCol.Count > checkBeforeCount && strVal.CompareTo("Y")==0)
 					{
 						bFoundLink = true;
 						whrCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.isLinkedLocation",ComparisonOperator.Equal, "Y")) ;
-						result = visaddressApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
+						result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
 							"CDR.BusinessLicense", "LicenseApplication.Address", null, addieCol, null, false);
 					}
 				}
 
 				string	strParcel			=	(string)applet.GetControlValContaining("ebParcel");
 				// Parcel and property IDs are matched with Like. Each one goes into both its own
-				// collection and addrUnionCol, so later code can choose between an OR of
+				// collection and whereLocationCol, so later code can choose between an OR of
 				// everything and a single criterion.
 				if (null != strParcel && strParcel.Length > 0)
 				{
-					parUnionCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.Parcel.ParcelID",  ComparisonOperator.Like, strParcel  ) );   			
-					addrUnionCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.Parcel.ParcelID",  ComparisonOperator.Like, strParcel  ) );   			
+					whereParcelCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.Parcel.ParcelID",  ComparisonOperator.Like, strParcel  ) );   			
+					whereLocationCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.Parcel.ParcelID",  ComparisonOperator.Like, strParcel  ) );   			
 				}
 
 				string	strProperty			=	(string)applet.GetControlValContaining("ebProperty");
 	
 				if (null != strProperty && strProperty.Length > 0)
 				{
-					propUnionCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.Property.PropertyID",  ComparisonOperator.Like, strProperty  ) );   			
-					addrUnionCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.Property.PropertyID",  ComparisonOperator.Like, strProperty  ) );   			
+					wherePropertyCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.Property.PropertyID",  ComparisonOperator.Like, strProperty  ) );   			
+					whereLocationCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.Property.PropertyID",  ComparisonOperator.Like, strProperty  ) );   			
 				}
 
-				string	strCategory			=	"";
+				string	assetControlMoniker			=	"";
 
 				VisualDelegateCollection childCol = applet.GetChildDelegates();
-				foreach(VisualDelegate clientObject in childCol)
+				foreach(VisualDelegate childDelegate in childCol)
 				{
 					// When more than one asset control child is present, the last match wins. The
 					// NULL applet placeholder is skipped, and if no child matches, FindChild
 					// receives an empty moniker.
-					if(clientObject.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_")> -1 && clientObject.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
+					if(childDelegate.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_")> -1 && childDelegate.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
 					{
-						strCategory = clientObject.Moniker;
+						assetControlMoniker = childDelegate.Moniker;
 					}
 
 				}
-				VisualDelegate assetApplet	=	applet.FindChild(strCategory);
+				VisualDelegate assetDelegate	=	applet.FindChild(assetControlMoniker);
 
-				visaddressApplet = null;
+				childApplet = null;
 
-				if(null != assetApplet)
+				if(null != assetDelegate)
 				{
-					checkBeforeCount = assetUnionCol.Count ;
-					result = applet.GetAppletInstance(out visaddressApplet, assetApplet.AppletID, assetApplet.Moniker);
+					checkBeforeCount = whereAssetCol.Count ;
+					result = applet.GetAppletInstance(out childApplet, assetDelegate.AppletID, assetDelegate.Moniker);
 					
-					if(null != visaddressApplet && result.IsSuccess)
+					if(null != childApplet && result.IsSuccess)
 					{
-						result = visaddressApplet.GetSearchParams("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties", null, assetUnionCol, null, false);
+						result = childApplet.GetSearchParams("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties", null, whereAssetCol, null, false);
 					}
 					// Only counts that grew mean the asset applet added criteria. Earlier entries
 					// stay out of the asset condition.
-					if(assetUnionCol.Count > checkBeforeCount)
+					if(whereAssetCol.Count > checkBeforeCount)
 					{
 						// With "Y" the search also covers linked locations. The asset criteria get
 						// the flag, and the application-level address keys become an OR
@@ -235,11 +234,11 @@ namespace Welririx.GIS
 						if (strVal.CompareTo("Y")==0)
 						{
 							bFoundLink = true;
-							assetUnionCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.isLinkedLocation",ComparisonOperator.Equal, "Y")) ;
-							result = visaddressApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.BusinessLicense", "LicenseApplication", null, AddressKeyList, null, false ) ;
-							psUnionCol.Add(new Welririx.Core.Data.IDOpNestCollection(AddressKeyList, Welririx.Core.Data.Concatinator.And,Welririx.Core.Data.Concatinator.Or));
+							whereAssetCol.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "LicenseApplication.AssociatedProperties.isLinkedLocation",ComparisonOperator.Equal, "Y")) ;
+							result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.BusinessLicense", "LicenseApplication", null, unionAssetCol, null, false ) ;
+							psUnionCol.Add(new Welririx.Core.Data.IDOpNestCollection(unionAssetCol, Welririx.Core.Data.Concatinator.And,Welririx.Core.Data.Concatinator.Or));
 						}
-						addrUnionCol.Add(new Welririx.Core.Data.IDOpNestCollection(assetUnionCol, Welririx.Core.Data.Concatinator.And,Welririx.Core.Data.Concatinator.Or));
+						whereLocationCol.Add(new Welririx.Core.Data.IDOpNestCollection(whereAssetCol, Welririx.Core.Data.Concatinator.And,Welririx.Core.Data.Concatinator.Or));
 					}
 				}
 				if( bFoundLink == true )
@@ -251,7 +250,7 @@ namespace Welririx.GIS
 					
 					// The checks run in priority order and at most one collection is used.
 					// psUnionCol holds at most one nest from this method, so with Count > 1 its
-					// branch is skipped and AddressKeyList is used instead.
+					// branch is skipped and unionAssetCol is used instead.
 					if (psUnionCol.Count > 1)
 						unionOperatives.Add(new Welririx.Core.Data.IDOpNestCollection(psUnionCol, Welririx.Core.Data.Concatinator.Or, Welririx.Core.Data.Concatinator.Or));
 					else if(addieCol.Count > 0)        
@@ -260,8 +259,8 @@ namespace Welririx.GIS
 						unionOperatives.Add(prCol);
 					else if (lcUnionCol.Count > 0) 
 						unionOperatives.Add(lcUnionCol);
-					else if (AddressKeyList.Count > 0)
-						unionOperatives.Add(AddressKeyList);
+					else if (unionAssetCol.Count > 0)
+						unionOperatives.Add(unionAssetCol);
 				} // bFoundLink if
 				if(whrCol.Count > 0)
 				{
@@ -270,25 +269,25 @@ namespace Welririx.GIS
 				// With two or more location criteria they are ORed together, so a record matching
 				// any parcel, property or asset condition qualifies. With exactly one, that single
 				// criterion is added by itself.
-				if (addrUnionCol.Count > 1)
+				if (whereLocationCol.Count > 1)
 				{
-					whereOperatives.Add(new Welririx.Core.Data.IDOpNestCollection(addrUnionCol, Welririx.Core.Data.Concatinator.Or,Welririx.Core.Data.Concatinator.Or));
+					whereOperatives.Add(new Welririx.Core.Data.IDOpNestCollection(whereLocationCol, Welririx.Core.Data.Concatinator.Or,Welririx.Core.Data.Concatinator.Or));
 				}
-				else if (parUnionCol.Count > 0)
+				else if (whereParcelCol.Count > 0)
 				{
-					whereOperatives.Add(parUnionCol);
+					whereOperatives.Add(whereParcelCol);
 				}
-				else if (propUnionCol.Count > 0)
+				else if (wherePropertyCol.Count > 0)
 				{
-					whereOperatives.Add(propUnionCol);
+					whereOperatives.Add(wherePropertyCol);
 				}
-				else if (assetUnionCol.Count > 0)
+				else if (whereAssetCol.Count > 0)
 				{
-					whereOperatives.Add(assetUnionCol);
+					whereOperatives.Add(whereAssetCol);
 				}
-				if (addrUnionCol.Count > 0)
+				if (whereLocationCol.Count > 0)
 				{
-					whereOperatives.Add(tokenCol);
+					whereOperatives.Add(linkedLocationCol);
 				} 
 			}
 		}

@@ -75,7 +75,7 @@ namespace Welririx.GIS
             // search operatives
             // replace all the specific field search conditions with overall conditions
 
-            DBOperativeCollection initial_oWhere = new DBOperativeCollection();
+            DBOperativeCollection originalOperatives = new DBOperativeCollection();
 
             // if the where operative count is not 0 then don't do the following
             if (whereOperatives.Count == 0)
@@ -95,7 +95,7 @@ namespace Welririx.GIS
                         UseDynamicDistinct = true
                     });
 
-                initial_oWhere = sr.WhereOperatives;
+                originalOperatives = sr.WhereOperatives;
             }
             else
             {
@@ -103,52 +103,52 @@ namespace Welririx.GIS
                 // whereOperatives can be cleared and rebuilt below without losing them.
                 foreach (IDOperative item in whereOperatives)
                 {
-                    initial_oWhere.Add(item);
+                    originalOperatives.Add(item);
                 }
             }
 
             // Linked property conditions are added to the working copy before the rewrite loop.
             // They pass through unchanged because their path holds no "Property.Address." segment.
-            AddLinkedPropertyWhere(applet, initial_oWhere, "ebPropertyID", "PropertyID");
-            AddLinkedPropertyWhere(applet, initial_oWhere, "ebPropertyName", "PropertyName");
-            AddLinkedPropertyWhere(applet, initial_oWhere, "ebPropertyType", "PropertyType.Code");
+            AddLinkedPropertyWhere(applet, originalOperatives, "ebPropertyID", "PropertyID");
+            AddLinkedPropertyWhere(applet, originalOperatives, "ebPropertyName", "PropertyName");
+            AddLinkedPropertyWhere(applet, originalOperatives, "ebPropertyType", "PropertyType.Code");
 
             // Clearing keeps the caller's collection instance, which is passed by ref, and refills
             // it from the working copy in the same order.
             whereOperatives.Clear();
 
             // step through the old operative and change any address references
-            for (int i = 0; i < initial_oWhere.Count; i++)
+            for (int i = 0; i < originalOperatives.Count; i++)
             {
 
-                IDOperativeByCommonID r = initial_oWhere[i] as IDOperativeByCommonID;
+                IDOperativeByCommonID commonIdOperative = originalOperatives[i] as IDOperativeByCommonID;
 
-                if (r != null)
+                if (commonIdOperative != null)
                 {
-                    String qCommonIdString = r.ToString();
+                    String qCommonIdString = commonIdOperative.ToString();
 
                     // This match is case-sensitive, unlike the upper-cased check in the property
                     // panel, so a differently cased path is passed through unchanged.
                     if (qCommonIdString.IndexOf("Property.Address.") != -1)
                     {
-                        string sProductFamily = r.ProductFamilyAndTableArray[0].sProductFamily;
+                        string sProductFamily = commonIdOperative.ProductFamilyAndTableArray[0].sProductFamily;
                         // A trailing "%" is appended only when the value has no "%" anywhere, so
                         // "12 Main" becomes "12 Main%" and "%Main" stays as typed.
-                        string datastar = r.Value.ToString().IndexOf('%') == -1 ? "%" : "";
+                        string wildcardSuffix = commonIdOperative.Value.ToString().IndexOf('%') == -1 ? "%" : "";
                         // Address conditions are re-rooted through the parcel's address links so
                         // they filter parcels rather than property addresses, and they are matched
                         // case-insensitively with LIKE.
-                        whereOperatives.Add(new IDOperativeByCommonID(sProductFamily, "Parcel.AddressParcelLinks." + r.QualifiedCommonID,
-                            ComparisonOperator.LIKECASEINS, r.Value + datastar));
+                        whereOperatives.Add(new IDOperativeByCommonID(sProductFamily, "Parcel.AddressParcelLinks." + commonIdOperative.QualifiedCommonID,
+                            ComparisonOperator.LIKECASEINS, commonIdOperative.Value + wildcardSuffix));
                     }
                     else
                     {
-                        whereOperatives.Add(r);
+                        whereOperatives.Add(commonIdOperative);
                     }
                 }
                 else
                 {
-                    whereOperatives.Add(initial_oWhere[i]);
+                    whereOperatives.Add(originalOperatives[i]);
                 }
             }
 
@@ -172,7 +172,7 @@ namespace Welririx.GIS
             {
                 // "?" is turned into the single-character LIKE wildcard "_". For example, "A?12"
                 // matches "AB12" and "AC12".
-                controlVal = controlVal.ToString().Replace("?", "_");
+                controlVal = controlVal.Replace("?", "_");
                 IDOperativeByCommonID opByID = new IDOperativeByCommonID("Property", "Parcel.Property_Parcels.PropertyKey." + propertyName,
                     ComparisonOperator.LIKECASEINS, controlVal);
                 oWhere.Add(opByID);

@@ -99,16 +99,16 @@ namespace Welririx.GIS
                 controlValue = oControlValue.ToString();
                 // Enum.Parse throws ArgumentException for a value that names no member. A member
                 // other than the three handled below, such as a none choice, adds nothing.
-                PlanningApplicantType type = (PlanningApplicantType)Enum.Parse(typeof(PlanningApplicantType), controlValue);
-                if (type == PlanningApplicantType.Contractor)
+                PlanningApplicantType applicantType = (PlanningApplicantType)Enum.Parse(typeof(PlanningApplicantType), controlValue);
+                if (applicantType == PlanningApplicantType.Contractor)
                 {
                     whereOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Applicants.ApplicantType", ComparisonOperator.Equals, PlanningApplicantType.Contractor));
                 }
-                else if (type == PlanningApplicantType.PropertyOwner)
+                else if (applicantType == PlanningApplicantType.PropertyOwner)
                 {
                     whereOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Applicants.ApplicantType", ComparisonOperator.Equals, PlanningApplicantType.PropertyOwner));
                 }
-                else if (type == PlanningApplicantType.OtherContact)
+                else if (applicantType == PlanningApplicantType.OtherContact)
                 {
                     whereOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Applicants.ApplicantType", ComparisonOperator.Equals, PlanningApplicantType.OtherContact));
                 }
@@ -135,7 +135,7 @@ namespace Welririx.GIS
                 DBOperativeCollection otherPartsAndOperatives = new DBOperativeCollection();						// For And cases
                 DBOperativeCollection parcelOperatives = new DBOperativeCollection();
                 DBOperativeCollection propertyOperatives = new DBOperativeCollection();
-                DBOperativeCollection orOperatives = new DBOperativeCollection();									// For Or cases
+                DBOperativeCollection linkedLocationOperatives = new DBOperativeCollection();									// For Or cases
                 DBOperativeCollection otherPartsOrOperatives = new DBOperativeCollection();							// For Or case
                 DBOperativeCollection andLocationAssoOperatives = new DBOperativeCollection();					// For And cases with the value 'Yes' only depending on 'Associated PRIMARY Address', 
                 DBOperativeCollection andParcelAssoOperatives = new DBOperativeCollection();						// For And cases with the value 'Yes' only depending on 'Associated PRIMARY Parcel', 
@@ -144,20 +144,20 @@ namespace Welririx.GIS
 
 
                 // The 'Location type - Primary or Associated'
-                orOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.AssociatedProperties.isLinkedLocation", ComparisonOperator.Equals, controlValue));
+                linkedLocationOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.AssociatedProperties.isLinkedLocation", ComparisonOperator.Equals, controlValue));
 
 
                 // Checking address..
                 int nCurSize;
                 // Address criteria come from the address search child applet, looked up by its
                 // moniker.
-                VisualDelegate vdChild = applet.FindChild("Welririx.Property.AddressSearchApplet");
+                VisualDelegate addressSearchDelegate = applet.FindChild("Welririx.Property.AddressSearchApplet");
                 VisualApplet childApplet = null;
 
-                if (vdChild != null)
+                if (addressSearchDelegate != null)
                 {
                     nCurSize = otherPartsOrOperatives.Count;
-                    r = applet.GetAppletInstance(out childApplet, vdChild.AppletID, vdChild.Moniker);
+                    r = applet.GetAppletInstance(out childApplet, addressSearchDelegate.AppletID, addressSearchDelegate.Moniker);
                     if ((childApplet != null) && (r.IsSuccess))
                     {
                         r = childApplet.GetSearchParams(
@@ -193,65 +193,65 @@ namespace Welririx.GIS
                 // From the 'Site'/'Planning ApplicationParcel Tab'
 
                 //	 	Parcel ...
-                string controlVal = (string)applet.GetControlValContaining("ebParcel");
+                string siteId = (string)applet.GetControlValContaining("ebParcel");
                 // An empty parcel box is treated the same as no entry.
-                if (controlVal != null && controlVal.Length > 0)
+                if (siteId != null && siteId.Length > 0)
                 {
                     // The parcel condition is built twice. parcelOperatives is used when it is the
                     // only site value; operatives is used when several site values are combined.
-                    parcelOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.CaseInsensitiveMatches, controlVal.ToString()));
-                    operatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.CaseInsensitiveMatches, controlVal.ToString()));
+                    parcelOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.CaseInsensitiveMatches, siteId));
+                    operatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.CaseInsensitiveMatches, siteId));
                     // "Y" selects the union path. The same parcel is also matched on the
                     // application's own parcel field, and those rows are unioned with the main
                     // result.
                     if (controlValue.CompareTo("Y") == 0)
                     {
                         bUnion = true;
-                        andParcelAssoOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Parcel.ParcelID", ComparisonOperator.CaseInsensitiveMatches, controlVal.ToString()));
-                        andOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Parcel.ParcelID", ComparisonOperator.CaseInsensitiveMatches, controlVal.ToString()));
+                        andParcelAssoOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Parcel.ParcelID", ComparisonOperator.CaseInsensitiveMatches, siteId));
+                        andOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Parcel.ParcelID", ComparisonOperator.CaseInsensitiveMatches, siteId));
                     }
                 }
 
 
                 //			Property ...
-                controlVal = (string)applet.GetControlValContaining("ebProperty");
-                if (controlVal != null && controlVal.Length > 0)
+                siteId = (string)applet.GetControlValContaining("ebProperty");
+                if (siteId != null && siteId.Length > 0)
                 {
-                    propertyOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.CaseInsensitiveMatches, controlVal.ToString()));
-                    operatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.CaseInsensitiveMatches, controlVal.ToString()));
+                    propertyOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.CaseInsensitiveMatches, siteId));
+                    operatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.CaseInsensitiveMatches, siteId));
                     if (controlValue.CompareTo("Y") == 0)
                     {
                         bUnion = true;
-                        andPropertyAssoOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Property.PropertyID", ComparisonOperator.CaseInsensitiveMatches, controlVal.ToString()));
-                        andOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Property.PropertyID", ComparisonOperator.CaseInsensitiveMatches, controlVal.ToString()));
+                        andPropertyAssoOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Property.PropertyID", ComparisonOperator.CaseInsensitiveMatches, siteId));
+                        andOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Property.PropertyID", ComparisonOperator.CaseInsensitiveMatches, siteId));
                     }
                 }
 
 
                 //	Asset control
-                string strChildMoniker = "";
+                string assetControlMoniker = "";
                 // The last child whose moniker contains the asset control prefix wins, and the
                 // NULL applet placeholder is skipped. If no child matches, the moniker stays
                 // empty.
                 VisualDelegateCollection aChildren = applet.GetChildDelegates();
-                foreach (VisualDelegate childapp in aChildren)
+                foreach (VisualDelegate childDelegate in aChildren)
                 {
-                    if (childapp.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_") > -1 &&
-                        childapp.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
+                    if (childDelegate.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_") > -1 &&
+                        childDelegate.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
                     {
-                        strChildMoniker = childapp.Moniker;
+                        assetControlMoniker = childDelegate.Moniker;
                     }
                 }
 
-                VisualDelegate vdChild1 = applet.FindChild(strChildMoniker);
+                VisualDelegate assetDelegate = applet.FindChild(assetControlMoniker);
                 childApplet = null;
 
-                if (vdChild1 != null)
+                if (assetDelegate != null)
                 {
                     nCurSize = otherPartsAndOperatives.Count;
                     // Asset search parameters are read only if the applet instance was obtained
                     // successfully.
-                    r = applet.GetAppletInstance(out childApplet, vdChild1.AppletID, vdChild1.Moniker);
+                    r = applet.GetAppletInstance(out childApplet, assetDelegate.AppletID, assetDelegate.Moniker);
                     if ((childApplet != null) && (r.IsSuccess))
                     {
                         r = childApplet.GetSearchParams(
@@ -354,7 +354,7 @@ namespace Welririx.GIS
                 // case where the location type condition applies.
                 if (operatives.Count > 0)
                 {
-                    whereOperatives.Add(orOperatives);
+                    whereOperatives.Add(linkedLocationOperatives);
                 }
             }
         }

@@ -100,30 +100,30 @@ namespace Welririx.GIS
       /// </summary>
       public static void GatherMiscSearchCriteria(MainMapApplet applet, ref DBOperativeCollection whereOperatives, ref DBOperativeCollection unionOperatives )
       {
-         string _strValue;
+         string selectedValue;
          Result result = Result.Success;
 
          object oVal = applet.GetControlValContaining("ddbApplicantType");
 
          if (oVal != null)
          {
-            _strValue = oVal.ToString();
+            selectedValue = oVal.ToString();
 
             // Enum.Parse throws on a value that names no ProjectApplicantType member, so the
             // dropdown values must match the enum names. Any member other than Employee, Owner or
             // Public adds no condition.
-            ProjectApplicantType _type = (ProjectApplicantType)Enum.Parse(typeof(ProjectApplicantType), _strValue);  
+            ProjectApplicantType applicantType = (ProjectApplicantType)Enum.Parse(typeof(ProjectApplicantType), selectedValue);  
 
-            if (_type == ProjectApplicantType.Employee)
+            if (applicantType == ProjectApplicantType.Employee)
             {
                whereOperatives.Add(new IDOperativeByCommonID("CDR.Project", "ProjectApplication.Applicants.ApplicantType", ComparisonOperator.Equal, ProjectApplicantType.Employee));
             }
-            else if (_type == ProjectApplicantType.Owner)
+            else if (applicantType == ProjectApplicantType.Owner)
             {
                whereOperatives.Add(new IDOperativeByCommonID("CDR.Project", "ProjectApplication.Applicants.ApplicantType", ComparisonOperator.Equal, ProjectApplicantType.Owner));
 
             }
-            else if (_type == ProjectApplicantType.Public)
+            else if (applicantType == ProjectApplicantType.Public)
             {
                whereOperatives.Add(new IDOperativeByCommonID("CDR.Project", "ProjectApplication.Applicants.ApplicantType",ComparisonOperator.Equal, ProjectApplicantType.Public));
             }
@@ -135,7 +135,7 @@ namespace Welririx.GIS
          // are gathered.
          if (oVal != null)
          {
-            _strValue = oVal.ToString();
+            selectedValue = oVal.ToString();
 
 
             //----Set flag to indicate if we shld do a seperate select for LinkedLocation
@@ -159,32 +159,32 @@ namespace Welririx.GIS
             //----First make sure to ONLY grab Linked Locations
             opCollWhereLinkedLocation.Add(new IDOperativeByCommonID("CDR.Project",
                   "ProjectApplication.AssociatedProperties.isLinkedLocation", ComparisonOperator.Equal,
-                  _strValue));
+                  selectedValue));
 
             //----Get Address information
-            VisualDelegate child_ctrl1 = ((VisualApplet)applet).FindChild("Welririx.Property.AddressSearchApplet");
+            VisualDelegate addressSearchDelegate = applet.FindChild("Welririx.Property.AddressSearchApplet");
             int origAddrWhereCount = 0;
-            VisualApplet appAddressCtrl = null;
+            VisualApplet childApplet = null;
 
-            if (child_ctrl1 != null)
+            if (addressSearchDelegate != null)
             {
                //#95891 - Before we assume that this address seach has valid search criteria, record how many operatives we have in the where clause
                origAddrWhereCount = opCollAddressWhere.Count;
-               result = applet.GetAppletInstance(out appAddressCtrl, child_ctrl1.AppletID, child_ctrl1.Moniker);
-               if ((appAddressCtrl != null) && result.IsSuccess)
+               result = applet.GetAppletInstance(out childApplet, addressSearchDelegate.AppletID, addressSearchDelegate.Moniker);
+               if ((childApplet != null) && result.IsSuccess)
                {
-                   result = appAddressCtrl.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(),
+                   result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
                        "CDR.Project", "ProjectApplication.AssociatedProperties.Address", null, opCollAddressWhere, null);
                }
 
                //#94888 - We know that if we're doing linked locations and the client has specified address criteria...
-               if (opCollAddressWhere.Count > origAddrWhereCount && _strValue.CompareTo("Y") == 0)
+               if (opCollAddressWhere.Count > origAddrWhereCount && selectedValue.CompareTo("Y") == 0)
                {
                    //#94888 - ...we need to separate the select
                    isUnionSearch = true;
                    // The address union criteria target ProjectApplication.Address rather than the
                    // associated-property path.
-                   result = appAddressCtrl.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(),
+                   result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
                        "CDR.Project", "ProjectApplication.Address",
                        null, opCollAddressUnion, null);
                }
@@ -202,7 +202,7 @@ namespace Welririx.GIS
 
 
                 //Check if we are doing an Appl only and an Associated
-                if(_strValue.CompareTo("Y") == 0)
+                if(selectedValue.CompareTo("Y") == 0)
                 {
 
                     //We need to separate the select
@@ -228,7 +228,7 @@ namespace Welririx.GIS
                     ComparisonOperator.StartsWith, propertyID));
 
                 //Check if we are doing an Appl only and an Associated
-                if (_strValue.CompareTo("Y") == 0)
+                if (selectedValue.CompareTo("Y") == 0)
                 {
 
                     //We need to separate the select
@@ -244,7 +244,7 @@ namespace Welririx.GIS
                 }
             }
             //----Get Asset field criteria, if any
-            string assetNulAppletID = "";
+            string assetControlMoniker = "";
             // If several asset-control children qualify, the last one in enumeration order wins.
             // If none do, FindChild receives an empty moniker.
             VisualDelegateCollection childDelegates = applet.GetChildDelegates();
@@ -253,20 +253,20 @@ namespace Welririx.GIS
                 if (item.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_") > -1
                    && item.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
                 {
-                    assetNulAppletID = item.Moniker;
+                    assetControlMoniker = item.Moniker;
                 }
             }
 
-            VisualDelegate assetctrl = ((VisualApplet)applet).FindChild(assetNulAppletID);
-            appAddressCtrl = null;
-            if (assetctrl != null)
+            VisualDelegate assetDelegate = applet.FindChild(assetControlMoniker);
+            childApplet = null;
+            if (assetDelegate != null)
             {
                 int origNumOps = opCollAssociatedProperties.Count;
-                // appAddressCtrl is reused here to hold the asset applet instance.
-                result = applet.GetAppletInstance(out appAddressCtrl, assetctrl.AppletID, assetctrl.Moniker);
-                if ((appAddressCtrl != null) && result.IsSuccess)
+                // childApplet is reused here to hold the asset applet instance.
+                result = applet.GetAppletInstance(out childApplet, assetDelegate.AppletID, assetDelegate.Moniker);
+                if ((childApplet != null) && result.IsSuccess)
                 {
-                    result = appAddressCtrl.GetSearchParams("CDR.Project", "ProjectApplication.AssociatedProperties", null,
+                    result = childApplet.GetSearchParams("CDR.Project", "ProjectApplication.AssociatedProperties", null,
                           opCollAssociatedProperties, null);
                 }
 
@@ -274,14 +274,14 @@ namespace Welririx.GIS
                 if (opCollAssociatedProperties.Count > origNumOps)
                 {
                     //If we are doing "Appl" only/"Y" then we need to separate the select
-                    if (_strValue.CompareTo("Y") == 0)
+                    if (selectedValue.CompareTo("Y") == 0)
                     {
                         //We need to separate the select
                         isUnionSearch = true;
 
                         // This runs even when the instance lookup above failed, so it relies on
-                        // appAddressCtrl being non-null whenever asset criteria were produced.
-                        result = appAddressCtrl.GetSearchParams(((VisualApplet)applet).VContext.ControlValues.GetEnumerator(),
+                        // childApplet being non-null whenever asset criteria were produced.
+                        result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(),
                               "CDR.Project", "ProjectApplication", null, opCollUnionApplication, null);
                         // The asset criteria, read against the ProjectApplication path, are nested
                         // as one AND group inside the linked-location union.

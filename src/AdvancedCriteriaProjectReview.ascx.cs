@@ -55,8 +55,6 @@ namespace Welririx.GIS
         /// </summary>
         public static void GatherMiscSearchCriteria(MainMapApplet applet, ref DBOperativeCollection whereOperatives)
         {
-            Result result = Result.Success;
-
             // Unassigned reviews
             bool unassignedOnly;
             object oVal = applet.GetControlValContaining("cbAdvancedSearchUnassignedOnly");

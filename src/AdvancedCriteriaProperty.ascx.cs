@@ -73,7 +73,7 @@ namespace Welririx.GIS
         {
             // search operatives
             // replace all the specific field search conditions with overall conditions
-            DBOperativeCollection initial_oWhere = new DBOperativeCollection();
+            DBOperativeCollection originalOperatives = new DBOperativeCollection();
 
             // Only an empty list is rebuilt from the visual context. A non-empty list is copied as
             // is.
@@ -91,13 +91,13 @@ namespace Welririx.GIS
                         SetResultingGridData = false,
                         UseDynamicDistinct = true
                     });
-                initial_oWhere = sr.WhereOperatives;
+                originalOperatives = sr.WhereOperatives;
             }
             else
             {
                 foreach (IDOperative item in whereOperatives)
                 {
-                    initial_oWhere.Add(item);
+                    originalOperatives.Add(item);
                 }
             }
 
@@ -105,49 +105,49 @@ namespace Welririx.GIS
             // applet, means an asset filter is active. Only the first match counts.
             VisualDelegateCollection oDelegates = applet.GetChildDelegates();
 
-            VisualDelegate appletToOpen = null;
+            VisualDelegate assetDelegate = null;
 
-            foreach (VisualDelegate myDelegate in oDelegates)
+            foreach (VisualDelegate childDelegate in oDelegates)
             {
 
-                if (myDelegate.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_") > -1
-                    && myDelegate.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
+                if (childDelegate.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_") > -1
+                    && childDelegate.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
                 {
-                    appletToOpen = applet.FindChild(myDelegate.Moniker);
+                    assetDelegate = applet.FindChild(childDelegate.Moniker);
                     break;
                 }
             }
 
-            bool assetNotNULL = (!(appletToOpen == null));
-            // Cleared only after the copy, since initial_oWhere may hold the same operative
+            bool hasAssetCriteria = (!(assetDelegate == null));
+            // Cleared only after the copy, since originalOperatives may hold the same operative
             // objects.
             whereOperatives.Clear();
 
             // step through the old operative and change the property address references
-            for (int i = 0; i < initial_oWhere.Count; i++)
+            for (int i = 0; i < originalOperatives.Count; i++)
             {
 
-                IDOperativeByCommonID r = initial_oWhere[i] as IDOperativeByCommonID;
+                IDOperativeByCommonID commonIdOperative = originalOperatives[i] as IDOperativeByCommonID;
 
-                if (r != null)
+                if (commonIdOperative != null)
                 {
                     // Upper-casing makes both matches below case-insensitive.
-                    String qCommonIdString = r.ToString().ToUpper();
+                    String qCommonIdString = commonIdOperative.ToString().ToUpper();
 
                     if (qCommonIdString.IndexOf("PROPERTY.ADDRESS.") != -1)
                     {
-                        string sProductFamily = r.ProductFamilyAndTableArray[0].sProductFamily;
+                        string sProductFamily = commonIdOperative.ProductFamilyAndTableArray[0].sProductFamily;
                         // check if there is a wild card in the search and add one if needed.
-                        string datastar = r.Value.ToString().IndexOf('%') == -1 ? "%" : "";
+                        string wildcardSuffix = commonIdOperative.Value.ToString().IndexOf('%') == -1 ? "%" : "";
                         // Replace changes every "Address" in the ID, not just the first. For
                         // example, "Address.AddressLine" becomes "AddressKey.AddressKeyLine".
-                        string idToUse = r.QualifiedCommonID.Replace("Address", "AddressKey");
+                        string idToUse = commonIdOperative.QualifiedCommonID.Replace("Address", "AddressKey");
                         whereOperatives.Add(new IDOperativeByCommonID(sProductFamily, "PropertyInformation.PropertyAddressLinks." + idToUse,
-                            ComparisonOperator.LIKECASEINS, r.Value + datastar));
+                            ComparisonOperator.LIKECASEINS, commonIdOperative.Value + wildcardSuffix));
                     }
                     else
                     {
-                        whereOperatives.Add(r);
+                        whereOperatives.Add(commonIdOperative);
                     }
 
                     // This runs for every common-ID condition, including rewritten ones, so any
@@ -155,18 +155,18 @@ namespace Welririx.GIS
                     if (qCommonIdString.IndexOf("ASSETMANAGEMENT.ASSET.") != -1)
                     {
                         // if there is a search criterea on an asset field
-                        assetNotNULL = true;
+                        hasAssetCriteria = true;
                     }
 
                 }
                 else
                 {
-                    whereOperatives.Add(initial_oWhere[i]);
+                    whereOperatives.Add(originalOperatives[i]);
 
                 }
             }
 
-            if (assetNotNULL)
+            if (hasAssetCriteria)
             {
                 // One EQ 1 condition on the asset-property link is appended last, at most once,
                 // whatever number of asset conditions triggered it.

@@ -146,43 +146,43 @@ namespace Welririx.GIS
 				// "Y" widens the search to the application's own parcel, property and asset fields
 				// as well as its associated properties.
 				sControlVal = oControlVal.ToString();
-				bool bMainToSecondarySearched = false;
+				bool isUnionSearch = false;
 				//whereOperatives may eventually be broken out into searching primary and unioned with secondary
-				DBOperativeCollection Op1 = new DBOperativeCollection();
-				DBOperativeCollection Op2 = new DBOperativeCollection();
-				DBOperativeCollection Op3 = new DBOperativeCollection();
-				DBOperativeCollection Op4 = new DBOperativeCollection();
-				DBOperativeCollection Op7 = new DBOperativeCollection();
-				DBOperativeCollection Op8 = new DBOperativeCollection();
-				DBOperativeCollection Op9 = new DBOperativeCollection();
-				DBOperativeCollection Op10 = new DBOperativeCollection();
-				DBOperativeCollection Op11 = new DBOperativeCollection();
-				DBOperativeCollection Op12 = new DBOperativeCollection();
-                DBOperativeCollection Op13 = new DBOperativeCollection();
+				DBOperativeCollection whereLocationOps = new DBOperativeCollection();
+				DBOperativeCollection unionParcelOps = new DBOperativeCollection();
+				DBOperativeCollection whereAddressOps = new DBOperativeCollection();
+				DBOperativeCollection unionPropertyOps = new DBOperativeCollection();
+				DBOperativeCollection whereParcelOps = new DBOperativeCollection();
+				DBOperativeCollection unionAddressOps = new DBOperativeCollection();
+				DBOperativeCollection unionLocationOps = new DBOperativeCollection();
+				DBOperativeCollection wherePropertyOps = new DBOperativeCollection();
+				DBOperativeCollection linkedLocationOps = new DBOperativeCollection();
+				DBOperativeCollection whereAssetOps = new DBOperativeCollection();
+                DBOperativeCollection unionAssetOps = new DBOperativeCollection();
 
 				//check for property icon
-				Op11.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.AssociatedProperties.isLinkedLocation", ComparisonOperator.EQUAL, sControlVal));
+				linkedLocationOps.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.AssociatedProperties.isLinkedLocation", ComparisonOperator.EQUAL, sControlVal));
 				//address search header
-				VisualDelegate addrSearchHeader = applet.FindChild("Welririx.Property.AddressSearchApplet");
+				VisualDelegate addressSearchDelegate = applet.FindChild("Welririx.Property.AddressSearchApplet");
 
-				int alOpSize;
-				VisualApplet addrApplet = null;
-				if (addrSearchHeader != null)
+				int countBefore;
+				VisualApplet childApplet = null;
+				if (addressSearchDelegate != null)
 				{
 					//find the count before adding address search params
-					alOpSize = Op3.Count;
-					result = applet.GetAppletInstance(out addrApplet, addrSearchHeader.AppletID, addrSearchHeader.Moniker);
-					if ((addrApplet != null) && result.IsSuccess)
+					countBefore = whereAddressOps.Count;
+					result = applet.GetAppletInstance(out childApplet, addressSearchDelegate.AppletID, addressSearchDelegate.Moniker);
+					if ((childApplet != null) && result.IsSuccess)
 					{
-						result = addrApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.Use", "UseApplication.AssociatedProperties.Address", null, Op3, null, false);
+						result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.Use", "UseApplication.AssociatedProperties.Address", null, whereAddressOps, null, false);
 					}
-					if (Op3.Count > alOpSize)
+					if (whereAddressOps.Count > countBefore)
 					{
 						//something was added
 						if (sControlVal.CompareTo("Y") == 0)
 						{
-							bMainToSecondarySearched = true;
-							result = addrApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.Use", "UseApplication.Address", null, Op8, null, false);
+							isUnionSearch = true;
+							result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.Use", "UseApplication.Address", null, unionAddressOps, null, false);
 						}
 					}
 				}
@@ -191,75 +191,75 @@ namespace Welririx.GIS
 				string parcel = (string)applet.GetControlValContaining("ebParcel");
 				if (parcel != null && parcel.Length > 0)
 				{
-					Op7.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.AUTOMATIC, parcel));
+					whereParcelOps.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.AUTOMATIC, parcel));
 
-					Op1.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.AUTOMATIC, parcel));
+					whereLocationOps.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.AssociatedProperties.Parcel.ParcelID", ComparisonOperator.AUTOMATIC, parcel));
 					if (sControlVal.CompareTo("Y") == 0)
 					{
-						bMainToSecondarySearched = true;
-						Op2.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.Parcel.ParcelID", ComparisonOperator.AUTOMATIC, parcel));
-						Op9.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.Parcel.ParcelID", ComparisonOperator.AUTOMATIC, parcel));
+						isUnionSearch = true;
+						unionParcelOps.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.Parcel.ParcelID", ComparisonOperator.AUTOMATIC, parcel));
+						unionLocationOps.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.Parcel.ParcelID", ComparisonOperator.AUTOMATIC, parcel));
 					}
 				}
 
 				string property = (string)applet.GetControlValContaining("ebProperty");
 				if (property != null && property.Length > 0)
 				{
-					Op10.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.AUTOMATIC, property));
-					Op1.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.AUTOMATIC, property));
+					wherePropertyOps.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.AUTOMATIC, property));
+					whereLocationOps.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.AssociatedProperties.Property.PropertyID", ComparisonOperator.AUTOMATIC, property));
 					if (sControlVal.CompareTo("Y") == 0)
 					{
-						bMainToSecondarySearched = true;
-						Op4.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.Property.PropertyID", ComparisonOperator.AUTOMATIC, property));
-						Op9.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.Property.PropertyID", ComparisonOperator.AUTOMATIC, property));
+						isUnionSearch = true;
+						unionPropertyOps.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.Property.PropertyID", ComparisonOperator.AUTOMATIC, property));
+						unionLocationOps.Add(new IDOperativeByCommonID("CDR.Use", "UseApplication.Property.PropertyID", ComparisonOperator.AUTOMATIC, property));
 					}
 				}
 
 				//check for asset search header and asset applet
-				string sAssetApplet = "";
-				VisualDelegateCollection dels = applet.GetChildDelegates();
+				string assetControlMoniker = "";
+				VisualDelegateCollection childDelegates = applet.GetChildDelegates();
 				// If several asset controls match, the last one wins. The NULL applet placeholder
 				// is skipped, and when nothing matches, FindChild is called with an empty moniker.
-				foreach (VisualDelegate deleg in dels)
+				foreach (VisualDelegate childDelegate in childDelegates)
 				{
-					if (deleg.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_") > -1 && deleg.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
+					if (childDelegate.Moniker.IndexOf("Welririx.AssetManagement.AssetControl_") > -1 && childDelegate.Moniker != "Welririx.AssetManagement.AssetControl_NULLApplet")
 					{
-						sAssetApplet = deleg.Moniker;
+						assetControlMoniker = childDelegate.Moniker;
 					}
 				}
 
-				VisualDelegate assetSearchHeader = applet.FindChild(sAssetApplet);
-				addrApplet = null;
-				if (assetSearchHeader != null)
+				VisualDelegate assetDelegate = applet.FindChild(assetControlMoniker);
+				childApplet = null;
+				if (assetDelegate != null)
 				{
 					// The count is taken first so that a later comparison shows whether the asset
 					// applet added any conditions.
-					alOpSize = Op12.Count;
-					result = applet.GetAppletInstance(out addrApplet, assetSearchHeader.AppletID, assetSearchHeader.Moniker);
-					if (addrApplet != null && result.IsSuccess)
+					countBefore = whereAssetOps.Count;
+					result = applet.GetAppletInstance(out childApplet, assetDelegate.AppletID, assetDelegate.Moniker);
+					if (childApplet != null && result.IsSuccess)
 					{
-						result = addrApplet.GetSearchParams("CDR.Use", "UseApplication.AssociatedProperties", null, Op12, null, false);
+						result = childApplet.GetSearchParams("CDR.Use", "UseApplication.AssociatedProperties", null, whereAssetOps, null, false);
 					}
 
-					if (Op12.Count > alOpSize)
+					if (whereAssetOps.Count > countBefore)
 					{
 						//something was added
 						if (sControlVal.CompareTo("Y") == 0)
 						{
-							bMainToSecondarySearched = true;
-							result = addrApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.Use", "UseApplication", null, Op13, null, false);
+							isUnionSearch = true;
+							result = childApplet.GetSearchParams(applet.VContext.ControlValues.GetEnumerator(), "CDR.Use", "UseApplication", null, unionAssetOps, null, false);
 							// The asset conditions are ORed among themselves and ANDed with the
 							// rest. For example, two asset codes give (a OR b) AND the other
 							// conditions.
-							Op9.Add(new IDOpNestCollection(Op13, Concatinator.OR, Concatinator.AND));
+							unionLocationOps.Add(new IDOpNestCollection(unionAssetOps, Concatinator.OR, Concatinator.AND));
 						}
-						Op1.Add(new IDOpNestCollection(Op12, Concatinator.OR, Concatinator.AND));
+						whereLocationOps.Add(new IDOpNestCollection(whereAssetOps, Concatinator.OR, Concatinator.AND));
 					}
 				}
 
 				// This must run before the location conditions below are appended, so that the
 				// union half copies only the conditions gathered earlier plus its own.
-				if (bMainToSecondarySearched)
+				if (isUnionSearch)
 				{
 					foreach (IDOperative o in whereOperatives)
 					{
@@ -269,58 +269,58 @@ namespace Welririx.GIS
 					// More than one entry means at least two of parcel, property or asset were
 					// given, so they are nested and ANDed. With a single criterion, the first
 					// non-empty specific collection is used instead.
-					if (Op9.Count > 1)
+					if (unionLocationOps.Count > 1)
 					{
-						unionOperatives.Add(new IDOpNestCollection(Op9, Concatinator.AND, Concatinator.AND));
+						unionOperatives.Add(new IDOpNestCollection(unionLocationOps, Concatinator.AND, Concatinator.AND));
 					}
-					else if (Op8.Count > 0)
+					else if (unionAddressOps.Count > 0)
 					{
-						unionOperatives.Add(Op8);
+						unionOperatives.Add(unionAddressOps);
 					}
-					else if (Op2.Count > 0)
+					else if (unionParcelOps.Count > 0)
 					{
-						unionOperatives.Add(Op2);
+						unionOperatives.Add(unionParcelOps);
 					}
-					else if (Op4.Count > 0)
+					else if (unionPropertyOps.Count > 0)
 					{
-						unionOperatives.Add(Op4);
+						unionOperatives.Add(unionPropertyOps);
 					}
-					else if (Op13.Count > 0)
+					else if (unionAssetOps.Count > 0)
 					{
-						unionOperatives.Add(Op13);
+						unionOperatives.Add(unionAssetOps);
 					}
 				}
 
-				if (Op3.Count > 0)
+				if (whereAddressOps.Count > 0)
 				{
-					whereOperatives.Add(Op3);
+					whereOperatives.Add(whereAddressOps);
 				}
 
 				// This follows the same rule as the union half. For example, parcel plus property
-				// gives two entries in Op1, which are ANDed, while a parcel alone adds just Op7.
-				if (Op1.Count > 1)
+				// gives two entries in whereLocationOps, which are ANDed, while a parcel alone adds just whereParcelOps.
+				if (whereLocationOps.Count > 1)
 				{
-					whereOperatives.Add(new IDOpNestCollection(Op1, Concatinator.AND, Concatinator.AND));
+					whereOperatives.Add(new IDOpNestCollection(whereLocationOps, Concatinator.AND, Concatinator.AND));
 				}
-				else if (Op7.Count > 0)
+				else if (whereParcelOps.Count > 0)
 				{
-					whereOperatives.Add(Op7);
+					whereOperatives.Add(whereParcelOps);
 				}
-				else if (Op10.Count > 0)
+				else if (wherePropertyOps.Count > 0)
 				{
-					whereOperatives.Add(Op10);
+					whereOperatives.Add(wherePropertyOps);
 				}
-				else if (Op12.Count > 0)
+				else if (whereAssetOps.Count > 0)
 				{
-					whereOperatives.Add(Op12);
+					whereOperatives.Add(whereAssetOps);
 				}
 
 				// The linked-location flag is added only alongside some associated-property
 				// condition, so choosing a location type with no parcel, property or asset filters
 				// nothing by itself.
-				if (Op1.Count > 0)
+				if (whereLocationOps.Count > 0)
 				{
-					whereOperatives.Add(Op11);
+					whereOperatives.Add(linkedLocationOps);
 				}
 			}
 

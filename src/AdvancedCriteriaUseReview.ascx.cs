@@ -69,8 +69,6 @@ namespace Welririx.GIS
 		/// </summary>
 		public static void GatherMiscSearchCriteria(MainMapApplet applet, ref DBOperativeCollection whereOperatives)
 		{
-			Result result = Result.Success;
-
 			object oControlVal;
 
 			#region Unassigned

@@ -93,15 +93,15 @@ namespace Welririx.GIS
             // nothing, so "both" leaves the search unfiltered. Both applet and whereOperatives
             // must be non-null, or the first call or Add throws. Conditions are only appended, so
             // existing entries in whereOperatives are kept.
-            object miscCriteria;
+            object controlValue;
             string curval;
 
             // The same pattern repeats for each dropdown. The control value is re-read into
-            // miscCriteria, so an earlier result never carries over to the next check.
-            miscCriteria = applet.GetControlValContaining("ddbAssigned");
-            if (miscCriteria != null)
+            // controlValue, so an earlier result never carries over to the next check.
+            controlValue = applet.GetControlValContaining("ddbAssigned");
+            if (controlValue != null)
             {
-                curval = miscCriteria.ToString();
+                curval = controlValue.ToString();
                 if (curval.Equals("YES"))
                 {
                     whereOperatives.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.IsAssigned", ComparisonOperator.Equals, "Y"));
@@ -114,10 +114,10 @@ namespace Welririx.GIS
                     whereOperatives.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.IsAssigned", ComparisonOperator.NotEquals, "Y"));
                 }
             }
-            miscCriteria = applet.GetControlValContaining("ddbInitiated");
-            if (miscCriteria != null)
+            controlValue = applet.GetControlValContaining("ddbInitiated");
+            if (controlValue != null)
             {
-                curval = miscCriteria.ToString();
+                curval = controlValue.ToString();
                 if (curval.Equals("YES"))
                 {
                     // DateTime.Today is the server's local date at midnight. "YES" means initiated
@@ -132,10 +132,10 @@ namespace Welririx.GIS
                     whereOperatives.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.InitiatedDateTime", ComparisonOperator.IsBefore, DateTime.Today));
                 }
             }
-            miscCriteria = applet.GetControlValContaining("ddbScheduled");
-            if (miscCriteria != null)
+            controlValue = applet.GetControlValContaining("ddbScheduled");
+            if (controlValue != null)
             {
-                curval = miscCriteria.ToString();
+                curval = controlValue.ToString();
                 if (curval.Equals("YES"))
                 {
                     whereOperatives.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.IsScheduled", ComparisonOperator.Equals, "Y"));
@@ -145,10 +145,10 @@ namespace Welririx.GIS
                     whereOperatives.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.IsScheduled", ComparisonOperator.NotEquals, "Y"));
                 }
             }
-            miscCriteria = applet.GetControlValContaining("ddbStarted");
-            if (miscCriteria != null)
+            controlValue = applet.GetControlValContaining("ddbStarted");
+            if (controlValue != null)
             {
-                curval = miscCriteria.ToString();
+                curval = controlValue.ToString();
                 if (curval.Equals("YES"))
                 {
                     whereOperatives.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.IsWorkStarted", ComparisonOperator.Equals, "Y"));
@@ -159,10 +159,10 @@ namespace Welririx.GIS
                 }
             }
 
-            miscCriteria = applet.GetControlValContaining("ddbDue");
-            if (miscCriteria != null)
+            controlValue = applet.GetControlValContaining("ddbDue");
+            if (controlValue != null)
             {
-                curval = miscCriteria.ToString();
+                curval = controlValue.ToString();
                 if (curval.Equals("YES"))
                 {
                     // Overdue means the due time is before today's midnight. An order due at 08:00
@@ -178,10 +178,10 @@ namespace Welririx.GIS
                 }
             }
 
-            miscCriteria = applet.GetControlValContaining("ddbCompleted");
-            if (miscCriteria != null)
+            controlValue = applet.GetControlValContaining("ddbCompleted");
+            if (controlValue != null)
             {
-                curval = miscCriteria.ToString();
+                curval = controlValue.ToString();
                 if (curval.Equals("YES"))
                 {
                     whereOperatives.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.IsCompleted", ComparisonOperator.Equals, "Y"));
