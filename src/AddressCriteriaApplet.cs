@@ -85,9 +85,7 @@ namespace Welririx.GIS
                         break;
                     }
 
-                string SearchTypeString = _SearchType;
-
-                switch (SearchTypeString)
+                switch (_SearchType)
                 {
                     case "Quick":
                     return l_strParentPath + PageName;                    
@@ -122,9 +120,7 @@ namespace Welririx.GIS
         /// <returns>A global result</returns>
         public override Result InitViewEx(object key, UserControlContainer ucc)
         {
-            Result result = Result.Success;
-            result = base.InitViewEx(key, ucc);
-            return result;
+            return base.InitViewEx(key, ucc);
         }
 
         #region Button Push Handlers

@@ -371,9 +371,9 @@ namespace Welririx.GIS
                 // shouldnt fail because of validation
                 int link = Converter.CastToInt(this.GetControlValue("ebLinkTo"));
                 // now, validate for db
-                IServiceRequest serr = NewComponent<IServiceRequest>();
-                serr.ServiceRequestNumber = link;
-                r = serr.LoadByKey();
+                IServiceRequest linkedRequest = NewComponent<IServiceRequest>();
+                linkedRequest.ServiceRequestNumber = link;
+                r = linkedRequest.LoadByKey();
                 // The request number is checked against the database before the popup closes. If
                 // it does not exist, the dialog stays open with a message on the field.
                 if (r.IsSuccess && !r.IsNoDataFound)
@@ -383,9 +383,9 @@ namespace Welririx.GIS
                 }
                 else
                 {
-                    string swindow = "";
-                    Strings.LoadLocalString(ref swindow, this, "NotAValidServiceRequest", link.ToString());
-                    r = this.SetValidationMessage("ebLinkTo", swindow);
+                    string message = "";
+                    Strings.LoadLocalString(ref message, this, "NotAValidServiceRequest", link.ToString());
+                    r = this.SetValidationMessage("ebLinkTo", message);
                 }
             }
             return r;
@@ -440,19 +440,19 @@ namespace Welririx.GIS
                 switch (fieldChangeType)
                 {
                     case "Assign":
-                        string eval = objParams[1].ToString();
+                        string inspector = objParams[1].ToString();
                         // The date is parsed from its string form with current culture rules, the
                         // same culture used to format it when the popup closed.
                         newDate = DateTime.Parse(objParams[2].ToString());
-                        r = sr.AssignInspector(listSrKey, eval, newDate);
+                        r = sr.AssignInspector(listSrKey, inspector, newDate);
                         break;
                     case "Resp":
-                        string sval = objParams[1].ToString();
-                        r = sr.ChangeResponsibility(listSrKey, sval);
+                        string responsibility = objParams[1].ToString();
+                        r = sr.ChangeResponsibility(listSrKey, responsibility);
                         break;
                     case "Priority":
-                        string pval = objParams[1].ToString();
-                        r = sr.ChangePriority(listSrKey, pval);
+                        string priority = objParams[1].ToString();
+                        r = sr.ChangePriority(listSrKey, priority);
                         break;
                     case "Schd":
                         newDate = DateTime.Parse(objParams[1].ToString());
@@ -461,10 +461,10 @@ namespace Welririx.GIS
                         string err = "";
                         // This is a bit weird, since its a two step process that's messy
                         // if a 0 selected, unlinks, otherwise links.
-                        int ival = Converter.CastToInt(objParams[1]);
+                        int linkTo = Converter.CastToInt(objParams[1]);
                         // The error text returned here is not used, and only the Result is
                         // checked.
-                        r = sr.LinkServiceRequest(listSrKey, ival, out err);
+                        r = sr.LinkServiceRequest(listSrKey, linkTo, out err);
                         break;
                 }
                 // if theere was a successful update then
@@ -485,9 +485,7 @@ namespace Welririx.GIS
         /// <returns></returns>
         public Result OpenServiceRequestLookupLite()
         {
-            Result r = Result.Success;
-            r = CallChildApplet("Welririx.CRM.SRLookupLiteApplet", new EventDelegate(this.CallBackDelegate));
-            return r;
+            return CallChildApplet("Welririx.CRM.SRLookupLiteApplet", new EventDelegate(this.CallBackDelegate));
         }
         /// <summary>
         /// This sets the textbox value as the new service request number of the selction
@@ -711,7 +709,7 @@ namespace Welririx.GIS
                         // The right path is the asset type path plus inspection type plus
                         // "/Update". The first inspection type that is denied stops the check and
                         // is named in the message.
-                        if (CurrentUser.HaveAccRight(accessPath + @inspectionType + "/Update") == false)
+                        if (CurrentUser.HaveAccRight(accessPath + inspectionType + "/Update") == false)
                         {
                             // no permit.
                             hasPermit = false;

@@ -72,7 +72,6 @@ namespace Welririx.GIS
         public Result InitView(MapState p_oState)
         {
             Result r = Result.Success;
-            MapApplication ma = new MapApplication(this.CurrentUser);
 
             // InitialLoad and OnClickBufferOK both read this state and assume it is present.
             SaveStateValue(m_STATE_MAP, p_oState);

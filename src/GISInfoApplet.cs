@@ -81,20 +81,20 @@ namespace Welririx.GIS
                 if (l_lstFeatures.Count > 0)
                 {
                     MapFeature l_oFeature = l_lstFeatures[0];
-                    DataTable l_dtbrMain = new DataTable();
-                    l_dtbrMain.Columns.Add(new DataColumn("colName", typeof(string)));
-                    l_dtbrMain.Columns.Add(new DataColumn("colValue", typeof(string)));
+                    DataTable l_dtAttributes = new DataTable();
+                    l_dtAttributes.Columns.Add(new DataColumn("colName", typeof(string)));
+                    l_dtAttributes.Columns.Add(new DataColumn("colValue", typeof(string)));
                     foreach (MapField l_oField in l_oFeature.Fields)
                     {
                         // Position fields are left out of this grid.
                         if (l_oField.FieldType != MapFieldType.GeoPositioning)
                         {
                             string l_strFieldValue = GetFieldValue(l_oField);
-                            l_dtbrMain.Rows.Add(new object[] { l_oField.Name, l_strFieldValue });
+                            l_dtAttributes.Rows.Add(new object[] { l_oField.Name, l_strFieldValue });
                         }
                     }
                     Grid gridGISInfoAttributes = FindControl(GetDecoratedName("gridGISInfo")) as Grid;
-                    l_oResult += gridGISInfoAttributes.AddData(l_dtbrMain);
+                    l_oResult += gridGISInfoAttributes.AddData(l_dtAttributes);
                 }
 
             }

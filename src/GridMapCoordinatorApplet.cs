@@ -53,8 +53,7 @@ namespace Welririx.GIS
         {
             Result result = Result.Success;             
             ucc.AppletId = VContext.InstanceId;
-            GridMapCoordinatorControl oGMCC = null;
-            oGMCC = ucc as GridMapCoordinatorControl;
+            GridMapCoordinatorControl oGMCC = ucc as GridMapCoordinatorControl;
             
             m_GridID = oGMCC.GridID;
             m_MapID = oGMCC.MapID;

@@ -41,7 +41,7 @@ namespace Welririx.GIS {
         /// </summary>
         private const string m_TREE_ID = "trIdentifyAllTree";
 		///Legend image used for the tree nodes.
-		private const string m_strProcessStateImageFile = "none";
+		private const string m_strTreeNodeIcon = "none";
 
 
 		#endregion
@@ -121,38 +121,38 @@ namespace Welririx.GIS {
             // type makes this cast throw.
             Dictionary<string, IList<MapFeature>> l_dictLayer2Features = (Dictionary<string, IList<MapFeature>>)l_oMapState.Event.Response.ObjValue;
             Boolean bFeatureFound = false;
-            foreach (KeyValuePair<string, IList<MapFeature>> l_det in l_dictLayer2Features)
+            foreach (KeyValuePair<string, IList<MapFeature>> l_oLayerEntry in l_dictLayer2Features)
             {
-                IList<MapFeature> l_lstFeatures = l_det.Value;
+                IList<MapFeature> l_lstFeatures = l_oLayerEntry.Value;
                 if (l_lstFeatures.Count == 0) continue;
 
-                string l_strLayerName = l_det.Key;
+                string l_strLayerName = l_oLayerEntry.Key;
                 
                 // The node caption comes from the first feature's alias, so every feature in one
                 // layer is taken to share that alias.
                 TreeNodeWeb tn = new TreeNodeWeb(l_strLayerName, l_lstFeatures[0].Alias)
 				{
-                    IconUrl = m_strProcessStateImageFile
+                    IconUrl = m_strTreeNodeIcon
 				};
                 CmdAddTreeNode l_oNode = new CmdAddTreeNode(m_TREE_ID, "Root", tn);
-                l_oResult += Page.AddCommand((Command)l_oNode);
+                l_oResult += Page.AddCommand(l_oNode);
                 bFeatureFound = true;
 
                 foreach (MapFeature l_feature in l_lstFeatures)
                 {
-                    string l_strValue = (l_feature.GetField(MapFieldType.MapFeatureID)).FieldValue.ToString();
+                    string l_strFeatureId = (l_feature.GetField(MapFieldType.MapFeatureID)).FieldValue.ToString();
                     // The child id joins layer and feature id with ":", which DisplayNodeGrid
                     // splits apart again.
-                    tn = new TreeNodeWeb(l_strLayerName + ":" + l_strValue, l_strValue)
+                    tn = new TreeNodeWeb(l_strLayerName + ":" + l_strFeatureId, l_strFeatureId)
 					{
-                        IconUrl = m_strProcessStateImageFile
+                        IconUrl = m_strTreeNodeIcon
 					};
                     l_oNode = new CmdAddTreeNode(m_TREE_ID, l_strLayerName, tn, false);
-                    l_oResult += Page.AddCommand((Command)l_oNode);
+                    l_oResult += Page.AddCommand(l_oNode);
 
                     // Marks each feature node as a leaf so the tree shows no expand control for
                     // it.
-                    l_oResult += Page.AddCommand(new CmdNoMoreTreeNodes(m_TREE_ID, l_strLayerName + ":" + l_strValue));
+                    l_oResult += Page.AddCommand(new CmdNoMoreTreeNodes(m_TREE_ID, l_strLayerName + ":" + l_strFeatureId));
                 }
             }
             //Add commands to the root node if nothing is found.
@@ -204,19 +204,15 @@ namespace Welririx.GIS {
                     return;
                 }
 
-                IList<MapFeature> tmpList;
-
                 foreach (IList<MapFeature> l_lstFeatures in l_dictLayer2Features.Where(d => d.Key == l_strNodeType).
                     Select(d => d.Value))
                 {
                     MapFeature l_oFeature = null;
                     if (l_astrParam.Length != 1)
                     {
-                        tmpList = l_lstFeatures;
-
                         // Single throws if no feature, or more than one, has this id; the error
                         // box in the catch reports it.
-                        l_oFeature = tmpList.Single(f => ((f.GetField(MapFieldType.MapFeatureID)).FieldValue.Equals(l_strFeatureKey)));
+                        l_oFeature = l_lstFeatures.Single(f => ((f.GetField(MapFieldType.MapFeatureID)).FieldValue.Equals(l_strFeatureKey)));
                     }
                     else
                     {
@@ -224,9 +220,9 @@ namespace Welririx.GIS {
                     }
 
                     //Set up the details grid.
-                    DataTable l_dtbrMain = new DataTable();
-                    l_dtbrMain.Columns.Add(new DataColumn("gcAttribute", typeof(string)));
-                    l_dtbrMain.Columns.Add(new DataColumn("gcValue", typeof(string)));
+                    DataTable l_dtAttributes = new DataTable();
+                    l_dtAttributes.Columns.Add(new DataColumn("gcAttribute", typeof(string)));
+                    l_dtAttributes.Columns.Add(new DataColumn("gcValue", typeof(string)));
                     foreach (MapField l_oField in l_oFeature.Fields)
                     {
                         string l_strFieldValue = "";
@@ -245,22 +241,22 @@ namespace Welririx.GIS {
                             l_strFieldValue = GISInfoApplet.GetFieldValue(l_oField);
                         }
 
-                        l_dtbrMain.Rows.Add(new object[] { l_oField.Name, l_strFieldValue });
+                        l_dtAttributes.Rows.Add(new object[] { l_oField.Name, l_strFieldValue });
                     }
 
-                    object l_oTemp = GetControlValue(GetDecoratedName("gdGISResult"));
-                    if (l_oTemp == null)
+                    object l_oGridValue = GetControlValue(GetDecoratedName("gdGISResult"));
+                    if (l_oGridValue == null)
                     {
                         break;
                     }
 
-                    GridState l_oGrid = (GridState)l_oTemp;
+                    GridState l_oGrid = (GridState)l_oGridValue;
                     l_oResult += l_oGrid.ClearData();
                     if (!l_oResult.IsSuccess)
                     {
                         break;
                     }
-                    l_oResult += l_oGrid.AddData(l_dtbrMain, false);
+                    l_oResult += l_oGrid.AddData(l_dtAttributes, false);
                     // Only the first matching layer is used, since layer names are unique
                     // dictionary keys.
                     break;

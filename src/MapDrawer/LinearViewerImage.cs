@@ -59,12 +59,12 @@ namespace MapDrawer
                 Graphics g = Graphics.FromImage(l_oBitmap);
                 g.FillRectangle(Brushes.Pink, 0, 0, width, height);
 
-                string x = String.Format(@"asset key: {0}
+                string l_strCaption = String.Format(@"asset key: {0}
 				begin Lineage: {1}
 				end lineage: {2}
 				thumbnail: {3}", l_strAssetKey, l_dBeginMeasure, l_dEndMeasure, l_bThumb);
 
-            using (Font l_oFont = new Font("Arial", 12)) g.DrawString(x, l_oFont, Brushes.Black, 0, 0);
+            using (Font l_oFont = new Font("Arial", 12)) g.DrawString(l_strCaption, l_oFont, Brushes.Black, 0, 0);
             g.Dispose();
 
             
