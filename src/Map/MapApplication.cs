@@ -283,13 +283,13 @@ namespace Welririx.GIS
             }
         }
 
-        /// <summary>Features of the layer within the pick tolerance of the point, nearest first.</summary>
         /// <summary>The hits of the first of the layers that has any; null if none has.</summary>
         private List<MapFeature> TopHits(List<MapLayer> p_lstLayers, MapPoint p_oPoint)
         {
             return p_lstLayers.Select(l => Hits(l, p_oPoint)).FirstOrDefault(h => h.Count > 0);
         }
 
+        /// <summary>Features of the layer within the pick tolerance of the point, nearest first.</summary>
         private List<MapFeature> Hits(MapLayer p_oLayer, MapPoint p_oPoint)
         {
             MapDataset l_oDataset = MapService.GetDataset(p_oLayer.Name);

@@ -33,14 +33,14 @@ namespace Welririx
         /// </summary>
         public static T NewComponent<T>()
         {
-            Type i = typeof(T);
-            string moniker = i.Namespace + "." + i.Name.Substring(i.Name.StartsWith("I") ? 1 : 0);
+            Type interfaceType = typeof(T);
+            string moniker = interfaceType.Namespace + "." + interfaceType.Name.Substring(interfaceType.Name.StartsWith("I") ? 1 : 0);
             if (RecordStore.Get(moniker) == null) moniker = null;
             IAccessUser user = Welririx.Authentication.SecurityService.UserSecurityService.CurrentUser;
             object c = moniker == null ? null : NewComponent(moniker, user);
             if (c is T) return (T)c;
-            Type impl = FindType("impl " + i.AssemblyQualifiedName, t => t.IsClass && !t.IsAbstract && i.IsAssignableFrom(t), i.Assembly);
-            if (impl == null) throw new InvalidOperationException("No component class implements " + i.FullName);
+            Type impl = FindType("impl " + interfaceType.AssemblyQualifiedName, t => t.IsClass && !t.IsAbstract && interfaceType.IsAssignableFrom(t), interfaceType.Assembly);
+            if (impl == null) throw new InvalidOperationException("No component class implements " + interfaceType.FullName);
             return (T)Create(impl, moniker, user);
         }
 

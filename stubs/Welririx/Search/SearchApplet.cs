@@ -100,7 +100,7 @@ namespace Welririx.AssetManagement
             var where = new Welririx.Core.Data.DBOperativeCollection();
             where.Add(new IDOperativeByCommonID("AssetManagement", "Asset.AssetType", ComparisonOperator.Equal, AssetType));
             var addresses = Welririx.Core.Data.DataProvider.Default.Search("Welririx.AssetManagement.Asset", where, null, null, false)
-                .Rows.Cast<System.Data.DataRow>().Select(r => r["AddressKey"]).Where(k => !(k is System.DBNull)).Cast<object>().ToList();
+                .Rows.Cast<System.Data.DataRow>().Select(r => r["AddressKey"]).Where(k => !(k is System.DBNull)).ToList();
             operatives.Add(new IDOperativeByCommonID(family, path + ".Address.AddressKey", ComparisonOperator.OneOf, addresses));
             return Result.Success;
         }

@@ -125,11 +125,11 @@ namespace Welririx.Core.Data
                 if (a("WHERE") != null) { s.FilterCol = a("WHERE").Split('=')[0]; s.FilterVal = a("WHERE").Split('=')[1]; }
                 foreach (string c in (a("COLS") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    string[] nt = c.Split(':'), np = nt[0].Split('=');
-                    string type = nt.Length > 1 ? nt[1] : "";
+                    string[] idsAndType = c.Split(':'), idsAndName = idsAndType[0].Split('=');
+                    string type = idsAndType.Length > 1 ? idsAndType[1] : "";
                     s.OwnColumns.Add(new SchemaColumn
                     {
-                        Ids = np[0].Split('/'), Name = np.Length > 1 ? np[1] : np[0].Split('/')[0].ToUpperInvariant(),
+                        Ids = idsAndName[0].Split('/'), Name = idsAndName.Length > 1 ? idsAndName[1] : idsAndName[0].Split('/')[0].ToUpperInvariant(),
                         DataType = type == "int" ? typeof(int) : type == "double" ? typeof(double) : type == "bool" ? typeof(bool) : type == "date" ? typeof(DateTime) : typeof(string)
                     });
                 }

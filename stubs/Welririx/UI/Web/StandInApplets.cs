@@ -19,7 +19,7 @@ namespace Welririx.UI.Web
 
         protected override string PageUrl { get { return "~/Stubs/StandIn.aspx"; } }
 
-        /// <summary>Shows the arguments and, for a lookup, the records of <paramref name="recordMoniker"/>.</summary>
+        /// <summary>Shows the arguments and, for a lookup, the records of the moniker it was created with.</summary>
         public Result InitView(params object[] args) { return Show(m_strRecordMoniker, args); }
 
         /// <summary>True where the opener turns the chosen record's key into its ID itself (parcel, property).</summary>

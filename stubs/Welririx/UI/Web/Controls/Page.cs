@@ -159,14 +159,14 @@ namespace Welririx.UI.Web.Controls
             foreach (string set in parts.Where(x => x.StartsWith("@")))
             {
                 string[] kv = set.Substring(1).Split(new[] { '=' }, 2);
-                Applet.ControlValues[kv[0]] = Control(kv[0]) is Tree ? (object)new TreeSelectionState { ActionNodeId = kv[1] } : kv[1];
+                Applet.ControlValues[kv[0]] = FindById(kv[0]) is Tree ? (object)new TreeSelectionState { ActionNodeId = kv[1] } : kv[1];
             }
             parts = parts.Where(x => !x.StartsWith("@")).ToArray();
             // An open message box with a close handler is modal: only its OK goes through.
             if (Applet.GetStateValue(CmdShowMessageBox.CloseStateKey) != null && parts[0] != CmdShowMessageBox.CloseHandler)
                 return Result.Error("Close the message first");
             // A container as the source: the handler is its contained applet's, over the page's values.
-            var container = source > 0 ? Control(handler.Substring(0, source)) as UserControlContainer : null;
+            var container = source > 0 ? FindById(handler.Substring(0, source)) as UserControlContainer : null;
             VisualApplet target = container == null ? Applet : AppletHost.Get(container.AppletId) ?? Applet;
             target.UseControlValuesOf(Applet);
             MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
@@ -200,7 +200,7 @@ namespace Welririx.UI.Web.Controls
                 + HttpUtility.HtmlAttributeEncode(b.Value) + "\"/>")) + "</DATA>";
         }
 
-        private Control Control(string id) { return ControlFinder.Find(this, id); }
+        private Control FindById(string id) { return ControlFinder.Find(this, id); }
 
         public bool ValidateControls(VisualApplet applet)
         {
