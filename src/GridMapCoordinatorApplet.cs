@@ -120,7 +120,7 @@ namespace Welririx.GIS
         }
         #endregion
         
-        #region overrided methods
+        #region overridden methods
         /// <summary>
         /// When this applet reloads, set the values returned by the database
         /// </summary>

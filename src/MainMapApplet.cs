@@ -140,7 +140,7 @@ namespace Welririx.GIS
 
         #endregion
 
-        #region Overriden Methods
+        #region Overridden Methods
 
         protected override Result SetDefaultValues()
         {
