@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Welririx.GIS.Tests
 {
-    /// <summary>The advanced search into the results grid (J6) and the criteria it rests on.</summary>
+    /// <summary>The advanced search into the results grid and the criteria it rests on.</summary>
     public class AdvancedSearchTests
     {
         /// <summary>Opens the map (refused by the licence), sets the form's values and searches.</summary>

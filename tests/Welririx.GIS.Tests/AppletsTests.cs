@@ -233,7 +233,7 @@ namespace Welririx.GIS.Tests
         }
     }
 
-    /// <summary>The dialogs the map client opens with a map state (J19-J21).</summary>
+    /// <summary>The dialogs the map client opens with a map state.</summary>
     public class MapDialogTests
     {
         private static MapState State(VisualApplet applet, string query)

@@ -95,7 +95,7 @@ namespace Welririx.GIS.Tests
         }
     }
 
-    /// <summary>The map page's jobs, one test each (J2–J13).</summary>
+    /// <summary>The map page's jobs, one test each.</summary>
     public class MapPageJobTests
     {
         [Fact]
